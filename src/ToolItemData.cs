@@ -1,0 +1,115 @@
+using DrasaNex;
+using UnityEngine;
+using System.Collections.Generic;
+using System.Numerics;
+
+/// <summary>
+/// Gold amounts are stored as strings so they can hold values too big for a fixed-size integer.
+/// </summary>
+[System.Serializable]
+public class ToolItemBaseData
+{
+	public int ToolLevel;
+	public string IconPath;
+	public string ItemPath;
+	public string GoldPerSecond;
+	public string BreakOnceGlod;
+	public int InitGenerateGem;
+    public int EveryIncreaseGem;
+    public string InitGenerateGlod;
+	public string RecycleGlod;
+	public int giftLevel;
+    public string ToolName;
+    public string Description;
+}
+/// <summary>
+/// Tool table, keyed by ToolLevel.
+/// </summary>
+public class ToolItemData : ScriptableObject
+{
+    public const float GenerateToolTimesConstant = 5.714f;
+	public List<ToolItemBaseData> m_ToolItemBaseDatas = new List<ToolItemBaseData>();
+
+	private Dictionary<int, ToolItemBaseData> m_ToolBasemDatasDic;
+	public Dictionary<int, ToolItemBaseData> ToolBasemDatasDic
+	{
+		get
+		{
+			// Built once; on a duplicate ToolLevel the first entry wins.
+			if (m_ToolBasemDatasDic == null)
+			{
+				m_ToolBasemDatasDic = new Dictionary<int, ToolItemBaseData>();
+				for(int i = 0;i < m_ToolItemBaseDatas.Count;i++)
+				{
+					var itemBase = m_ToolItemBaseDatas[i];
+					if (!m_ToolBasemDatasDic.ContainsKey(itemBase.ToolLevel))
+					{
+						m_ToolBasemDatasDic.Add(itemBase.ToolLevel, itemBase);
+					}
+				}
+			}
+			return m_ToolBasemDatasDic;
+		}
+	}
+	/// <summary>
+	/// 获取工具的数据
+	/// </summary>
+	/// <returns>The item base data.</returns>
+	/// <param name="level">Level.</param>
+	public ToolItemBaseData GetToolBaseData(int level)
+    {
+        // The level is clamped to 1 up to the highest tool level reached, so a request above that
+        // returns the lower tool's data.
+        level = Mathf.Clamp(level, 1, GameToolRecordData.Instantiate.CurToolMaxLevel);
+        if (ToolBasemDatasDic.ContainsKey(level))
+        {
+			return ToolBasemDatasDic[level];
+		}
+		// Fallback looks up the key Count - 1 by value, not by position; if that key is absent the
+		// indexer throws KeyNotFoundException.
+		return ToolBasemDatasDic[ToolBasemDatasDic.Count - 1];
+	}
+    
+    /// <summary>
+    /// 设置基础金币
+    /// </summary>
+    /// <param name="level">Level.</param>
+    public void SetCurGlod(int level)
+    {
+        BigInteger curGlod = GameGlodRecordData.Instantiate.GetLevelCurGlod(level);
+        var incresaseGlod = curGlod + curGlod * 1000 / 5714;
+        //四舍五入
+        if (curGlod * 1000 % 5714 >= 5714 / 2)
+            incresaseGlod += 1;
+        GameGlodRecordData.Instantiate.SetLevelCurGlod(level,incresaseGlod);
+    }
+    /// <summary>
+    /// Sets the current gem.
+    /// </summary>
+    /// <param name="level">Level.</param>
+    public void SetCurGem(int level)
+	{
+		int curGem = GameGemRecordData.Instantiate.GetLevelCurGem(level);
+        var increaseGlodPerRound = GameGLDData.Instantiate.ToolItemDatas.GetToolBaseData(level).EveryIncreaseGem;
+        var curGlod = curGem + increaseGlodPerRound;
+        GameGemRecordData.Instantiate.SetLevelCurGem(level,curGlod);
+    }
+    /// <summary>
+    /// 当前产生的等级
+    /// </summary>
+    /// <value>The cur generate level.</value>
+    public int CurGenerateLevel
+    {
+        get
+        {
+           // New tools spawn four levels below the highest owned, never below 1. Example: max 7
+           // gives 3.
+           int curLevel = GameToolRecordData.Instantiate.CurToolMaxLevel - 4;
+            if(curLevel < 1)
+            {
+                curLevel = 1;
+            }
+            return curLevel;
+        }
+    }
+}
