@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

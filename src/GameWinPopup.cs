@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 using System;
 
 public class GameWinPopup : GamePopupBase

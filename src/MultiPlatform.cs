@@ -26,6 +26,11 @@ public enum MultiPlatformType
     TAPTAP,
     SAMSUNG,
     _4399,
+    iOS,
+    GooglePlay,         //安卓
+    IBigHero,
+    IHuzjPGame,
+    IOppoGame,
 
 }
 

@@ -3,11 +3,6 @@ using LitJson;
 using UnityEngine;
 
 #region 选择平台
-public enum MultiPlatformType
-{
-    iOS,
-    GooglePlay //安卓
-}
 
 #endregion
 
@@ -87,7 +82,7 @@ namespace DrasaNex
                 return null;
             }
             // A missing key means the feature is off, and the caller gets null.
-            if (!CurPlatformData.Contains(pKey))
+            if (!CurPlatformData.ContainsKey(pKey))
             {
                 string tCurPlatform = CurPlatform.curPlatform.ToString();
                 Debug.LogError("当前平台[" + tCurPlatform + "]未配置 " + pKey + " 的key，功能未开启");
@@ -126,7 +121,7 @@ namespace DrasaNex
                     string tCurPlatform = CurPlatform.curPlatform.ToString();
                     // Top-level keys of appInfo are platform enum names, for example "iOS" or
                     // "GooglePlay".
-                    if (AppInfoData.Contains(tCurPlatform))
+                    if (AppInfoData.ContainsKey(tCurPlatform))
                     {
                         m_CurPlatformData = AppInfoData[tCurPlatform];
                     }
@@ -174,7 +169,7 @@ namespace DrasaNex
 
                     string tCurPlatform = CurPlatform.curPlatform.ToString();
                     string tChanelKey = "chanelIds";
-                    if (CurPlatformData.Contains(tChanelKey) == false)
+                    if (CurPlatformData.ContainsKey(tChanelKey) == false)
                     {
                         Debug.LogError("未发现平台[" + tCurPlatform + "]的ChanelId配置，请检查appinfo文件！");
                         return "None_EmptyChanelKey";
