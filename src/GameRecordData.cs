@@ -619,11 +619,10 @@ public class GameRecordData  {
     /// <param name="pLevel"></param>
     public void AddSavedGiftHummer(int pLevel)
     {
-        // If the list has not been loaded yet, it starts empty. Saving here therefore replaces any
-        // stored list that was never read during this session.
+        // If the list has not been loaded yet, the stored list is read first, so nothing saved is lost.
         if (m_SavedGiftHummers == null)
         {
-            m_SavedGiftHummers = new List<int>();
+            GetCurSavedGiftHummer();
         }
 
         m_SavedGiftHummers.Add(pLevel);
@@ -707,11 +706,10 @@ public class GameRecordData  {
     /// <param name="pLevel"></param>
     public void AddSavedGiftBox(int pLevel)
     {
-        // As with the hammer list, an unloaded list starts empty, so this write replaces the
-        // stored JSON with only the new entry.
+        // As with the hammer list, an unloaded list is read from the save first.
         if (m_SavedGiftBoxs == null)
         {
-            m_SavedGiftBoxs = new List<int>();
+            GetCurSavedGiftBox();
         }
 
         m_SavedGiftBoxs.Add(pLevel);

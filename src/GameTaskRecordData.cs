@@ -155,8 +155,7 @@ public class GameTaskRecordData  {
 
     public void ResetDialy()
     {
-        // Each of these setters runs its full logic. The Level, Mix and Break setters also add 1
-        // to their lifetime counters even when the value written is 0.
+        // Each of these setters runs its full logic. Writing 0 leaves the lifetime counters as they are.
         DialyLevelCount = 0;
         DialyMixCount = 0;
         DialyRVCount = 0;
@@ -177,9 +176,7 @@ public class GameTaskRecordData  {
             GameTaskData pTaskDatas = GameGLDData.Instantiate.TaskDatas.GetActivityTask(targetTypes[i]);
             if (pTaskDatas!=null)
             {
-                // The active task's Condition is zeroed in memory and its saved status is set back
-                // to 0, meaning not complete.
-                pTaskDatas.Condition = 0;
+                // The active task's saved status is set back to 0, meaning not complete.
                 SetDialyTaskStatus(pTaskDatas.ID, 0);
             }
         }
@@ -206,9 +203,9 @@ public class GameTaskRecordData  {
                 SetDialyTaskStatus(pLevel.ID, 1);
             }
 
-            // Each write adds exactly one to the lifetime total, whatever amount the daily count
-            // changed by.
-            GameLevelCount++;
+            // Each write of a count above 0 adds exactly one to the lifetime total, whatever amount
+            // the daily count changed by.
+            if (value > 0) GameLevelCount++;
             PlayerPrefs.SetInt(DialyLevelCountSaveKey, _DialyLevelCount);
 
         }
@@ -233,8 +230,8 @@ public class GameTaskRecordData  {
                 SetDialyTaskStatus(pLevel.ID, 1);
             }
 
-            // Like the level counter, each write adds one to the lifetime mix total.
-            GameMixCount++;
+            // Like the level counter, each write above 0 adds one to the lifetime mix total.
+            if (value > 0) GameMixCount++;
             PlayerPrefs.SetInt(DialyMixCountSaveKey, _DialyMixCount);
 
         }
@@ -285,8 +282,8 @@ public class GameTaskRecordData  {
                 SetDialyTaskStatus(pLevel.ID, 1);
             }
 
-            // Each write adds one to the lifetime break total.
-            GameBreakCount++;
+            // Each write above 0 adds one to the lifetime break total.
+            if (value > 0) GameBreakCount++;
 
             PlayerPrefs.SetInt(DialyBreakCountSaveKey, _DialyBreakCount);
         }

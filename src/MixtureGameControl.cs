@@ -483,12 +483,12 @@ public class MixtureGameControl : MonoBehaviour
     {
         MixtureToolView replaceView = null;
 
-        // In tutorial step 1 the only target accepted is slot 2; it must merge for the step to
-        // advance.
+        // In tutorial step 1 the only target accepted is slot 2, dragged from another slot; it must
+        // merge for the step to advance.
         if (GameRecordData.Instance.CurTutorialStep == 1)
         {
             replaceView = m_MixtureToolViews[2];
-            if (replaceView.CheckReplaceItem(pos) && replaceView.IsEnable)
+            if (replaceView != toolView && replaceView.CheckReplaceItem(pos) && replaceView.IsEnable)
             {
                 var t_ReplaceResult = MixtureGameData.Instantiate.ReplaceMixtureItemData(toolView.m_ItemData, replaceView.m_ItemData);
 

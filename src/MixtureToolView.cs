@@ -538,10 +538,12 @@ public class MixtureToolView : MonoBehaviour ,IBeginDragHandler, IDragHandler, I
                     GameSuperGiftPopup.Create(GamePopupParent.Instance.transform).OnSuperGiftPopupClose = (watchRv) =>
                     {
                         GameAudioManager.Instantiate.PlaySfx(GameSoundData.Instantiate.Common_Unlock);
-                        // The super box first becomes a plain box in this slot. Then 1 box, or 4
-                        // if the rewarded ad was watched, goes to other slots, and any that find
-                        // no free slot are banked as saved boxes.
+                        // The super box first becomes a plain box in this slot, in the save too. Then
+                        // 1 box, or 4 if the rewarded ad was watched, goes to other slots, and any
+                        // that find no free slot are banked as saved boxes.
                         m_ItemData.m_Type = MixtureToolBtnType.Type_Gift;
+                        m_ItemData.HammerLevel = -1;
+                        GameToolRecordData.Instantiate.SetToolViewLevel((int)m_ItemData.m_Index, -1);
                         SetAsNew();
                         m_GiftImg.gameObject.SetActive(false);
                         UpdateView();
