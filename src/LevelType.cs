@@ -1,0 +1,5 @@
+public enum LevelType
+{
+    Type_Normal,
+    Type_Reward,
+}

@@ -1,0 +1,6 @@
+public enum ToolStatus
+{
+    None,
+    Breaking,
+    Shakeing,
+}

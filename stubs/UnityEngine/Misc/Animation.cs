@@ -1,0 +1,112 @@
+// Stand-in for the Unity engine (UnityEngine): Animator (current state by name, optional timed state flow), AnimatorStateInfo, AnimationCurve, Keyframe, RuntimeAnimatorController, AnimationClip.
+using System;
+
+namespace UnityEngine
+{
+    public class RuntimeAnimatorController : Object { }
+
+    public class AnimationClip : Object
+    {
+        public float length { get; set; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        private readonly string m_Name;
+        public AnimatorStateInfo(string name, float normalizedTime) { m_Name = name ?? ""; this.normalizedTime = normalizedTime; }
+        public float normalizedTime { get; }
+        public bool IsName(string name) { return name == m_Name || name == "Base Layer." + m_Name; }
+    }
+
+    public class Animator : Behaviour
+    {
+        // Entries "from>to@seconds": that many seconds (scaled time) after entering state from, the state becomes to
+        // (stands in for a controller's exit transitions).
+        [SerializeField] private string[] m_StateFlow;
+        private string m_State = "";
+        private float m_EnterTime;
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public float speed { get; set; } = 1f;
+        public string[] stateFlow { get { return m_StateFlow; } set { m_StateFlow = value; } }
+
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            m_State = stateName ?? "";
+            m_EnterTime = Time.time;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            for (int tGuard = 0; m_StateFlow != null && tGuard < 16; tGuard++)
+            {
+                string tNext = null;
+                float tAfter = 0f;
+                foreach (string tEntry in m_StateFlow)
+                {
+                    int tArrow = tEntry.IndexOf('>'), tAt = tEntry.IndexOf('@');
+                    if (tArrow < 0 || tAt < tArrow || tEntry.Substring(0, tArrow) != m_State) continue;
+                    tNext = tEntry.Substring(tArrow + 1, tAt - tArrow - 1);
+                    tAfter = float.Parse(tEntry.Substring(tAt + 1), System.Globalization.CultureInfo.InvariantCulture);
+                    break;
+                }
+                if (tNext == null || Time.time - m_EnterTime < tAfter) break;
+                m_State = tNext;
+                m_EnterTime += tAfter;
+            }
+            return new AnimatorStateInfo(m_State, 0f);
+        }
+    }
+
+    public struct Keyframe
+    {
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
+        }
+        public float time { get; set; }
+        public float value { get; set; }
+        public float inTangent { get; set; }
+        public float outTangent { get; set; }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        [SerializeField] private Keyframe[] m_Keys = new Keyframe[0];
+
+        public AnimationCurve() { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        public Keyframe[] keys
+        {
+            get { return (Keyframe[])m_Keys.Clone(); }
+            set { m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
+        }
+        public int length { get { return m_Keys.Length; } }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            float tSlope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tSlope), new Keyframe(timeEnd, valueEnd, tSlope, 0f));
+        }
+
+        // Cubic Hermite between the neighbouring keys, clamped outside the first and last key.
+        public float Evaluate(float time)
+        {
+            if (m_Keys.Length == 0) return 0f;
+            if (time <= m_Keys[0].time) return m_Keys[0].value;
+            if (time >= m_Keys[m_Keys.Length - 1].time) return m_Keys[m_Keys.Length - 1].value;
+            int i = 1;
+            while (m_Keys[i].time < time) i++;
+            Keyframe k0 = m_Keys[i - 1], k1 = m_Keys[i];
+            float dt = k1.time - k0.time;
+            if (dt <= 0f || float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
+            float t = (time - k0.time) / dt, t2 = t * t, t3 = t2 * t;
+            return (2 * t3 - 3 * t2 + 1) * k0.value + (t3 - 2 * t2 + t) * k0.outTangent * dt + (-2 * t3 + 3 * t2) * k1.value + (t3 - t2) * k1.inTangent * dt;
+        }
+    }
+}

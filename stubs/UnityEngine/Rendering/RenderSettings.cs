@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine (UnityEngine): RenderSettings (scene fog).
+namespace UnityEngine
+{
+    public static class RenderSettings
+    {
+        public static bool fog { get; set; }
+        public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
+    }
+}

@@ -1,0 +1,69 @@
+// Stand-in for the Unity engine (UnityEngine.UI): Graphic, MaskableGraphic, Image, Text and VertexHelper (state only; nothing is drawn).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class VertexHelper
+    {
+        public int currentVertCount { get { return 0; } }
+        public void Clear() { }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private Material m_Material;
+        [SerializeField] private bool m_RaycastTarget = true;
+
+        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+        protected bool useLegacyMeshGeneration { get; set; } = true;
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+
+        protected virtual void OnPopulateMesh(VertexHelper vh) { vh.Clear(); }
+        public virtual void SetAllDirty() { }
+        public virtual void SetNativeSize() { }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private Type m_Type = Type.Simple;
+        [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
+        [SerializeField] private float m_FillAmount = 1f;
+        [SerializeField] private bool m_PreserveAspect;
+
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public Type type { get { return m_Type; } set { m_Type = value; } }
+        public FillMethod fillMethod { get { return m_FillMethod; } set { m_FillMethod = value; } }
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+        public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; } }
+
+        // The sprite's pixel size becomes the rect size; blank placeholder sprites have none and leave it as it is.
+        public override void SetNativeSize()
+        {
+            RectTransform tRect = rectTransform;
+            if (m_Sprite == null || tRect == null || m_Sprite.rect.width <= 0 || m_Sprite.rect.height <= 0) return;
+            tRect.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
+        }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] private string m_Text = "";
+        [SerializeField] private int m_FontSize = 14;
+
+        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
+    }
+}
