@@ -10,7 +10,8 @@ public class StartTests
         string save = GameRun.NewSave();
         var (code, output) = GameRun.Run(save, "wait 4", "show", "quit");
         Assert.Equal(0, code);
-        Assert.Contains("GameLoadingView", output);
+        Assert.Contains("Canvas/Splash", output);
+        Assert.Contains("Canvas/Bar/Fill fill=", output);
         string screen = GameRun.LastShow(output);
         Assert.Contains("GamePolicyPopup", screen);
         Assert.Contains("MiniGame/Hammer", screen);

@@ -125,7 +125,10 @@ namespace UnityEngine
                 Input.PointerUp(tUp);
             }
             input?.Invoke();
+            string tScene = SceneManagement.SceneManager.GetActiveScene().name;
             EngineLoop.Step();
+            // The screen's stand-in: a newly loaded scene is shown once, as its first frame would appear.
+            if (SceneManagement.SceneManager.GetActiveScene().name != tScene) Console.WriteLine(Show());
         }
 
         private static void Say(string message) { Console.WriteLine("driver: " + message); }
