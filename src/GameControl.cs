@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Runs the break-items mini-game: starts a level, turns touches into hammer swings and item hits
 /// into gold and gems, and ends the level as won on the finish piece or as failed on a firm
-/// obstacle. Its object stays active all game; the merge board is shown over it.
+/// obstacle. Its object is active only while a level is on, from Restart until the return to the
+/// merge board.
 /// </summary>
 public class GameControl : MonoBehaviour
 {
@@ -16,6 +17,8 @@ public class GameControl : MonoBehaviour
     private GameCountDownControl m_CountDownControl;
     [SerializeField]
     private MixtureGameControl m_MixtureGameControl;
+    [SerializeField]
+    private GameBGControl m_BGControl;
 
     public GameControlUIControl m_UIControl;
 
@@ -67,11 +70,12 @@ public class GameControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts the current level from the beginning: new track, the equipped hammer (the debug
+    /// Starts the current level from the beginning: a new floor, new track, the equipped hammer (the debug
     /// hammer on a test level), the HUD, then the countdown, after which touch is on.
     /// </summary>
     public void Restart()
     {
+        gameObject.SetActive(true);
         if (m_StartCoro != null)
         {
             StopCoroutine(m_StartCoro);
@@ -87,6 +91,7 @@ public class GameControl : MonoBehaviour
         GameRecordData.Instance.MiniGamePlayTimes++;
         GameAnalysisTool.TrackPlayMiniGameEvent();
 
+        m_BGControl.ChangeGameBG();
         m_ItemsControl.Init();
         // The track stands still until the countdown ends.
         m_ItemsControl.IsPlaying = false;
@@ -142,6 +147,7 @@ public class GameControl : MonoBehaviour
         {
             GameManager.Instance.StartAirplane();
         }
+        gameObject.SetActive(false);
     }
 
     private void StartPlay()
@@ -206,6 +212,7 @@ public class GameControl : MonoBehaviour
         }
         GameLevelData.Instantiate.BreakCount++;
         m_UIControl.m_PlayView.AddGem();
+        GameAddBreakGemControl.Create(m_UIControl.m_PlayView.GemToTrans, 1);
     }
 
     /// <summary>
@@ -221,6 +228,7 @@ public class GameControl : MonoBehaviour
         GameLevelData.Instantiate.BreakCount++;
         m_UIControl.m_PlayView.AddGlod();
         m_UIControl.m_PlayView.UpdateBreakGem(1);
+        GameAddBreakGemControl.Create(m_UIControl.m_PlayView.GemToTrans, 1);
     }
 
     /// <summary>

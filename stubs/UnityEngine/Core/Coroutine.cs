@@ -59,6 +59,7 @@ namespace UnityEngine
     {
         internal enum Wait { Frame, Seconds, EndOfFrame, FixedUpdate, Coroutine }
         internal static readonly List<Coroutine> s_All = new List<Coroutine>();
+        static int s_FixedStep;
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
@@ -101,7 +102,7 @@ namespace UnityEngine
                 {
                     case WaitForSeconds w: c.m_Wait = Wait.Seconds; c.m_Until = Time.s_Time + w.m_Seconds; return;
                     case WaitForEndOfFrame _: c.m_Wait = Wait.EndOfFrame; return;
-                    case WaitForFixedUpdate _: c.m_Wait = Wait.FixedUpdate; return;
+                    case WaitForFixedUpdate _: c.m_Wait = Wait.FixedUpdate; c.m_Frame = s_FixedStep; return;
                     case Coroutine other:
                         if (other.m_Done) continue;
                         c.m_Wait = Wait.Coroutine; c.m_WaitFor = other; return;
@@ -123,6 +124,7 @@ namespace UnityEngine
         internal static void Resume(Wait phase)
         {
             int frame = Time.frameCount;
+            if (phase == Wait.FixedUpdate) s_FixedStep++;
             foreach (var c in s_All.ToArray())
             {
                 if (c.m_Done) continue;
@@ -133,7 +135,7 @@ namespace UnityEngine
                     case Wait.Seconds: ready = phase == Wait.Frame && frame > c.m_Frame && Time.s_Time >= c.m_Until - 1e-9; break;
                     case Wait.Coroutine: ready = phase == Wait.Frame && (c.m_WaitFor == null || c.m_WaitFor.m_Done); break;
                     case Wait.EndOfFrame: ready = phase == Wait.EndOfFrame; break;
-                    default: ready = phase == Wait.FixedUpdate && frame > c.m_Frame; break;
+                    default: ready = phase == Wait.FixedUpdate && s_FixedStep > c.m_Frame; break;
                 }
                 if (ready) Run(c);
             }

@@ -58,12 +58,17 @@ namespace UnityEngine
             return false;
         }
 
-        public static void Step()
+        // input: the frame's touches and clicks, sent after physics as Unity's EventSystem sends them in Update.
+        public static void Step(Action input = null)
         {
             Time.Advance();
             SceneManager.RunPending();
-            Hook(PhysicsStep);
-            Coroutines.Resume(Coroutines.Wait.FixedUpdate);
+            for (int n = Time.FixedSteps(); n > 0; n--)
+            {
+                Hook(PhysicsStep);
+                Coroutines.Resume(Coroutines.Wait.FixedUpdate);
+            }
+            Hook(input);
             var bs = s_Behaviours.ToArray();
             foreach (var mb in bs) if (!mb.m_Started && Ready(mb)) { mb.m_Started = true; Call(mb, "Start"); }
             foreach (var mb in bs) if (mb.m_Started && Ready(mb)) Call(mb, "Update");

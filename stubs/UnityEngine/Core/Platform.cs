@@ -36,12 +36,23 @@ namespace UnityEngine
             s_UnscaledTime += EngineLoop.FrameTime;
         }
 
+        static double s_FixedAccum;
+
+        // Fixed steps due this frame: as in Unity, one per fixedDeltaTime of scaled time (none while timeScale is 0).
+        internal static int FixedSteps()
+        {
+            s_FixedAccum += deltaTime;
+            int n = (int)Math.Floor((s_FixedAccum + 1e-6) / fixedDeltaTime);
+            s_FixedAccum = Math.Max(0, s_FixedAccum - n * fixedDeltaTime);
+            return n;
+        }
+
         internal static void LevelLoaded() => s_LevelLoadTime = s_Time;
 
         internal static void Reset()
         {
             s_Time = s_UnscaledTime = s_LevelLoadTime = 0;
-            s_TimeScale = 1f; deltaTime = unscaledDeltaTime = 0f; frameCount = 0; fixedDeltaTime = 0.02f;
+            s_TimeScale = 1f; deltaTime = unscaledDeltaTime = 0f; frameCount = 0; fixedDeltaTime = 0.02f; s_FixedAccum = 0;
         }
     }
 

@@ -47,6 +47,8 @@ namespace UnityEngine
                 if (!tGoOn) break;
             }
             EngineLoop.SendApplicationQuit();
+            // As Unity does on quitting, every object is then destroyed (OnDisable, OnDestroy).
+            EngineLoop.DestroySceneObjects(true);
             PlayerPrefs.Save();
             return 0;
         }
@@ -85,9 +87,10 @@ namespace UnityEngine
         {
             var tOut = new StringBuilder();
             tOut.Append("--- frame ").Append(Time.frameCount).Append(", time ").Append(Time.time.ToString("0.00", Inv)).Append(" ---");
+            Dictionary<Transform, string> tNames = ShownNames();
             foreach (GameObject tGo in UIGeometry.DrawOrder())
             {
-                tOut.Append('\n').Append(UIGeometry.PathOf(tGo.transform));
+                tOut.Append('\n').Append(ShownPath(tGo.transform, tNames));
                 foreach (Component tComp in tGo.GetComponents<Component>())
                 {
                     if (tComp is Behaviour tBeh && !tBeh.enabled) continue;
@@ -98,23 +101,67 @@ namespace UnityEngine
                         if (tImage.sprite != null) tOut.Append(" img=").Append(tImage.sprite.name);
                         if (tImage.type == Image.Type.Filled || !(tImage.fillAmount >= 1f)) tOut.Append(" fill=").Append(tImage.fillAmount.ToString("0.00", Inv));
                     }
+                    else if (tComp is Renderer tRenderer && tRenderer.enabled && tRenderer.sharedMaterial != null) tOut.Append(" mat=").Append(tRenderer.sharedMaterial.name);
                 }
             }
             return tOut.ToString();
         }
 
-        // An active object by full hierarchy path; else the most recently created active one whose path ends with "/PATH"
-        // or whose name is PATH.
+        // An active object by full hierarchy path (as show prints it); else the most recently created active one whose path ends
+        // with "/PATH" or whose name is PATH. Failing those, a name in PATH also matches that name + "(Clone)".
         public static GameObject Find(string path)
         {
-            path = path.Trim().Trim('/');
-            var tActive = new List<(GameObject go, string path)>();
+            string[] tWant = path.Trim().Trim('/').Split('/');
+            var tActive = new List<(GameObject go, string[] path)>();
+            Dictionary<Transform, string> tNames = ShownNames();
             IReadOnlyList<GameObject> tAll = EngineLoop.AllGameObjects;
             for (int i = tAll.Count - 1; i >= 0; i--)
-                if (tAll[i] != null && tAll[i].activeInHierarchy) tActive.Add((tAll[i], UIGeometry.PathOf(tAll[i].transform)));
-            foreach (var t in tActive) if (t.path == path) return t.go;
-            foreach (var t in tActive) if (t.path.EndsWith("/" + path, StringComparison.Ordinal) || t.go.name == path) return t.go;
+                if (tAll[i] != null && tAll[i].activeInHierarchy) tActive.Add((tAll[i], ShownPath(tAll[i].transform, tNames).Split('/')));
+            foreach (bool tClone in new[] { false, true })
+            {
+                foreach (var t in tActive) if (t.path.Length == tWant.Length && EndsWith(t.path, tWant, tClone)) return t.go;
+                foreach (var t in tActive) if (t.path.Length > tWant.Length && EndsWith(t.path, tWant, tClone)) return t.go;
+            }
             return null;
+        }
+
+        private static bool EndsWith(string[] path, string[] want, bool clone)
+        {
+            for (int i = 1; i <= want.Length; i++)
+            {
+                string tHave = path[path.Length - i], tWant = want[want.Length - i];
+                int tAt = tWant.EndsWith("]", StringComparison.Ordinal) && tWant.LastIndexOf('[') > 0 ? tWant.LastIndexOf('[') : tWant.Length;
+                if (tHave != tWant && !(clone && tHave == tWant.Insert(tAt, "(Clone)"))) return false;
+            }
+            return true;
+        }
+
+        // Names as show prints them: among active siblings of one name the 2nd and later get "[1]", "[2]"... (roots count as siblings).
+        private static Dictionary<Transform, string> ShownNames()
+        {
+            var tNames = new Dictionary<Transform, string>();
+            AddShownNames(EngineLoop.AllGameObjects.Where(g => g != null && g.transform.parent == null && g != EngineLoop.AssetRoot).Select(g => g.transform), tNames);
+            return tNames;
+        }
+
+        private static void AddShownNames(IEnumerable<Transform> siblings, Dictionary<Transform, string> names)
+        {
+            var tSeen = new Dictionary<string, int>();
+            foreach (Transform t in siblings.ToList())
+            {
+                if (!t.gameObject.activeSelf) continue;
+                tSeen.TryGetValue(t.name, out int tCount);
+                tSeen[t.name] = tCount + 1;
+                names[t] = tCount == 0 ? t.name : t.name + "[" + tCount + "]";
+                AddShownNames(Enumerable.Range(0, t.childCount).Select(t.GetChild), names);
+            }
+        }
+
+        private static string ShownPath(Transform t, Dictionary<Transform, string> names)
+        {
+            string tPath = names.TryGetValue(t, out string tName) ? tName : t.name;
+            for (t = t.parent; t != null; t = t.parent) tPath = (names.TryGetValue(t, out tName) ? tName : t.name) + "/" + tPath;
+            return tPath;
         }
 
         private static void Frame(Action input)
@@ -124,9 +171,8 @@ namespace UnityEngine
                 s_PendingRelease = null;
                 Input.PointerUp(tUp);
             }
-            input?.Invoke();
             string tScene = SceneManagement.SceneManager.GetActiveScene().name;
-            EngineLoop.Step();
+            EngineLoop.Step(input);
             // The screen's stand-in: a newly loaded scene is shown once, as its first frame would appear.
             if (SceneManagement.SceneManager.GetActiveScene().name != tScene) Console.WriteLine(Show());
         }
@@ -210,11 +256,17 @@ namespace UnityEngine
                 if (tGo == null) { Say("tap: no active object " + path); return; }
                 Vector2 tPos = UIGeometry.ScreenPosition(tGo);
                 Input.PointerDown(tPos);
+                s_PendingRelease = tPos;
+                // A handler whose own graphic takes no raycasts is never hit by a finger, as in Unity.
+                if (tGo.GetComponent<Graphic>() is Graphic tLook && !tLook.raycastTarget && ExecuteEvents.GetEventHandler<IPointerClickHandler>(tGo) == tGo)
+                {
+                    Say("tap: " + UIGeometry.PathOf(tGo.transform) + " takes no touches (raycastTarget off)");
+                    return;
+                }
                 PointerEventData tData = PressData(tSystem, tGo, tPos);
                 Press(tData, tGo);
                 if (tData.pointerPress == null) Say("tap: nothing handles a press on " + UIGeometry.PathOf(tGo.transform));
                 Lift(tData, tGo);
-                s_PendingRelease = tPos;
             });
         }
 

@@ -65,6 +65,7 @@ namespace UnityEngine
             {
                 var tRect = tGo.GetComponent<RectTransform>() ?? tGo.AddComponent<RectTransform>();
                 tRect.sizeDelta = (Vector2)Read(tSize, typeof(Vector2), null);
+                if (node.TryGetProperty("pivot", out JsonElement tPivot)) tRect.pivot = (Vector2)Read(tPivot, typeof(Vector2), null);
                 tTrans = tRect;
             }
             if (node.TryGetProperty("tag", out JsonElement tTag)) tGo.tag = tTag.GetString();
@@ -97,13 +98,15 @@ namespace UnityEngine
             return tGo;
         }
 
-        // An object of this prefab (a path from the root, or a name searched depth-first), else a Resources path.
+        // An object of this prefab (a path from the root, or a name searched depth-first), else a Resources path. For a plain
+        // Object field (a persistent call's target) the object's component whose type the last name names, else the object.
         static Object ResolveInPrefab(GameObject root, string name, Type type)
         {
-            bool tLocal = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+            bool tLocal = type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type);
             GameObject tGo = !tLocal ? null : name == root.name ? root : FindPath(root.transform, name) ?? FindDepthFirst(root.transform, name);
             if (tGo == null) return ResolveAsset(name, type);
             if (type == typeof(GameObject)) return tGo;
+            if (type == typeof(Object)) return (Object)tGo.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == name.Split('/').Last()) ?? tGo;
             return tGo.GetComponent(type);
         }
 

@@ -41,12 +41,12 @@ namespace UnityEngine
             return cam != null ? (Vector2)cam.WorldToScreenPoint(worldPoint) : (Vector2)worldPoint;
         }
 
-        // The rect is centred on the object's world position (pivot 0.5) and measures sizeDelta times the lossy scale;
+        // The rect lies around the object's world position as its pivot says and measures sizeDelta times the lossy scale;
         // the camera maps one world unit to one pixel, so only the centre goes through it.
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
             if (rect == null) return false;
-            Vector2 tCentre = WorldToScreenPoint(cam, rect.position);
+            Vector2 tCentre = WorldToScreenPoint(cam, rect.TransformPoint(rect.rect.center));
             Vector3 tScale = UIGeometry.LossyScale(rect);
             float tHalfW = Mathf.Abs(rect.sizeDelta.x * tScale.x) / 2f, tHalfH = Mathf.Abs(rect.sizeDelta.y * tScale.y) / 2f;
             return Mathf.Abs(screenPoint.x - tCentre.x) <= tHalfW && Mathf.Abs(screenPoint.y - tCentre.y) <= tHalfH;
@@ -88,9 +88,11 @@ namespace UnityEngine.UI
             return Camera.main;
         }
 
+        // The centre of the object's rect (its position when it has none).
         public static Vector2 ScreenPosition(GameObject go)
         {
-            return RectTransformUtility.WorldToScreenPoint(EventCamera(go), go.transform.position);
+            Vector3 tCentre = go.transform is RectTransform tRect ? tRect.TransformPoint(tRect.rect.center) : go.transform.position;
+            return RectTransformUtility.WorldToScreenPoint(EventCamera(go), tCentre);
         }
 
         public static Vector3 LossyScale(Transform t)

@@ -1,10 +1,30 @@
-// Stand-in for the Unity engine (UnityEngine.UI): LayoutGroup, GridLayoutGroup (settings only; children are not moved) and ScrollRect (a drag moves the content).
+// Stand-in for the Unity engine (UnityEngine.UI, UnityEngine): LayoutGroup, GridLayoutGroup (lays out its active children each frame,
+// from the upper left, row by row), RectOffset and ScrollRect (a drag moves the content).
+using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public abstract class LayoutGroup : UIBehaviour { }
+    public abstract class LayoutGroup : UIBehaviour
+    {
+        [SerializeField] private RectOffset m_Padding = new RectOffset();
+
+        public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
+
+        // Unity lays out before drawing, after the scripts' LateUpdate; the next tap sees it either way.
+        private void LateUpdate() { SetLayout(); }
+
+        protected abstract void SetLayout();
+
+        protected List<RectTransform> ActiveChildren()
+        {
+            var tList = new List<RectTransform>();
+            for (int i = 0; i < transform.childCount; i++)
+                if (transform.GetChild(i) is RectTransform tChild && tChild.gameObject.activeSelf) tList.Add(tChild);
+            return tList;
+        }
+    }
 
     public class GridLayoutGroup : LayoutGroup
     {
@@ -13,6 +33,26 @@ namespace UnityEngine.UI
 
         public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
         public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
+
+        // As many cells across as the width holds (at least one), starting at the padded upper-left corner; each child
+        // gets the cell's size, its pivot placed in the cell.
+        protected override void SetLayout()
+        {
+            if (!(transform is RectTransform tSelf)) return;
+            Rect tRect = tSelf.rect;
+            RectOffset tPad = padding ?? new RectOffset();
+            float tStepX = m_CellSize.x + m_Spacing.x, tStepY = m_CellSize.y + m_Spacing.y;
+            int tAcross = tStepX <= 0 ? int.MaxValue : Mathf.Max(1, Mathf.FloorToInt((tRect.width - tPad.horizontal + m_Spacing.x + 0.001f) / tStepX));
+            List<RectTransform> tChildren = ActiveChildren();
+            for (int i = 0; i < tChildren.Count; i++)
+            {
+                RectTransform tChild = tChildren[i];
+                tChild.sizeDelta = m_CellSize;
+                float tX = tRect.xMin + tPad.left + tStepX * (i % tAcross) + m_CellSize.x * tChild.pivot.x;
+                float tY = tRect.yMax - tPad.top - tStepY * (i / tAcross) - m_CellSize.y * (1f - tChild.pivot.y);
+                tChild.localPosition = new Vector3(tX, tY, tChild.localPosition.z);
+            }
+        }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -40,5 +80,27 @@ namespace UnityEngine.UI
         }
 
         public virtual void OnEndDrag(PointerEventData eventData) { }
+    }
+}
+
+namespace UnityEngine
+{
+    [System.Serializable]
+    public class RectOffset
+    {
+        [SerializeField] private int m_Left;
+        [SerializeField] private int m_Right;
+        [SerializeField] private int m_Top;
+        [SerializeField] private int m_Bottom;
+
+        public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { m_Left = left; m_Right = right; m_Top = top; m_Bottom = bottom; }
+
+        public int left { get { return m_Left; } set { m_Left = value; } }
+        public int right { get { return m_Right; } set { m_Right = value; } }
+        public int top { get { return m_Top; } set { m_Top = value; } }
+        public int bottom { get { return m_Bottom; } set { m_Bottom = value; } }
+        public int horizontal { get { return m_Left + m_Right; } }
+        public int vertical { get { return m_Top + m_Bottom; } }
     }
 }
