@@ -5,12 +5,12 @@ public class AdsItemData
 {
     //广告位标识
     public string rvItemId;
-    //奖励数量
-    public int rewardCount;
 
+    /// <summary>
+    /// pRewardCount: the reward is given by the requester itself, so the request does not keep it.
+    /// </summary>
     public AdsItemData(string pRvItemId, int pRewardCount = 1)
     {
         rvItemId = pRvItemId;
-        rewardCount = pRewardCount;
     }
 }

@@ -61,7 +61,7 @@ public class GameData
     //-------------- 商店
     public bool resetPopupPos { get; set; }
     /// <summary>
-    /// Ids of price-locked items unlocked in this session; nothing is bought here, so it stays empty.
+    /// Ids of price-locked items that count as unlocked (NorsalixLockStateHelper); nothing adds to it.
     /// </summary>
     public List<string> tempUnlockedList { get; set; } = new List<string>();
     public Dictionary<string, object> GetStoreProductsDic { get; } = new Dictionary<string, object>();

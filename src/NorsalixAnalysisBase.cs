@@ -9,7 +9,6 @@ namespace NorsalixAnalysis
     {
         void InitAnalysis();
         void SendEvent(string pKey, bool pLog);
-        void SendEventByValue(string pKey, string pValue, bool pLog);
         void SendEventByDic(string pKey, Dictionary<string, string> pDic, bool pLog);
         void EndAnalysis();
     }

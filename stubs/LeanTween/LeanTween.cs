@@ -5,15 +5,12 @@ using UnityEngine;
 
 public enum LeanTweenType
 {
-    notUsed, linear, easeOutQuad, easeInQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic, easeInQuart, easeOutQuart,
-    easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint, easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo,
-    easeInOutExpo, easeInCirc, easeOutCirc, easeInOutCirc, easeInBounce, easeOutBounce, easeInOutBounce, easeInBack, easeOutBack,
-    easeInOutBack, easeInElastic, easeOutElastic, easeInOutElastic, easeSpring, easeShake, punch, once, clamp, pingPong, animationCurve
+    linear, easeOutQuad, easeInQuad, easeInBounce, easeOutBounce, easeInBack, easeOutBack
 }
 
 public class LTDescr
 {
-    internal enum Kind { Move, MoveLocal, MoveLocalX, MoveLocalY, MoveLocalZ, Scale, ScaleX, ScaleY, ScaleZ, RotateZ, Value, Call }
+    internal enum Kind { Move, MoveLocal, MoveLocalX, MoveLocalY, Scale, ScaleX, RotateZ, Value, Call }
 
     private static int s_NextId;
 
@@ -46,7 +43,6 @@ public class LTDescr
     public LTDescr setEaseOutBack() { return setEase(LeanTweenType.easeOutBack); }
     public LTDescr setIgnoreTimeScale(bool useUnScaledTime) { ignoreTimeScale = useUnScaledTime; return this; }
     public LTDescr setLoopPingPong() { loops = -1; return this; }
-    public LTDescr setLoopPingPong(int loops) { this.loops = loops < 0 ? -1 : loops * 2; return this; }
     public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
     public LTDescr setOnUpdate(Action<float> onUpdate) { this.onUpdate = onUpdate; return this; }
 
@@ -59,8 +55,8 @@ public class LTDescr
         switch (kind)
         {
             case Kind.Move: from = t.position; break;
-            case Kind.MoveLocal: case Kind.MoveLocalX: case Kind.MoveLocalY: case Kind.MoveLocalZ: from = t.localPosition; break;
-            case Kind.Scale: case Kind.ScaleX: case Kind.ScaleY: case Kind.ScaleZ: from = t.localScale; break;
+            case Kind.MoveLocal: case Kind.MoveLocalX: case Kind.MoveLocalY: from = t.localPosition; break;
+            case Kind.Scale: case Kind.ScaleX: from = t.localScale; break;
             case Kind.RotateZ:
                 from.x = t.localEulerAngles.z;
                 to.x = ClosestRotation(from.x, to.x);
@@ -88,11 +84,8 @@ public class LTDescr
             case Kind.MoveLocal: t.localPosition = v; break;
             case Kind.MoveLocalX: p = t.localPosition; p.x = v.x; t.localPosition = p; break;
             case Kind.MoveLocalY: p = t.localPosition; p.y = v.y; t.localPosition = p; break;
-            case Kind.MoveLocalZ: p = t.localPosition; p.z = v.z; t.localPosition = p; break;
             case Kind.Scale: t.localScale = v; break;
             case Kind.ScaleX: p = t.localScale; p.x = v.x; t.localScale = p; break;
-            case Kind.ScaleY: p = t.localScale; p.y = v.y; t.localScale = p; break;
-            case Kind.ScaleZ: p = t.localScale; p.z = v.z; t.localScale = p; break;
             case Kind.RotateZ: p = t.localEulerAngles; p.z = v.x; t.localEulerAngles = p; break;
         }
         if (onUpdate != null && kind != Kind.Call) onUpdate(kind == Kind.Value ? v.x : e);
@@ -114,11 +107,8 @@ public static class LeanTween
     public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time) { return Add(LTDescr.Kind.MoveLocal, gameObject, to, time); }
     public static LTDescr moveLocalX(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.MoveLocalX, gameObject, new Vector3(to, 0, 0), time); }
     public static LTDescr moveLocalY(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.MoveLocalY, gameObject, new Vector3(0, to, 0), time); }
-    public static LTDescr moveLocalZ(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.MoveLocalZ, gameObject, new Vector3(0, 0, to), time); }
     public static LTDescr scale(GameObject gameObject, Vector3 to, float time) { return Add(LTDescr.Kind.Scale, gameObject, to, time); }
     public static LTDescr scaleX(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.ScaleX, gameObject, new Vector3(to, 0, 0), time); }
-    public static LTDescr scaleY(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.ScaleY, gameObject, new Vector3(0, to, 0), time); }
-    public static LTDescr scaleZ(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.ScaleZ, gameObject, new Vector3(0, 0, to), time); }
     public static LTDescr rotateZ(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.RotateZ, gameObject, new Vector3(to, 0, 0), time); }
 
     public static LTDescr value(GameObject gameObject, float from, float to, float time)
@@ -198,33 +188,10 @@ public static class LeanTween
         {
             case LeanTweenType.easeInQuad: return t * t;
             case LeanTweenType.easeOutQuad: return -t * (t - 2f);
-            case LeanTweenType.easeInOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-            case LeanTweenType.easeInCubic: return t * t * t;
-            case LeanTweenType.easeOutCubic: t -= 1f; return t * t * t + 1f;
-            case LeanTweenType.easeInOutCubic: return t < 0.5f ? 4f * t * t * t : (t - 1f) * (2f * t - 2f) * (2f * t - 2f) + 1f;
-            case LeanTweenType.easeInSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-            case LeanTweenType.easeOutSine: return Mathf.Sin(t * Mathf.PI / 2f);
-            case LeanTweenType.easeInOutSine: return -0.5f * (Mathf.Cos(Mathf.PI * t) - 1f);
             case LeanTweenType.easeInBack: return t * t * ((s + 1f) * t - s);
             case LeanTweenType.easeOutBack: t -= 1f; return t * t * ((s + 1f) * t + s) + 1f;
-            case LeanTweenType.easeInOutBack:
-                {
-                    float s2 = s * 1.525f;
-                    t *= 2f;
-                    if (t < 1f) return 0.5f * (t * t * ((s2 + 1f) * t - s2));
-                    t -= 2f;
-                    return 0.5f * (t * t * ((s2 + 1f) * t + s2) + 2f);
-                }
             case LeanTweenType.easeOutBounce: return Bounce(t);
             case LeanTweenType.easeInBounce: return 1f - Bounce(1f - t);
-            case LeanTweenType.easeInOutBounce: return t < 0.5f ? (1f - Bounce(1f - 2f * t)) / 2f : (1f + Bounce(2f * t - 1f)) / 2f;
-            case LeanTweenType.easeOutElastic:
-                if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-                return Mathf.Pow(2f, -10f * t) * Mathf.Sin((t - 0.075f) * (2f * Mathf.PI) / 0.3f) + 1f;
-            case LeanTweenType.easeInElastic:
-                if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-                t -= 1f;
-                return -(Mathf.Pow(2f, 10f * t) * Mathf.Sin((t - 0.075f) * (2f * Mathf.PI) / 0.3f));
             default: return t;
         }
     }

@@ -15,17 +15,14 @@ public static class TalkingDataPlugin
     }
 
     public static readonly List<Record> Records = new List<Record>();
-    public static bool LogEnabled;
-    public static bool ExceptionReportEnabled;
 
+    // Every record is printed and no crash report is sent, so these settings change nothing.
     public static void SetLogEnabled(bool enable)
     {
-        LogEnabled = enable;
     }
 
     public static void SetExceptionReportEnabled(bool enable)
     {
-        ExceptionReportEnabled = enable;
     }
 
     public static void SessionStarted(string appKey, string channelId)

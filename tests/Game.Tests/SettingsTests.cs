@@ -186,4 +186,18 @@ public class SettingsTests
         if (!process.WaitForExit(120000)) { process.Kill(true); throw new TimeoutException(string.Join(" | ", lines)); }
         return (process.ExitCode, output.Result + error.Result);
     }
+
+    [Fact]
+    public void EditorDebugPopupSetsTheLevelTypedInItsFieldAndRefusesText()
+    {
+        string save = BoardSave();
+        var (_, output) = GameRun.RunWith(save, Editor, "wait 4", "tap DebugBtn", "wait 0.5", "type LevelInput abc", "show",
+            "type LevelInput 7", "tap CloseBtn", "wait 0.5", "show", "quit");
+        string[] screens = output.Split("--- frame");
+        Assert.Contains("GameTipPopup(Clone) text=\"请检查输入的值！\"", screens[^2]);
+        Assert.Contains("Board/PlayBtn/Txt text=\"第 2 关\"", screens[^2]);
+        Assert.Contains("Board/PlayBtn/Txt text=\"第 7 关\"", screens[^1]);
+        Assert.DoesNotContain("GameDebugPopup", screens[^1]);
+        Assert.Equal(7, GameRun.Int(save, "CurLevelKey"));
+    }
 }

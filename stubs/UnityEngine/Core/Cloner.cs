@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         static readonly Assembly s_Engine = typeof(Object).Assembly;
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
-        static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 
         internal static object New(Type t)
         {
@@ -21,25 +20,6 @@ namespace UnityEngine
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             }
             return RuntimeHelpers.GetUninitializedObject(t);
-        }
-
-        internal static Type FindType(string name)
-        {
-            if (string.IsNullOrEmpty(name)) return null;
-            if (s_Types.TryGetValue(name, out var found)) return found;
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                found = asm.GetType(name, false);
-                if (found == null)
-                {
-                    Type[] types;
-                    try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, x => x != null); }
-                    found = Array.Find(types, x => x.Name == name);
-                }
-                if (found != null) break;
-            }
-            s_Types[name] = found;
-            return found;
         }
 
         internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)

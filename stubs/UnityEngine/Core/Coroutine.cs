@@ -10,8 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
-        internal string m_MethodName;
         internal readonly List<IEnumerator> m_Stack = new List<IEnumerator>();
         internal bool m_Done;
         internal Coroutines.Wait m_Wait;
@@ -61,7 +59,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> s_All = new List<Coroutine>();
         static int s_FixedStep;
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
             if (!owner || !owner.gameObject.activeInHierarchy)
@@ -69,7 +67,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{(owner ? owner.name : "null")}' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+            var c = new Coroutine { m_Owner = owner };
             c.m_Stack.Add(routine);
             s_All.Add(c);
             Run(c);
@@ -77,7 +75,6 @@ namespace UnityEngine
         }
 
         internal static void Stop(Coroutine c) { c.m_Done = true; }
-        internal static void StopWhere(Predicate<Coroutine> match) { foreach (var c in s_All) if (!c.m_Done && match(c)) c.m_Done = true; }
         internal static void StopOwner(MonoBehaviour mb) { foreach (var c in s_All) if (ReferenceEquals(c.m_Owner, mb)) c.m_Done = true; }
 
         static void Run(Coroutine c)
@@ -156,8 +153,6 @@ namespace UnityEngine
         {
             foreach (var t in s_All) if (ReferenceEquals(t.Owner, owner) && (method == null || t.Method == method)) t.Done = true;
         }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            s_All.Exists(t => !t.Done && ReferenceEquals(t.Owner, owner) && (method == null || t.Method == method));
         internal static void Clear() => s_All.Clear();
 
         internal static void Step()

@@ -31,7 +31,7 @@ namespace UnityEngine
             {
                 if (!s_AssetRoot)
                 {
-                    s_AssetRoot = new GameObject("AssetRoot") { hideFlags = HideFlags.HideAndDontSave };
+                    s_AssetRoot = new GameObject("AssetRoot");
                     s_AssetRoot.m_ActiveSelf = false;
                     s_AssetRoot.m_DontDestroyOnLoad = true;
                     if (s_Building) { s_BuildList.Remove(s_AssetRoot); s_BuildSet.Remove(s_AssetRoot); }
@@ -297,17 +297,11 @@ namespace UnityEngine
             try
             {
                 object r = mi.Invoke(target, args.Length == 0 ? null : args);
-                if (r is IEnumerator e && target is MonoBehaviour mb) Coroutines.Start(mb, e, method);
+                if (r is IEnumerator e && target is MonoBehaviour mb) Coroutines.Start(mb, e);
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
             catch (ArgumentException ex) { Debug.LogException(ex); }
             return true;
-        }
-
-        internal static bool CallWithOptionalArg(MonoBehaviour mb, string method, object value)
-        {
-            if (value != null && FindMethod(mb.GetType(), method, 1) != null) return Call(mb, method, value);
-            return Call(mb, method) || Call(mb, method, new object[] { value });
         }
 
         // Calls the named method on every enabled MonoBehaviour of go, if go is active in the hierarchy.

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
@@ -72,8 +70,7 @@ namespace UnityEngine
             }
             if (withRequired)
                 foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                    foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                        if (req != null && GetComponent(req) == null) AddComponentInternal(req, true);
+                    if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponentInternal(rc.m_Type0, true);
             var c = (Component)Cloner.New(type);
             c.m_GameObject = this;
             m_Components.Add(c);
@@ -97,10 +94,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in m_Components) if (c is T t && c) return t; return default; }
         public Component GetComponent(Type type) { foreach (var c in m_Components) if (type.IsInstanceOfType(c) && c) return c; return null; }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() { var r = new List<T>(); GetComponents(r); return r.ToArray(); }
         public void GetComponents<T>(List<T> results) { results.Clear(); foreach (var c in m_Components) if (c is T t && c) results.Add(t); }
-        public Component[] GetComponents(Type type) => m_Components.FindAll(c => type.IsInstanceOfType(c) && c).ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -108,19 +103,8 @@ namespace UnityEngine
             var r = new List<T>(); Collect(m_Transform, includeInactive, r, true);
             return r.Count > 0 ? r[0] : default;
         }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            var r = new List<Component>(); Collect(m_Transform, includeInactive, r, true);
-            return r.Find(type.IsInstanceOfType);
-        }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) { var r = new List<T>(); Collect(m_Transform, includeInactive, r, false); return r.ToArray(); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); Collect(m_Transform, includeInactive, results, false); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var r = new List<Component>(); Collect(m_Transform, includeInactive, r, false);
-            return r.FindAll(type.IsInstanceOfType).ToArray();
-        }
 
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive)
@@ -132,16 +116,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default;
-        }
-        public Component GetComponentInParent(Type type, bool includeInactive = false)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.m_GameObject.ActiveForSearch) continue;
-                var c = t.m_GameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
         }
 
         // Active in its own hierarchy; prefab templates under the asset root count from their own root, as Unity's prefab assets do.
@@ -168,36 +142,11 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            if (!activeInHierarchy) return;
-            bool any = false;
-            foreach (var c in m_Components.ToArray())
-                if (c is MonoBehaviour mb && mb) any |= EngineLoop.CallWithOptionalArg(mb, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver!");
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (var go in EngineLoop.AllGameObjects)
-                if (go.activeInHierarchy && (name.Contains('/') ? go.transform.GetPath() == name.TrimStart('/') : go.name == name))
-                    return go;
-            return null;
-        }
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (var go in EngineLoop.AllGameObjects) if (go.activeInHierarchy && go.m_Tag == tag) return go;
             return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var r = new List<GameObject>();
-            foreach (var go in EngineLoop.AllGameObjects) if (go.activeInHierarchy && go.m_Tag == tag) r.Add(go);
-            return r.ToArray();
         }
     }
 }

@@ -6,25 +6,15 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double s_Time, s_UnscaledTime, s_LevelLoadTime;
+        internal static double s_Time, s_UnscaledTime;
         static float s_TimeScale = 1f;
 
         public static float time => (float)s_Time;
-        public static double timeAsDouble => s_Time;
         public static float unscaledTime => (float)s_UnscaledTime;
-        public static double unscaledTimeAsDouble => s_UnscaledTime;
-        public static float realtimeSinceStartup => (float)s_UnscaledTime;
-        public static double realtimeSinceStartupAsDouble => s_UnscaledTime;
-        public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float fixedTime => (float)s_Time;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static int frameCount { get; private set; }
-        public static bool inFixedTimeStep => false;
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = Math.Max(0f, value); }
 
         internal static void Advance()
@@ -47,19 +37,15 @@ namespace UnityEngine
             return n;
         }
 
-        internal static void LevelLoaded() => s_LevelLoadTime = s_Time;
-
         internal static void Reset()
         {
-            s_Time = s_UnscaledTime = s_LevelLoadTime = 0;
+            s_Time = s_UnscaledTime = 0;
             s_TimeScale = 1f; deltaTime = unscaledDeltaTime = 0f; frameCount = 0; fixedDeltaTime = 0.02f; s_FixedAccum = 0;
         }
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
-
         static void Write(string prefix, object message)
         {
             string s = message == null ? "Null" : message.ToString();
@@ -67,15 +53,8 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
-        public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
-        public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
-        public static void LogException(Exception exception, Object context) => LogException(exception);
         public static void LogException(Exception e)
         {
             string where = "";
@@ -86,14 +65,11 @@ namespace UnityEngine
             }
             Write("Exception: ", $"{e?.GetType().Name}: {e?.Message}{where}");
         }
-        public static void Assert(bool condition) { if (!condition) Write("Assertion failed", ""); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed: ", message); }
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17,
+        Android = 11,
     }
 
     public static class Application
@@ -114,13 +90,9 @@ namespace UnityEngine
         public static bool isEditor => Environment.GetEnvironmentVariable("GAME_EDITOR") == "1";
         public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static string version => "1.0";
-        public static string identifier => "com.example.game";
-        public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url) => Console.Out.WriteLine("OpenURL: " + url);
         public static void Quit() => EngineLoop.QuitRequested = true;
-        public static void Quit(int exitCode) => EngineLoop.QuitRequested = true;
     }
 
     public static class Screen

@@ -63,6 +63,7 @@ namespace UnityEngine
             {
                 case "tap" when a.Count >= 2: Tap(string.Join(" ", a.Skip(1))); break;
                 case "drag" when a.Count >= 3: Drag(a.Skip(1).ToList()); break;
+                case "type" when a.Count >= 3: TypeText(a[1], string.Join(" ", a.Skip(2))); break;
                 case "hold" when a.Count == 1: Frame(Hold); break;
                 case "release" when a.Count == 1: Frame(Release); break;
                 case "key" when a.Count == 2 && Enum.TryParse(a[1], true, out KeyCode tKey) && !int.TryParse(a[1], out _): Frame(() => Input.PressKey(tKey)); break;
@@ -267,6 +268,24 @@ namespace UnityEngine
                 Press(tData, tGo);
                 if (tData.pointerPress == null) Say("tap: nothing handles a press on " + UIGeometry.PathOf(tGo.transform));
                 Lift(tData, tGo);
+            });
+        }
+
+        // A finger taps the input field, types the text on the on-screen keyboard and confirms it: the field ends its edit.
+        private static void TypeText(string path, string text)
+        {
+            Frame(() =>
+            {
+                if (CurrentOrSay("type " + path) == null) return;
+                GameObject tGo = Find(path);
+                InputField tInput = tGo != null ? tGo.GetComponentInParent<InputField>() : null;
+                if (tInput == null) { Say("type: no active input field " + path); return; }
+                Vector2 tPos = UIGeometry.ScreenPosition(tGo);
+                Input.PointerDown(tPos);
+                s_PendingRelease = tPos;
+                if (!tInput.IsActive() || !tInput.IsInteractable()) { Say("type: " + UIGeometry.PathOf(tInput.transform) + " takes no input"); return; }
+                tInput.text = text;
+                tInput.onEndEdit.Invoke(tInput.text);
             });
         }
 

@@ -16,14 +16,10 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-        public float distance;
-        public int index;
         public int depth;
         public int sortingOrder;
         public Vector3 worldPosition;
         public Vector2 screenPosition;
-        public bool isValid { get { return gameObject != null; } }
-        public void Clear() { this = default; }
         public override string ToString() { return "Name: " + gameObject; }
     }
 
@@ -76,7 +72,6 @@ namespace UnityEngine.EventSystems
                 }
             }
             tHits.Sort((a, b) => a.sortingOrder != b.sortingOrder ? b.sortingOrder.CompareTo(a.sortingOrder) : b.depth.CompareTo(a.depth));
-            for (int i = 0; i < tHits.Count; i++) { RaycastResult r = tHits[i]; r.index = i; tHits[i] = r; }
             return tHits;
         }
     }

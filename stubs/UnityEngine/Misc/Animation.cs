@@ -1,20 +1,14 @@
-// Stand-in for the Unity engine (UnityEngine): Animator (current state by name, optional timed state flow), AnimatorStateInfo, AnimationCurve, Keyframe, RuntimeAnimatorController, AnimationClip.
+// Stand-in for the Unity engine (UnityEngine): Animator (current state by name, optional timed state flow), AnimatorStateInfo, AnimationCurve, Keyframe, RuntimeAnimatorController.
 using System;
 
 namespace UnityEngine
 {
     public class RuntimeAnimatorController : Object { }
 
-    public class AnimationClip : Object
-    {
-        public float length { get; set; }
-    }
-
     public struct AnimatorStateInfo
     {
         private readonly string m_Name;
-        public AnimatorStateInfo(string name, float normalizedTime) { m_Name = name ?? ""; this.normalizedTime = normalizedTime; }
-        public float normalizedTime { get; }
+        public AnimatorStateInfo(string name) { m_Name = name ?? ""; }
         public bool IsName(string name) { return name == m_Name || name == "Base Layer." + m_Name; }
     }
 
@@ -27,7 +21,6 @@ namespace UnityEngine
         private float m_EnterTime;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public float speed { get; set; } = 1f;
         public string[] stateFlow { get { return m_StateFlow; } set { m_StateFlow = value; } }
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
@@ -56,17 +49,12 @@ namespace UnityEngine
                 m_State = tNext;
                 m_EnterTime += tAfter;
             }
-            return new AnimatorStateInfo(m_State, 0f);
+            return new AnimatorStateInfo(m_State);
         }
     }
 
     public struct Keyframe
     {
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-        }
         public float time { get; set; }
         public float value { get; set; }
         public float inTangent { get; set; }
@@ -79,20 +67,6 @@ namespace UnityEngine
         [SerializeField] private Keyframe[] m_Keys = new Keyframe[0];
 
         public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])m_Keys.Clone(); }
-            set { m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
-        }
-        public int length { get { return m_Keys.Length; } }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float tSlope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tSlope), new Keyframe(timeEnd, valueEnd, tSlope, 0f));
-        }
 
         // Cubic Hermite between the neighbouring keys, clamped outside the first and last key.
         public float Evaluate(float time)

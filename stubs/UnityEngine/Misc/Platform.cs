@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine, UnityEngine.Diagnostics): Handheld, AndroidJavaObject/AndroidJavaClass (calls are logged; there is no Java here), WWW (local files only), Utils.ForceCrash.
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.Diagnostics): AndroidJavaObject/AndroidJavaClass (calls are logged; there is no Java here), WWW (local files only), Utils.ForceCrash.
 using System;
 using System.Collections;
 using System.IO;
@@ -6,11 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public static class Handheld
-    {
-        public static void Vibrate() { Debug.Log("Handheld.Vibrate"); }
-    }
-
     public class AndroidJavaObject : IDisposable
     {
         private readonly string m_ClassName;
@@ -23,8 +18,6 @@ namespace UnityEngine
         protected AndroidJavaObject(string className, bool silent) { m_ClassName = className; }
 
         public void Call(string methodName, params object[] args) { Log(methodName, args); }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) { Log(methodName, args); return Stand<ReturnType>(); }
-        public void CallStatic(string methodName, params object[] args) { Log(methodName, args); }
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { Log(methodName, args); return Stand<ReturnType>(); }
         public void Dispose() { }
 
@@ -52,7 +45,6 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 string tPath = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? url.Substring(7) : url;
@@ -63,12 +55,8 @@ namespace UnityEngine
             if (bytes == null) bytes = new byte[0];
         }
 
-        public string url { get; }
         public byte[] bytes { get; }
         public string error { get; }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
 
         public object Current { get { return null; } }
         public bool MoveNext() { return false; }
@@ -79,7 +67,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Diagnostics
 {
-    public enum ForcedCrashCategory { AccessViolation = 0, FatalError = 1, Abort = 2, PureVirtualFunction = 3, MonoAbort = 4 }
+    public enum ForcedCrashCategory { AccessViolation = 0, FatalError = 1, Abort = 2, PureVirtualFunction = 3 }
 
     public static class Utils
     {

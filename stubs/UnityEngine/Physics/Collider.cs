@@ -22,18 +22,6 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds
-        {
-            get
-            {
-                OrientedBox b = WorldBox();
-                var tExt = new float[3];
-                for (int j = 0; j < 3; j++)
-                    for (int i = 0; i < 3; i++) tExt[j] += Math.Abs(b.Axis[i][j]) * b.Half[i];
-                return new Bounds(b.Center.V(), new Vector3(tExt[0] * 2, tExt[1] * 2, tExt[2] * 2));
-            }
-        }
-
         internal abstract OrientedBox WorldBox();
     }
 
@@ -67,7 +55,6 @@ namespace UnityEngine
         public Vector3 V() => new Vector3(X, Y, Z);
         public float this[int i] => i == 0 ? X : i == 1 ? Y : Z;
         public float Length => MathF.Sqrt(X * X + Y * Y + Z * Z);
-        public static V3 operator +(V3 a, V3 b) => new V3(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static V3 operator -(V3 a, V3 b) => new V3(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
         public static V3 operator *(V3 a, float s) => new V3(a.X * s, a.Y * s, a.Z * s);
         public static float Dot(V3 a, V3 b) => a.X * b.X + a.Y * b.Y + a.Z * b.Z;

@@ -8,11 +8,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; set; }
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public class Collision
@@ -21,9 +17,6 @@ namespace UnityEngine
 
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public Vector3 relativeVelocity => Vector3.zero;
     }
 
     public static class Physics
@@ -83,8 +76,6 @@ namespace UnityEngine
             if (tBody != null && tBody.gameObject != tGo) EngineLoop.SendMessage(tBody.gameObject, tMethod, tArg);
         }
 
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Linecast(start, end, out _, layerMask);
-
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = default;
@@ -93,11 +84,9 @@ namespace UnityEngine
             foreach (Collider tCol in ActiveColliders(layerMask))
             {
                 OrientedBox tBox = tCol.WorldBox();
-                if (!tBox.SegmentEnter(tA, tB, out float tEnter, out int tAxis) || tEnter >= tBest) continue;
+                if (!tBox.SegmentEnter(tA, tB, out float tEnter, out _) || tEnter >= tBest) continue;
                 tBest = tEnter;
-                V3 tPoint = tA + (tB - tA) * tEnter;
-                float tSide = V3.Dot(tBox.Axis[tAxis], tB - tA) > 0 ? -1f : 1f;
-                hitInfo = new RaycastHit { collider = tCol, point = tPoint.V(), normal = (tBox.Axis[tAxis] * tSide).V(), distance = (tB - tA).Length * tEnter };
+                hitInfo = new RaycastHit { collider = tCol };
             }
             return hitInfo.collider != null;
         }

@@ -25,15 +25,8 @@ namespace UnityEngine
         public Color color { get; set; } = new Color(1, 1, 1, 1);
         public Texture mainTexture { get; set; }
 
-        public string[] shaderKeywords
-        {
-            get => m_Keywords.ToArray();
-            set => m_Keywords = new HashSet<string>(value ?? new string[0]);
-        }
-
         public bool IsKeywordEnabled(string keyword) => keyword != null && m_Keywords.Contains(keyword);
         public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
-        public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
     }
 
     public class Shader : Object

@@ -4,7 +4,7 @@ using BigGustave;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
     public abstract class Texture : Object
     {
@@ -23,11 +23,8 @@ namespace UnityEngine
         {
             m_Width = Math.Max(1, width);
             m_Height = Math.Max(1, height);
-            format = textureFormat;
             m_Pixels = new Color[m_Width * m_Height];
         }
-
-        public TextureFormat format { get; private set; }
 
         public Color GetPixel(int x, int y) => m_Pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
 
@@ -35,10 +32,6 @@ namespace UnityEngine
         {
             if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color;
         }
-
-        public Color[] GetPixels() => (Color[])m_Pixels.Clone();
-
-        public void SetPixels(Color[] colors) => Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length));
 
         // Copies the rectangle of the last rendered screen (Camera.ScreenBuffer, rows from the bottom) to (destX, destY).
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public string text => Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF');
 
-        public byte[] bytes => m_Bytes;
-
         public override string ToString() => text;
     }
 }

@@ -1,10 +1,10 @@
-// Stand-in for the Unity engine (UnityEngine, UnityEngine.UI): Canvas, CanvasGroup, CanvasScaler, GraphicRaycaster, RectTransformUtility and the UI geometry the event system and the driver share.
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.UI): Canvas, CanvasGroup, RectTransformUtility and the UI geometry the event system and the driver share.
 using System.Collections.Generic;
 using UnityEngine.UI;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1 }
 
     [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
@@ -18,7 +18,6 @@ namespace UnityEngine
         public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
         public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; } }
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
     }
 
     public class CanvasGroup : Behaviour
@@ -51,29 +50,11 @@ namespace UnityEngine
             float tHalfW = Mathf.Abs(rect.sizeDelta.x * tScale.x) / 2f, tHalfH = Mathf.Abs(rect.sizeDelta.y * tScale.y) / 2f;
             return Mathf.Abs(screenPoint.x - tCentre.x) <= tHalfW && Mathf.Abs(screenPoint.y - tCentre.y) <= tHalfH;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
-        {
-            return RectangleContainsScreenPoint(rect, screenPoint, null);
-        }
     }
 }
 
 namespace UnityEngine.UI
 {
-    public class CanvasScaler : EventSystems.UIBehaviour
-    {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        [SerializeField] private ScaleMode m_UiScaleMode;
-        [SerializeField] private Vector2 m_ReferenceResolution = new Vector2(800, 600);
-        [SerializeField] private float m_MatchWidthOrHeight;
-        public ScaleMode uiScaleMode { get { return m_UiScaleMode; } set { m_UiScaleMode = value; } }
-        public Vector2 referenceResolution { get { return m_ReferenceResolution; } set { m_ReferenceResolution = value; } }
-        public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = value; } }
-    }
-
-    public class GraphicRaycaster : EventSystems.UIBehaviour { }
-
     // Shared by EventSystem.RaycastAll and the Driver.
     internal static class UIGeometry
     {

@@ -64,8 +64,6 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_Inertia = true;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
         public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
         public Vector2 velocity { get; set; }
 
@@ -91,16 +89,11 @@ namespace UnityEngine
         [SerializeField] private int m_Left;
         [SerializeField] private int m_Right;
         [SerializeField] private int m_Top;
-        [SerializeField] private int m_Bottom;
 
         public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { m_Left = left; m_Right = right; m_Top = top; m_Bottom = bottom; }
 
         public int left { get { return m_Left; } set { m_Left = value; } }
-        public int right { get { return m_Right; } set { m_Right = value; } }
         public int top { get { return m_Top; } set { m_Top = value; } }
-        public int bottom { get { return m_Bottom; } set { m_Bottom = value; } }
         public int horizontal { get { return m_Left + m_Right; } }
-        public int vertical { get { return m_Top + m_Bottom; } }
     }
 }

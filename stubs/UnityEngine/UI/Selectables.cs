@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI): Selectable, Button (onClick on a pointer click) and InputField (text only).
+// Stand-in for the Unity engine (UnityEngine.UI): Selectable, Button (onClick on a pointer click) and InputField (text, onEndEdit).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -8,11 +8,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Graphic m_TargetGraphic;
-
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-        public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 
         // Interactable unless switched off here or by a CanvasGroup above (up to one that ignores its parents).
         public virtual bool IsInteractable()
@@ -50,8 +45,13 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string> { }
+
         [SerializeField] private string m_Text = "";
+        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
         public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
     }
 }
