@@ -222,4 +222,41 @@ public class GiftTests
         Assert.Equal("今日剩余次数 20/20", TextOf(GameRun.LastShow(output), "GameCoinFreeGetPopup(Clone)/Panel/RemainTxt"));
         Assert.Equal(20, GameRun.Int(save, "CoinFreeRemainCountKey"));
     }
+
+    [Fact]
+    public void ASuperBoxArrivesWithin185Seconds()
+    {
+        // An empty board has room for the plain boxes of the first three minutes and the super box.
+        string save = PastTutorial(new { CurToolViewLeve1lKey = 0, CurToolViewLeve2lKey = 0 });
+        var (_, output) = GameRun.Run(save, "wait 178", "show", "wait 12", "show", "quit");
+        string[] screens = Screens(output);
+        Assert.DoesNotContain("img=super_box", screens[^2]);
+        Assert.Single(screens[^1].Split('\n'), l => l.Contains("/Gift img=super_box_002"));
+    }
+
+    [Fact]
+    public void TheAirplaneRefusesAGemPurchaseWhenGemsAreShort()
+    {
+        string save = PastTutorial(new { GameGemRecordKey = 50 });
+        var (_, output) = GameRun.Run(save, "wait 25", "tap Airplane", "wait 0.5", "tap BuyBtn", "wait 0.3", "show", "quit");
+        string screen = GameRun.LastShow(output);
+        Assert.Contains("GameTipPopup(Clone) text=\"宝石不足！\"", screen);
+        Assert.Contains("GameAirplanePopup(Clone)/Panel/BuyBtn", screen);
+        Assert.DoesNotContain("SpeedBtn/SpeedObj", screen);
+        Assert.DoesNotContain("Board/Slot0/Icon", screen);
+        Assert.Equal(50, GameRun.Int(save, "GameGemRecordKey"));
+    }
+
+    [Fact]
+    public void AirplaneHammersOnAFullBoardJoinThoseHeldBackInAnEarlierRun()
+    {
+        // Seed 2 rolls the five hammers; the board is full and two hammers wait from an earlier run.
+        string save = PastTutorial(new { CurToolViewLeve0lKey = 1, CurToolViewLeve3lKey = 1, CurToolViewLeve4lKey = 1 },
+            new { SavedGiftHummerKey = "[1,1]" });
+        GameRun.RunWith(save, new Dictionary<string, string> { ["GAME_SEED"] = "2" }, "wait 25", "tap Airplane", "wait 0.5", "tap RvBtn", "wait 1", "quit");
+        Assert.Equal("[1,1,1,1,1,1,1]", GameRun.Str(save, "SavedGiftHummerKey"));
+        var (_, output) = GameRun.Run(save, "wait 4", "drag Slot1 Slot2", "wait 1", "show", "quit");
+        Assert.Contains("Board/Slot1/Icon img=Tool/hammer_01", GameRun.LastShow(output));
+        Assert.Equal("[1,1,1,1,1,1]", GameRun.Str(save, "SavedGiftHummerKey"));
+    }
 }

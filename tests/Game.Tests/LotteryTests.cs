@@ -140,4 +140,16 @@ public class LotteryTests
         Assert.Equal(100 - spins, GameRun.Int(save, "GemTicketKey"));
         if (counts[3] + counts[8] > 0) Assert.Equal(200, GameRun.Int(save, "GlodSpeedSaveKey"));
     }
+
+    [Fact]
+    public void AGoldSpeedPrizeShowsOnTheSpeedButton()
+    {
+        string save = Save();
+        var (_, output) = Play(save, 4, "tap FreeBtn", Spin, "show", "tap OKBtn", "wait 0.5", "show");
+        Assert.Equal("金币产出速度x2，持续120秒", Prize(Shows(output)[^2]));
+        string screen = GameRun.LastShow(output);
+        Assert.Contains("Board/SpeedBtn/SpeedObj/SpeedTxt text=\"速度x200%\"", screen);
+        Assert.Contains("Board/SpeedBtn/SpeedObj/TimeTxt text=\"02:00\"", screen);
+        Assert.Equal(200, GameRun.Int(save, "GlodSpeedSaveKey"));
+    }
 }

@@ -151,6 +151,9 @@ public class MiniGameTests
         Assert.Equal((gems * times).ToString(), Text(s[^2], Win + "Final/Gem/Txt"));
         Assert.DoesNotContain(Win + "ReceiveBtn", s[^2]);
         Assert.Equal(gems * times, GameRun.Int(save, "GameGemRecordKey"));
+        // The gold is multiplied too (the board earns nothing while the mini-game is shown).
+        long gold = long.Parse(GameRun.Str(save, "GameGlodRecordKey")) - 10000;
+        Assert.True(gold > 0 && gold % times == 0);
         Assert.Equal(7, GameRun.Int(save, "CurLevelKey"));
         Assert.Equal("第 7 关", Text(s[^1], "Board/PlayBtn/Txt"));
     }
