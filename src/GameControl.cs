@@ -86,8 +86,6 @@ public class GameControl : MonoBehaviour
     private IEnumerator StartLevel()
     {
         StopPlay();
-        GameData.Instance.Speed = 1;
-        GameData.Instance.IntervalSpeed = 0;
         GameRecordData.Instance.MiniGamePlayTimes++;
         GameAnalysisTool.TrackPlayMiniGameEvent();
 
@@ -95,7 +93,7 @@ public class GameControl : MonoBehaviour
         m_ItemsControl.Init();
         // The track stands still until the countdown ends.
         m_ItemsControl.IsPlaying = false;
-        m_ToolControl.Init(GameData.Instance.TestDebug ? GameData.Instance.DebugToolLevel : GameToolRecordData.Instantiate.CurSelectToolLevel);
+        InitHammer();
 
         GamePlayView tPlayView = m_UIControl.m_PlayView;
         tPlayView.Init(GameLevelData.Instantiate.CurLevelGameGld.type);
@@ -128,11 +126,19 @@ public class GameControl : MonoBehaviour
                 tItem.DeleteObj();
             }
         }
+        InitHammer();
+        yield return StartCoroutine(m_CountDownControl.ShowCountDownEffect());
+        StartPlay();
+    }
+
+    /// <summary>
+    /// A fresh hammer at the lowest speed: the equipped one, or the debug hammer on a test level.
+    /// </summary>
+    private void InitHammer()
+    {
         GameData.Instance.Speed = 1;
         GameData.Instance.IntervalSpeed = 0;
         m_ToolControl.Init(GameData.Instance.TestDebug ? GameData.Instance.DebugToolLevel : GameToolRecordData.Instantiate.CurSelectToolLevel);
-        yield return StartCoroutine(m_CountDownControl.ShowCountDownEffect());
-        StartPlay();
     }
 
     /// <summary>

@@ -207,6 +207,11 @@ namespace UnityEngine
                 s_DestroyQueue.Clear();
                 foreach (var o in batch) DestroyNow(o);
             }
+            Sweep();
+        }
+
+        static void Sweep()
+        {
             s_All.RemoveAll(go => go.m_Destroyed);
             s_Behaviours.RemoveAll(mb => mb.m_Destroyed);
         }
@@ -233,12 +238,7 @@ namespace UnityEngine
             CollectTree(go, tree);
             foreach (var g in tree)
                 foreach (var c in g.m_Components.ToArray())
-                {
-                    if (!(c is MonoBehaviour mb) || mb.m_Destroyed) continue;
-                    Coroutines.StopOwner(mb);
-                    Invokes.Cancel(mb, null);
-                    if (mb.m_Awoken) Call(mb, "OnDestroy");
-                }
+                    if (c is MonoBehaviour mb && !mb.m_Destroyed) TearDown(mb);
             foreach (var g in tree)
             {
                 foreach (var c in g.m_Components) c.m_Destroyed = true;
@@ -246,6 +246,14 @@ namespace UnityEngine
             }
             Transform t = go.transform;
             if (t.m_Parent != null) { t.m_Parent.m_Children.Remove(t); t.m_Parent = null; }
+        }
+
+        // A destroyed behaviour's coroutines and invokes stop, then it gets OnDestroy if it ever woke.
+        static void TearDown(MonoBehaviour mb)
+        {
+            Coroutines.StopOwner(mb);
+            Invokes.Cancel(mb, null);
+            if (mb.m_Awoken) Call(mb, "OnDestroy");
         }
 
         static void CollectTree(GameObject go, List<GameObject> into)
@@ -259,9 +267,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 if (mb.m_EnableCalled) { mb.m_EnableCalled = false; Call(mb, "OnDisable"); }
-                Coroutines.StopOwner(mb);
-                Invokes.Cancel(mb, null);
-                if (mb.m_Awoken) Call(mb, "OnDestroy");
+                TearDown(mb);
             }
             c.m_GameObject.m_Components.Remove(c);
             c.m_Destroyed = true;
@@ -273,8 +279,7 @@ namespace UnityEngine
             foreach (var go in s_All.ToArray())
                 if (!go.m_Destroyed && go.transform.m_Parent == null && go != s_AssetRoot && (includeDontDestroy || !go.m_DontDestroyOnLoad))
                     DestroyNow(go);
-            s_All.RemoveAll(go => go.m_Destroyed);
-            s_Behaviours.RemoveAll(mb => mb.m_Destroyed);
+            Sweep();
         }
 
         internal static MethodInfo FindMethod(Type type, string name, int argc)
