@@ -8,14 +8,6 @@ namespace Game.Tests;
 /// interstitials and the rewarded-video counters.
 public class AdsAnalyticsTests
 {
-    /// A board save past the tutorial whose daily tasks were already shown today.
-    static string BoardSave(object ints = null)
-    {
-        var tInts = new Dictionary<string, int> { ["CurLevelKey"] = 2, ["GamePolicyAgreed"] = 1, ["CurTutorialStepKey"] = 10 };
-        foreach (var p in ints?.GetType().GetProperties() ?? Array.Empty<System.Reflection.PropertyInfo>()) tInts[p.Name] = (int)p.GetValue(ints);
-        return GameRun.NewSave(tInts, new { CurDialyTimeStrSaveKey = DateTime.Today.ToString() });
-    }
-
     static int Count(string text, string part) => text.Split(part).Length - 1;
 
     [Fact]
@@ -45,14 +37,14 @@ public class AdsAnalyticsTests
     [Fact]
     public void EachTrackedActionRecordsOneEvent()
     {
-        string save = BoardSave();
+        string save = GameRun.BoardSave();
         var (_, output) = GameRun.Run(save, "wait 4", "tap BuyBtn", "wait 0.5", "drag Slot1 Slot2", "wait 1.5",
             "tap CoinFreeGetBtn", "wait 0.5", "tap RvBtn", "wait 2", "tap PlayBtn", "wait 1", "quit");
         foreach (string name in new[] { "进入游戏", "第1次进入游戏", "快捷购买成功", "合成锤子", "激励视频播放成功", "进入小游戏界面", "开始第2关小游戏" })
             Assert.Equal(1, Count(output, "TalkingData: event " + name + " "));
         Assert.Contains("TalkingData: event 激励视频播放成功 {当前位置=看视频免费领金币}", output);
 
-        (_, output) = GameRun.Run(BoardSave(new { CurLevelKey = 3 }), "wait 4", "tap PlayBtn", "wait 4.5", "hold", "wait 5.5", "release", "wait 2", "quit");
+        (_, output) = GameRun.Run(GameRun.BoardSave(new { CurLevelKey = 3 }), "wait 4", "tap PlayBtn", "wait 4.5", "hold", "wait 5.5", "release", "wait 2", "quit");
         Assert.Equal(1, Count(output, "TalkingData: event 小游戏第3关失败 "));
         (_, output) = GameRun.Run(GameRun.NewSave(new { GamePolicyAgreed = 1 }), "wait 8", "hold", "wait 25", "quit");
         Assert.Equal(1, Count(output, "TalkingData: event 小游戏第1关胜利 "));
@@ -63,7 +55,7 @@ public class AdsAnalyticsTests
     {
         // The recycle area (bottom bar, y 90 on screen, 140 high) moves up 110 on a 1080x1920 screen when the
         // banner shows, so a hammer dropped at y 240 lands on it only then.
-        string save = BoardSave();
+        string save = GameRun.BoardSave();
         var (_, output) = GameRun.Run(save, "wait 4", "drag Slot1 560,240", "wait 1", "show", "wait 20",
             "drag Slot1 560,240", "wait 1", "show", "quit");
         int last = output.LastIndexOf("--- frame", StringComparison.Ordinal);
@@ -74,7 +66,7 @@ public class AdsAnalyticsTests
         Assert.DoesNotContain("Board/Slot1/Icon", output.Substring(last));
 
         // Before the tutorial's check step no banner is asked for.
-        save = BoardSave(new { CurTutorialStepKey = 4 });
+        save = GameRun.BoardSave(new { CurTutorialStepKey = 4 });
         (_, output) = GameRun.Run(save, "wait 25", "quit");
         Assert.DoesNotContain("Ads: banner shown", output);
     }
@@ -82,7 +74,7 @@ public class AdsAnalyticsTests
     [Fact]
     public void NewBestHammerFromLevelFiveShowsAnInterstitial()
     {
-        string save = BoardSave(new { CurToolMaxLevelKey = 3, CurToolViewLeve1lKey = 3, CurToolViewLeve2lKey = 3, CurToolViewLeve3lKey = 3, CurToolViewLeve4lKey = 3 });
+        string save = GameRun.BoardSave(new { CurToolMaxLevelKey = 3, CurToolViewLeve1lKey = 3, CurToolViewLeve2lKey = 3, CurToolViewLeve3lKey = 3, CurToolViewLeve4lKey = 3 });
         const string Ad = "Ads: full-screen ad 新等级锤子合成 shown";
         var (_, output) = GameRun.Run(save, "wait 4", "drag Slot1 Slot2", "wait 1.5", "show", "tap m_OKBtn", "wait 0.5",
             "drag Slot3 Slot4", "wait 1.5", "show", "drag Slot2 Slot4", "wait 1.5", "show", "tap m_OKBtn", "wait 0.5", "quit");
@@ -101,7 +93,7 @@ public class AdsAnalyticsTests
     [Fact]
     public void EachCompletedVideoRaisesBothVideoCountersAndTheDailyVideoTask()
     {
-        string save = BoardSave();
+        string save = GameRun.BoardSave();
         var (_, output) = GameRun.Run(save, "wait 4", "tap CoinFreeGetBtn", "wait 0.5", "show", "tap RvBtn", "wait 2",
             "tap CoinFreeGetBtn", "wait 0.5", "tap RvBtn", "wait 2", "show", "quit");
         string[] screens = output.Split("--- frame");

@@ -7,22 +7,32 @@ namespace Game.Tests;
 /// Runs the built game as a player would: a fresh process on a save folder, fed typed lines.
 public static class GameRun
 {
-    public static string NewSave(object ints = null, object strings = null)
+    /// A save folder, with prefs.json holding the given keys (anonymous objects or dictionaries) when any are given.
+    public static string NewSave(object ints = null, object strings = null, object floats = null)
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
-        if (ints != null || strings != null)
+        if (ints != null || strings != null || floats != null)
         {
-            var prefs = new JsonObject
-            {
-                ["int"] = JsonSerializer.SerializeToNode(ints ?? new { }),
-                ["float"] = new JsonObject(),
-                ["string"] = JsonSerializer.SerializeToNode(strings ?? new { }),
-            };
+            var prefs = new JsonObject { ["int"] = Merge(ints), ["float"] = Merge(floats), ["string"] = Merge(strings) };
             File.WriteAllText(Path.Combine(dir, "prefs.json"), prefs.ToJsonString());
         }
         return dir;
     }
+
+    /// The keys of anonymous objects or dictionaries as one JSON object, later parts overriding earlier ones.
+    public static JsonObject Merge(params object[] parts)
+    {
+        var merged = new JsonObject();
+        foreach (object part in parts)
+            if (part != null)
+                foreach (var pair in JsonSerializer.SerializeToNode(part).AsObject()) merged[pair.Key] = pair.Value?.DeepClone();
+        return merged;
+    }
+
+    /// A board save past the tutorial whose daily tasks were already shown today.
+    public static string BoardSave(object ints = null) =>
+        NewSave(Merge(new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 10 }, ints), new { CurDialyTimeStrSaveKey = DateTime.Today.ToString() });
 
     public static JsonNode Prefs(string save) => JsonNode.Parse(File.ReadAllText(Path.Combine(save, "prefs.json")));
 

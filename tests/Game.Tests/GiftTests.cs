@@ -10,20 +10,8 @@ public class GiftTests
     /// A save past the tutorial on level 2, with today's task popup already seen; extra keys are added to it.
     private static string PastTutorial(object ints = null, object strings = null, object floats = null)
     {
-        string save = GameRun.NewSave();
-        var intNode = new JsonObject { ["CurLevelKey"] = 2, ["GamePolicyAgreed"] = 1, ["CurTutorialStepKey"] = 5 };
-        var strNode = new JsonObject { ["CurDialyTimeStrSaveKey"] = DateTime.Today.ToString() };
-        foreach (var (node, extra) in new[] { (intNode, ints), (strNode, strings) })
-            if (extra != null)
-                foreach (var pair in System.Text.Json.JsonSerializer.SerializeToNode(extra).AsObject()) node[pair.Key] = pair.Value?.DeepClone();
-        var prefs = new JsonObject
-        {
-            ["int"] = intNode,
-            ["float"] = floats == null ? new JsonObject() : System.Text.Json.JsonSerializer.SerializeToNode(floats),
-            ["string"] = strNode,
-        };
-        File.WriteAllText(Path.Combine(save, "prefs.json"), prefs.ToJsonString());
-        return save;
+        return GameRun.NewSave(GameRun.Merge(new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 5 }, ints),
+            GameRun.Merge(new { CurDialyTimeStrSaveKey = DateTime.Today.ToString() }, strings), floats ?? new { });
     }
 
     /// The show blocks of a run, in order.

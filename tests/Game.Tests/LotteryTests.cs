@@ -9,12 +9,10 @@ public class LotteryTests
 
     static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString();
 
-    static string Save(object extra = null)
-    {
-        var ints = new Dictionary<string, object> { ["CurLevelKey"] = 2, ["GamePolicyAgreed"] = 1, ["CurTutorialStepKey"] = 5, ["CurToolMaxLevelKey"] = 8 };
-        foreach (var p in extra?.GetType().GetProperties() ?? []) ints[p.Name] = p.GetValue(extra);
-        return GameRun.NewSave(ints, new { CurFreeLotteryDateKey = Yesterday });
-    }
+    /// A board save past the tutorial with best hammer 8, whose last free spin was on `lotteryDate` (yesterday unless given).
+    static string Save(object extra = null, string lotteryDate = null) =>
+        GameRun.NewSave(GameRun.Merge(new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 5, CurToolMaxLevelKey = 8 }, extra),
+            new { CurFreeLotteryDateKey = lotteryDate ?? Yesterday });
 
     static (int Code, string Output) Play(string save, int seed, params string[] lines) =>
         GameRun.RunWith(save, new Dictionary<string, string> { ["GAME_SEED"] = seed.ToString() },
@@ -97,9 +95,7 @@ public class LotteryTests
     [Fact]
     public void TheEighthVideoEndsTheDaysVideosAndShortGemsGiveTheTip()
     {
-        string save = GameRun.NewSave(
-            new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 5, CurToolMaxLevelKey = 8, CurDateFreeTicketCount = 0, CurDateTicketCountKey = 14, GameGemRecordKey = 69 },
-            new { CurFreeLotteryDateKey = DateTime.Today.ToString() });
+        string save = Save(new { CurDateFreeTicketCount = 0, CurDateTicketCountKey = 14, GameGemRecordKey = 69 }, DateTime.Today.ToString());
         var (_, output) = Play(save, 1, "tap GemBtn", "wait 0.5", "show", "tap GameLotteryPopup/RVBtn", "wait 0.5", "show");
         string[] shows = Shows(output);
         Assert.Contains("GameTipPopup(Clone) text=\"宝石不足！\"", shows[^2]);
@@ -117,9 +113,9 @@ public class LotteryTests
     {
         // A full board of twelve level-1 hammers earns 60 gold a second and takes no hammer prize, so each slice
         // shows its own prize.
-        var ints = new Dictionary<string, object> { ["CurLevelKey"] = 2, ["GamePolicyAgreed"] = 1, ["CurTutorialStepKey"] = 5, ["CurToolMaxLevelKey"] = 8, ["GemTicketKey"] = 100 };
+        var ints = new Dictionary<string, int> { ["GemTicketKey"] = 100 };
         for (int i = 0; i < 12; i++) ints[$"CurToolViewLeve{i}lKey"] = 1;
-        string save = GameRun.NewSave(ints, new { CurFreeLotteryDateKey = DateTime.Today.ToString() });
+        string save = Save(ints, DateTime.Today.ToString());
         const int spins = 100;
         var lines = new List<string>();
         for (int i = 0; i < spins / 2; i++) lines.AddRange(new[] { "tap TicketBtn", Spin, "show", "tap OKBtn" });

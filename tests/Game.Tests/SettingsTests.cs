@@ -8,18 +8,10 @@ public class SettingsTests
 {
     static readonly Dictionary<string, string> Editor = new() { ["GAME_EDITOR"] = "1" };
 
-    /// A board save past the tutorial whose daily tasks were already shown today.
-    static string BoardSave(object ints = null)
-    {
-        var tInts = new Dictionary<string, int> { ["CurLevelKey"] = 2, ["GamePolicyAgreed"] = 1, ["CurTutorialStepKey"] = 10 };
-        foreach (var p in ints?.GetType().GetProperties() ?? Array.Empty<System.Reflection.PropertyInfo>()) tInts[p.Name] = (int)p.GetValue(ints);
-        return GameRun.NewSave(tInts, new { CurDialyTimeStrSaveKey = DateTime.Today.ToString() });
-    }
-
     [Fact]
     public void SettingsToggleMusicAndVibrationKeptAcrossARestartOpenThePagesAndClose()
     {
-        string save = BoardSave();
+        string save = GameRun.BoardSave();
         var (_, output) = GameRun.Run(save, "wait 4", "tap SettingBtn", "wait 0.5", "show",
             "tap MusicBtn", "tap HapticBtn", "tap PrivacyPolicyBtn", "tap TermsBtn", "wait 0.5", "show", "tap CloseBtn", "wait 0.5", "show", "quit");
         string[] screens = output.Split("--- frame");
@@ -49,10 +41,10 @@ public class SettingsTests
     public void VibrationSwitchedOffInTheSettingsSilencesTheMiniGamesHits()
     {
         string[] level = { "tap PlayBtn", "wait 4.5", "hold", "wait 5.5", "release", "quit" };
-        var (_, output) = GameRun.Run(BoardSave(new { CurLevelKey = 3 }), new[] { "wait 4" }.Concat(level).ToArray());
+        var (_, output) = GameRun.Run(GameRun.BoardSave(new { CurLevelKey = 3 }), new[] { "wait 4" }.Concat(level).ToArray());
         Assert.Contains("SetVibrator([0,30], -1)", output);
 
-        (_, output) = GameRun.Run(BoardSave(new { CurLevelKey = 3 }),
+        (_, output) = GameRun.Run(GameRun.BoardSave(new { CurLevelKey = 3 }),
             new[] { "wait 4", "tap SettingBtn", "wait 0.5", "tap HapticBtn", "tap CloseBtn", "wait 0.5" }.Concat(level).ToArray());
         Assert.Contains("TalkingData: event 小游戏第3关失败", output);
         Assert.DoesNotContain("SetVibrator", output);
@@ -61,7 +53,7 @@ public class SettingsTests
     [Fact]
     public void BackKeyClosesTheNewestDialogAndExitsOnlyFromTheMiniGame()
     {
-        string save = BoardSave();
+        string save = GameRun.BoardSave();
         var (code, output) = GameRun.Run(save, "wait 4", "tap SettingBtn", "wait 0.5", "key Escape", "wait 0.5", "show",
             "key Escape", "wait 0.5", "show", "tap PlayBtn", "wait 1", "key Escape", "wait 1", "show", "quit");
         string[] screens = output.Split("--- frame");
@@ -89,7 +81,7 @@ public class SettingsTests
     [Fact]
     public void EditorDebugPopupAddsItsAmountsAndStartsTheTestLevel()
     {
-        string save = BoardSave();
+        string save = GameRun.BoardSave();
         var (_, output) = GameRun.RunWith(save, Editor, "wait 4", "tap DebugBtn", "wait 0.5",
             "tap Glod1KBtn", "tap Glod1MBtn", "tap Glod1BBtn", "tap Gem100Btn", "tap Gem1KBtn", "tap Gem10KBtn", "wait 0.5", "show",
             "tap TestLevelBtn", "wait 1", "show", "quit");
@@ -108,7 +100,7 @@ public class SettingsTests
     [Fact]
     public void EditorAutoMergesOneEqualPairEveryFourTenthsOfASecond()
     {
-        string save = BoardSave(new { CurToolViewLeve3lKey = 1, CurToolViewLeve4lKey = 1 });
+        string save = GameRun.BoardSave(new { CurToolViewLeve3lKey = 1, CurToolViewLeve4lKey = 1 });
         var (_, output) = GameRun.RunWith(save, Editor, "wait 4", "tap AutoBtn", "wait 0.3", "show", "wait 0.2", "show", "wait 0.4", "show", "quit");
         string[] screens = output.Split("--- frame");
         Assert.Contains("AutoBtn/Txt text=\"AUTO : ON\"", screens[^3]);
@@ -122,7 +114,7 @@ public class SettingsTests
     [Fact]
     public void DebugBuildResetWipesTheSaveAndItsFilesSoTheNextStartIsANewPlayers()
     {
-        string save = BoardSave();
+        string save = GameRun.BoardSave();
         File.WriteAllText(Path.Combine(save, "old.png"), "x");
         File.WriteAllText(Path.Combine(save, "keep.txt"), "x");
         var (_, output) = RunDebugBuild(save, "wait 4", "tap SettingBtn", "wait 0.5", "show", "tap GodBtn", "tap ResetBtn", "tap CloseBtn", "quit");
@@ -144,7 +136,7 @@ public class SettingsTests
     [Fact]
     public void CrashButtonEndsTheProcessAfterEightQuickTapsAndItsCountdown()
     {
-        string save = BoardSave();
+        string save = GameRun.BoardSave();
         var taps = Enumerable.Repeat("tap CrashBtn", 7);
         var (code, output) = GameRun.Run(save, new[] { "wait 4", "tap SettingBtn", "wait 0.5" }
             .Concat(taps).Concat(new[] { "wait 1", "show" }).Concat(taps).Concat(new[] { "tap CrashBtn", "wait 1", "show", "wait 5", "show", "quit" }).ToArray());
@@ -190,7 +182,7 @@ public class SettingsTests
     [Fact]
     public void EditorDebugPopupSetsTheLevelTypedInItsFieldAndRefusesText()
     {
-        string save = BoardSave();
+        string save = GameRun.BoardSave();
         var (_, output) = GameRun.RunWith(save, Editor, "wait 4", "tap DebugBtn", "wait 0.5", "type LevelInput abc", "show",
             "type LevelInput 7", "tap CloseBtn", "wait 0.5", "show", "quit");
         string[] screens = output.Split("--- frame");

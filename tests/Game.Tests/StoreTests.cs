@@ -8,12 +8,9 @@ public class StoreTests
 {
     const string Rows = "GameStorePopup(Clone)/Panel/Scroll/Content/";
 
-    static string Save(object extra = null, object strings = null)
-    {
-        var ints = new Dictionary<string, object> { ["CurLevelKey"] = 2, ["GamePolicyAgreed"] = 1, ["CurTutorialStepKey"] = 5, ["CurToolMaxLevelKey"] = 8 };
-        foreach (var p in extra?.GetType().GetProperties() ?? []) ints[p.Name] = p.GetValue(extra);
-        return GameRun.NewSave(ints, strings ?? new { GameGlodRecordKey = "1000000" });
-    }
+    static string Save(object extra = null, object strings = null) =>
+        GameRun.NewSave(GameRun.Merge(new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 5, CurToolMaxLevelKey = 8 }, extra),
+            strings ?? new { GameGlodRecordKey = "1000000" });
 
     static string Store(string save, params string[] lines) =>
         GameRun.Run(save, new[] { "wait 4", "tap StoreBtn", "wait 0.5" }.Concat(lines).Append("quit").ToArray()).Output;
@@ -63,9 +60,7 @@ public class StoreTests
     {
         var full = new Dictionary<string, object> { ["GameGemRecordKey"] = 100 };
         for (int i = 0; i < 12; i++) full[$"CurToolViewLeve{i}lKey"] = 1;
-        var ints = new Dictionary<string, object> { ["CurLevelKey"] = 2, ["GamePolicyAgreed"] = 1, ["CurTutorialStepKey"] = 5, ["CurToolMaxLevelKey"] = 8 };
-        foreach (var p in full) ints[p.Key] = p.Value;
-        string save = GameRun.NewSave(ints, new { GameGlodRecordKey = "1000000" });
+        string save = Save(full);
         foreach (string button in new[] { "[3]/BtnParent/GameStoreGlodButton", "[4]/BtnParent/GameStoreGemButton", "[2]/BtnParent/GameStoreRVButton" })
         {
             string screen = GameRun.LastShow(Store(save, "tap GameStoreToolView" + button, "wait 0.5", "show"));

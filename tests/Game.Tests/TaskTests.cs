@@ -12,13 +12,11 @@ public class TaskTests
     /// A player past the tutorial; `day` is the saved check-in date (null: never opened), `got` whether it was claimed.
     static string Save(DateTime? day, int got = 0, int count = 1, object extra = null)
     {
-        var ints = new Dictionary<string, int>
+        var ints = GameRun.Merge(new
         {
-            ["CurLevelKey"] = 2, ["CurTutorialStepKey"] = 5, ["GamePolicyAgreed"] = 1,
-            ["CurDialyGotStrSaveKey"] = got, ["CurDialyCountStrSaveKey"] = count,
-        };
-        foreach (var p in extra?.GetType().GetProperties() ?? Array.Empty<System.Reflection.PropertyInfo>())
-            ints[p.Name] = (int)p.GetValue(extra);
+            CurLevelKey = 2, CurTutorialStepKey = 5, GamePolicyAgreed = 1,
+            CurDialyGotStrSaveKey = got, CurDialyCountStrSaveKey = count,
+        }, extra);
         var strings = new Dictionary<string, string>();
         if (day != null) strings["CurDialyTimeStrSaveKey"] = day.Value.ToString();
         return GameRun.NewSave(ints, strings);
