@@ -255,9 +255,7 @@ namespace UnityEngine
                 if (tSystem == null) return;
                 GameObject tGo = Find(path);
                 if (tGo == null) { Say("tap: no active object " + path); return; }
-                Vector2 tPos = UIGeometry.ScreenPosition(tGo);
-                Input.PointerDown(tPos);
-                s_PendingRelease = tPos;
+                Vector2 tPos = Touch(tGo);
                 // A handler whose own graphic takes no raycasts is never hit by a finger, as in Unity.
                 if (tGo.GetComponent<Graphic>() is Graphic tLook && !tLook.raycastTarget && ExecuteEvents.GetEventHandler<IPointerClickHandler>(tGo) == tGo)
                 {
@@ -271,6 +269,15 @@ namespace UnityEngine
             });
         }
 
+        // The finger goes down at the object's screen position and lifts in the next frame.
+        private static Vector2 Touch(GameObject go)
+        {
+            Vector2 tPos = UIGeometry.ScreenPosition(go);
+            Input.PointerDown(tPos);
+            s_PendingRelease = tPos;
+            return tPos;
+        }
+
         // A finger taps the input field, types the text on the on-screen keyboard and confirms it: the field ends its edit.
         private static void TypeText(string path, string text)
         {
@@ -280,9 +287,7 @@ namespace UnityEngine
                 GameObject tGo = Find(path);
                 InputField tInput = tGo != null ? tGo.GetComponentInParent<InputField>() : null;
                 if (tInput == null) { Say("type: no active input field " + path); return; }
-                Vector2 tPos = UIGeometry.ScreenPosition(tGo);
-                Input.PointerDown(tPos);
-                s_PendingRelease = tPos;
+                Touch(tGo);
                 if (!tInput.IsActive() || !tInput.IsInteractable()) { Say("type: " + UIGeometry.PathOf(tInput.transform) + " takes no input"); return; }
                 tInput.text = text;
                 tInput.onEndEdit.Invoke(tInput.text);
