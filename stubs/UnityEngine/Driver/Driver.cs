@@ -215,21 +215,15 @@ namespace UnityEngine
             return tSystem;
         }
 
-        private static PointerEventData PressData(EventSystem system, GameObject go, Vector2 position)
+        private static PointerEventData PressData(EventSystem system, Vector2 position)
         {
-            var tHit = new RaycastResult { gameObject = go, screenPosition = position, worldPosition = go.transform.position };
-            return new PointerEventData(system)
-            {
-                position = position, pressPosition = position, eligibleForClick = true, clickCount = 1, clickTime = Time.unscaledTime,
-                pointerId = 0, pointerEnter = go, pointerCurrentRaycast = tHit, pointerPressRaycast = tHit
-            };
+            return new PointerEventData(system) { position = position, eligibleForClick = true };
         }
 
         // Pointer down as the input module sends it: to the first object up the chain that handles it, else the click handler.
         private static void Press(PointerEventData data, GameObject go)
         {
             data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
-            data.rawPointerPress = go;
         }
 
         // Pointer up as the input module sends it: up to the pressed object, a click when released over that same handler,
@@ -241,7 +235,7 @@ namespace UnityEngine
             if (data.pointerPress != null && data.pointerPress == tClick && data.eligibleForClick)
                 ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerClickHandler);
             data.eligibleForClick = false;
-            data.pointerPress = data.rawPointerPress = null;
+            data.pointerPress = null;
             if (data.pointerDrag != null && data.dragging) ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
             data.dragging = false;
             data.pointerDrag = null;
@@ -256,16 +250,12 @@ namespace UnityEngine
                 GameObject tGo = Find(path);
                 if (tGo == null) { Say("tap: no active object " + path); return; }
                 Vector2 tPos = Touch(tGo);
-                // A handler whose own graphic takes no raycasts is never hit by a finger, as in Unity.
-                if (tGo.GetComponent<Graphic>() is Graphic tLook && !tLook.raycastTarget && ExecuteEvents.GetEventHandler<IPointerClickHandler>(tGo) == tGo)
-                {
-                    Say("tap: " + UIGeometry.PathOf(tGo.transform) + " takes no touches (raycastTarget off)");
-                    return;
-                }
-                PointerEventData tData = PressData(tSystem, tGo, tPos);
-                Press(tData, tGo);
-                if (tData.pointerPress == null) Say("tap: nothing handles a press on " + UIGeometry.PathOf(tGo.transform));
-                Lift(tData, tGo);
+                GameObject tHit = TopHit(tPos, tGo, "tap");
+                if (tHit == null) return;
+                PointerEventData tData = PressData(tSystem, tPos);
+                Press(tData, tHit);
+                if (tData.pointerPress == null) Say("tap: nothing handles a press on " + UIGeometry.PathOf(tHit.transform));
+                Lift(tData, tHit);
             });
         }
 
@@ -278,16 +268,43 @@ namespace UnityEngine
             return tPos;
         }
 
+        // As on a phone, the topmost raycast target at the point takes the touch; the driver says so when that is not the
+        // object aimed at (or one of its children). A point off the screen takes none.
+        private static GameObject TopHit(Vector2 position, GameObject aimed, string what)
+        {
+            if (position.x < 0 || position.y < 0 || position.x > Screen.width || position.y > Screen.height)
+            {
+                Say(what + ": " + UIGeometry.PathOf(aimed.transform) + " is off the screen");
+                return null;
+            }
+            List<RaycastResult> tHits = EventSystem.RaycastAt(position, null);
+            GameObject tHit = tHits.Count > 0 ? tHits[0].gameObject : null;
+            if (tHit == null) Say(what + ": " + UIGeometry.PathOf(aimed.transform) + " takes no touches; nothing under the finger does");
+            else if (!UIGeometry.IsUnder(tHit.transform, aimed.transform))
+                Say(what + ": " + UIGeometry.PathOf(aimed.transform) + " is covered; the touch goes to " + UIGeometry.PathOf(tHit.transform));
+            return tHit;
+        }
+
         // A finger taps the input field, types the text on the on-screen keyboard and confirms it: the field ends its edit.
         private static void TypeText(string path, string text)
         {
             Frame(() =>
             {
-                if (CurrentOrSay("type " + path) == null) return;
+                EventSystem tSystem = CurrentOrSay("type " + path);
+                if (tSystem == null) return;
                 GameObject tGo = Find(path);
                 InputField tInput = tGo != null ? tGo.GetComponentInParent<InputField>() : null;
                 if (tInput == null) { Say("type: no active input field " + path); return; }
-                Touch(tGo);
+                Vector2 tPos = Touch(tGo);
+                GameObject tHit = TopHit(tPos, tInput.gameObject, "type");
+                if (tHit == null) return;
+                if (!UIGeometry.IsUnder(tHit.transform, tInput.transform))
+                {
+                    PointerEventData tData = PressData(tSystem, tPos);
+                    Press(tData, tHit);
+                    Lift(tData, tHit);
+                    return;
+                }
                 if (!tInput.IsActive() || !tInput.IsInteractable()) { Say("type: " + UIGeometry.PathOf(tInput.transform) + " takes no input"); return; }
                 tInput.text = text;
                 tInput.onEndEdit.Invoke(tInput.text);
@@ -318,10 +335,12 @@ namespace UnityEngine
                 tB = tToPos ?? UIGeometry.ScreenPosition(tTo);
                 tMid = (tA + tB) / 2f;
                 Input.PointerDown(tA);
-                tData = PressData(tSystem, tGo, tA);
-                Press(tData, tGo);
-                tData.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(tGo);
-                if (tData.pointerDrag == null) Say("drag: nothing handles a drag on " + UIGeometry.PathOf(tGo.transform));
+                GameObject tHit = TopHit(tA, tGo, "drag");
+                if (tHit == null) { s_PendingRelease = tA; return; }
+                tData = PressData(tSystem, tA);
+                Press(tData, tHit);
+                tData.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(tHit);
+                if (tData.pointerDrag == null) Say("drag: nothing handles a drag on " + UIGeometry.PathOf(tHit.transform));
             });
             if (tData == null) return;
             Frame(() =>
@@ -336,7 +355,7 @@ namespace UnityEngine
                 {
                     ExecuteEvents.Execute(tData.pointerPress, tData, ExecuteEvents.pointerUpHandler);
                     tData.eligibleForClick = false;
-                    tData.pointerPress = tData.rawPointerPress = null;
+                    tData.pointerPress = null;
                 }
                 ExecuteEvents.Execute(tData.pointerDrag, tData, ExecuteEvents.dragHandler);
             });
@@ -352,8 +371,7 @@ namespace UnityEngine
                 Input.PointerUp(tB);
                 tData.delta = Vector2.zero;
                 List<RaycastResult> tHits = EventSystem.RaycastAt(tB, tData.pointerDrag ?? tGo);
-                tData.pointerCurrentRaycast = tHits.Count > 0 ? tHits[0] : new RaycastResult();
-                Lift(tData, tData.pointerCurrentRaycast.gameObject);
+                Lift(tData, tHits.Count > 0 ? tHits[0].gameObject : null);
             });
         }
 

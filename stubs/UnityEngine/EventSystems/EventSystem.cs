@@ -18,8 +18,6 @@ namespace UnityEngine.EventSystems
         public GameObject gameObject { get; set; }
         public int depth;
         public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector2 screenPosition;
         public override string ToString() { return "Name: " + gameObject; }
     }
 
@@ -67,7 +65,7 @@ namespace UnityEngine.EventSystems
                     if (!tGraphic.enabled || !tGraphic.raycastTarget) continue;
                     if (!RectTransformUtility.RectangleContainsScreenPoint(tGraphic.transform as RectTransform, screenPoint, UIGeometry.EventCamera(tGo))) continue;
                     if (!UIGeometry.GroupsBlockRaycasts(tGo)) continue;
-                    tHits.Add(new RaycastResult { gameObject = tGo, depth = tDepth, sortingOrder = UIGeometry.SortingOrder(tGo), worldPosition = tGo.transform.position, screenPosition = screenPoint });
+                    tHits.Add(new RaycastResult { gameObject = tGo, depth = tDepth, sortingOrder = UIGeometry.SortingOrder(tGo) });
                     break;
                 }
             }
