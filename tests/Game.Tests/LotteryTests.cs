@@ -12,7 +12,7 @@ public class LotteryTests
     /// A board save past the tutorial with best hammer 8, whose last free spin was on `lotteryDate` (yesterday unless given).
     static string Save(object extra = null, string lotteryDate = null) =>
         GameRun.NewSave(GameRun.Merge(new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 5, CurToolMaxLevelKey = 8 }, extra),
-            new { CurFreeLotteryDateKey = lotteryDate ?? Yesterday });
+            new { CurFreeLotteryDateKey = lotteryDate ?? Yesterday, CurDialyTimeStrSaveKey = DateTime.Today.ToString() });
 
     static (int Code, string Output) Play(string save, int seed, params string[] lines) =>
         GameRun.RunWith(save, new Dictionary<string, string> { ["GAME_SEED"] = seed.ToString() },
