@@ -173,10 +173,9 @@ public class GameTaskRecordData  {
 
         for (int i = 0; i < targetTypes.Length; i++)
         {
-            GameTaskData pTaskDatas = GameGLDData.Instantiate.TaskDatas.GetActivityTask(targetTypes[i]);
-            if (pTaskDatas!=null)
+            foreach (GameTaskData pTaskDatas in GameGLDData.Instantiate.TaskDatas.m_TaskDatas.FindAll(t => t.Type == targetTypes[i]))
             {
-                // The active task's saved status is set back to 0, meaning not complete.
+                // Every task of the type has its saved status set back to 0, meaning not complete.
                 SetDialyTaskStatus(pTaskDatas.ID, 0);
             }
         }

@@ -128,6 +128,19 @@ public class TaskTests
         Assert.Equal(2, GameRun.Int(save, "CurDialyTaskId3SaveKey"));
 
         Assert.DoesNotContain("GameTaskPopup", screens[^1]);
+
+        // The next day it is offered again from 0 and pays again; four level 1 hammers give its three merges.
+        var prefs = GameRun.Prefs(save);
+        prefs["string"]["CurDialyTimeStrSaveKey"] = DateTime.Today.AddDays(-1).ToString();
+        foreach (int slot in new[] { 0, 1, 3, 4 }) prefs["int"][$"CurToolViewLeve{slot}lKey"] = 1;
+        File.WriteAllText(Path.Combine(save, "prefs.json"), prefs.ToJsonString());
+        screens = Screens(save, "wait 4", "tap DailyBtn", "wait 1", "show", "tap CloseBtn", "wait 1", "drag Slot0 Slot1", "wait 1",
+            "drag Slot3 Slot4", "wait 1", "drag Slot1 Slot4", "wait 1", "tap TaskBtn", "wait 1", "tap DailyBtn", "wait 1", "tap ReceiveBtn", "wait 3");
+        row = Row(screens[^2], "合成3次锤子");
+        Assert.Contains("ConditionTxt text=\"0/3\"", row);
+        Assert.Contains("/GoBtn", row);
+        Assert.Contains("/Received", Row(screens[^1], "合成3次锤子"));
+        Assert.Equal(20, GameRun.Int(save, "GameGemRecordKey"));
     }
 
     [Fact]
