@@ -139,6 +139,7 @@ public class MixtureGameData
         data.HammerLevel = level;
 
         GameToolRecordData.Instantiate.SetToolViewLevel((int)data.m_Index, data.HammerLevel);
+        SetMinSpeedGlod();
     }
     /// <summary>
     /// 设置最小存储金额

@@ -35,15 +35,20 @@ public class GiftTests
     [Fact]
     public void APlainBoxArrivesWithin46SecondsAndOpensIntoAHammer()
     {
-        string save = PastTutorial();
-        var (_, output) = GameRun.Run(save, "wait 38", "show", "wait 9", "show", "tap Slot0", "wait 1", "show", "quit");
+        // With the best hammer at level 10 a box opens into a hammer of level 1 to 6; seed 3 rolls level 5.
+        string save = PastTutorial(new { CurToolMaxLevelKey = 10 });
+        var (_, output) = GameRun.RunWith(save, new Dictionary<string, string> { ["GAME_SEED"] = "3" },
+            "wait 38", "show", "wait 9", "show", "tap Slot0", "wait 1", "show", "quit");
         string[] screens = Screens(output);
         Assert.DoesNotContain("img=common_box", screens[^3]);
         Assert.Contains("Board/Slot0/Gift img=common_box", screens[^2]);
         Assert.Single(screens[^2].Split('\n'), l => l.Contains("img=common_box"));
+        Assert.Equal("15/秒", TextOf(screens[^2], "Board/MinSpeed/Txt"));
         Assert.DoesNotContain("Slot0/Gift", screens[^1]);
-        Assert.Contains("Board/Slot0/Icon img=Tool/hammer_01", screens[^1]);
-        Assert.Equal(1, GameRun.Int(save, "CurToolViewLeve0lKey"));
+        Assert.Contains("Board/Slot0/Icon img=Tool/hammer_05", screens[^1]);
+        Assert.Equal(5, GameRun.Int(save, "CurToolViewLeve0lKey"));
+        // The tool table's 80 a second for level 5 and 5 for each of the two level 1 hammers.
+        Assert.Equal("90/秒", TextOf(screens[^1], "Board/MinSpeed/Txt"));
     }
 
     [Fact]
