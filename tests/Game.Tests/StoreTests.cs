@@ -74,16 +74,19 @@ public class StoreTests
     [Fact]
     public void AVideoUnlocksTheNextItemWhichIsKeptAndJoinsTheNextLevel()
     {
-        string save = Save(new { CurUnlockItemIdsSaveKey = 2 });
+        string save = Save(new { CurUnlockItemIdsSaveKey = 2 },
+            new { NextUnlockItemTimeSaveKey = DateTime.Now.AddDays(-1).ToString(), CurDialyTimeStrSaveKey = DateTime.Today.ToString() });
         string output = Store(save, "tap ShardBtn", "wait 0.5", "show", "tap GameStoreItemView/RVBtn", "wait 0.5", "show", "tap GameUnlockItemPopup/Panel/OKBtn", "wait 0.5", "show");
         string[] shows = output.Split("--- frame")[^3..];
         Assert.Contains(Rows + "GameStoreItemView(Clone)/RVBtn", shows[0]);
+        Assert.Contains("GameStorePopup(Clone)/Panel/Tabs/ShardBtn/RedPoint", shows[0]);
         Assert.Contains(Rows + "GameStoreItemView(Clone)/NameTxt text=\"陶罐\"", shows[0]);
         Assert.Contains("GameUnlockItemPopup(Clone)/Panel/NameTxt text=\"Lv.3 陶罐\"", shows[1]);
         Assert.Contains(Rows + "GameStoreItemView(Clone)/LockTxt text=\"已 解 锁\"", shows[2]);
         Assert.Contains(Rows + "GameStoreItemView(Clone)[1]/NameTxt text=\"西瓜\"", shows[2]);
         Assert.Matches(Regex.Escape(Rows) + @"GameStoreItemView\(Clone\)\[1\]/Time/Txt text=""00:0[45]:\d\d""", shows[2]);
         Assert.DoesNotContain(Rows + "GameStoreItemView(Clone)[1]/RVBtn", shows[2]);
+        Assert.DoesNotContain("ShardBtn/RedPoint", shows[2]);
         Assert.Equal(3, GameRun.Int(save, "CurUnlockItemIdsSaveKey"));
 
         // After a restart the unlock holds, and the item turns up on the mini-game's track (which offers one break item
