@@ -76,8 +76,8 @@ public class AdsAnalyticsTests
     {
         string save = GameRun.BoardSave(new { CurToolMaxLevelKey = 3, CurToolViewLeve1lKey = 3, CurToolViewLeve2lKey = 3, CurToolViewLeve3lKey = 3, CurToolViewLeve4lKey = 3 });
         const string Ad = "Ads: full-screen ad 新等级锤子合成 shown";
-        var (_, output) = GameRun.Run(save, "wait 4", "drag Slot1 Slot2", "wait 1.5", "show", "tap m_OKBtn", "wait 0.5",
-            "drag Slot3 Slot4", "wait 1.5", "show", "drag Slot2 Slot4", "wait 1.5", "show", "tap m_OKBtn", "wait 0.5", "quit");
+        var (_, output) = GameRun.Run(save, "wait 4", "drag Slot1 Slot2", "wait 1.5", "show", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 0.5",
+            "drag Slot3 Slot4", "wait 1.5", "show", "drag Slot2 Slot4", "wait 1.5", "show", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 0.5", "quit");
         string[] screens = output.Split("--- frame");
         // A new best of level 4 opens the unlock popup but no ad; a second 4 is no new best; level 5 brings the ad.
         Assert.Contains("GameUnlockToolPopup(Clone)", screens[^3]);

@@ -64,7 +64,7 @@ public class BoardTests
     {
         string save = Save(5, "10000", Max(5), Slot(1, 5), Slot(2, 5));
         var env = new Dictionary<string, string> { ["GAME_SEED"] = "1" };
-        string screen = PlayWith(save, env, "drag Slot1 Slot2", "wait 2", "tap m_OKBtn", "wait 0.5", "tap BuyBtn", "wait 0.5");
+        string screen = PlayWith(save, env, "drag Slot1 Slot2", "wait 2", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 0.5", "tap BuyBtn", "wait 0.5");
         Assert.Equal(6, Level(screen, 2));
         Assert.Equal(2, Level(screen, 0));
         Assert.Contains("BuyBtn/LevelTxt text=\"2\"", screen);
@@ -120,7 +120,7 @@ public class BoardTests
         Assert.Equal(0, Level(screen, 1));
         Assert.Equal(2, Level(screen, 2));
         Assert.Contains("Board/Slot5", screen);
-        Assert.Contains("GameUnlockToolPopup(Clone)/m_NameTxt text=\"Lv.2", screen);
+        Assert.Contains("GameUnlockToolPopup(Clone)/Panel/NameTxt text=\"Lv.2", screen);
         Assert.Equal(2, GameRun.Int(save, "CurToolMaxLevelKey"));
 
         screen = Play(save);
@@ -218,7 +218,7 @@ public class BoardTests
         // Step 1: a hammer dropped back on slot 2 itself is no merge; slot 1 onto slot 2 is.
         Assert.Equal("拖动锤子到相同等级的锤子上合成", Tip(Play(save, "drag Slot2 Slot2", "wait 0.5")));
         Assert.Equal(1, GameRun.Int(save, "CurTutorialStepKey"));
-        screen = Play(save, "drag Slot1 Slot2", "wait 1.5", "tap m_OKBtn", "wait 0.5");
+        screen = Play(save, "drag Slot1 Slot2", "wait 1.5", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 0.5");
         Assert.Equal(2, Level(screen, 2));
         Assert.Equal("拖动锤子到这里回收换金币", Tip(screen));
 

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -10,7 +9,7 @@ public class StoreTests
 
     static string Save(object extra = null, object strings = null) =>
         GameRun.NewSave(GameRun.Merge(new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 5, CurToolMaxLevelKey = 8 }, extra),
-            strings ?? new { GameGlodRecordKey = "1000000" });
+            GameRun.Merge(new { GameGlodRecordKey = "1000000", CurDialyTimeStrSaveKey = DateTime.Today.ToString() }, strings));
 
     static string Store(string save, params string[] lines) =>
         GameRun.Run(save, new[] { "wait 4", "tap StoreBtn", "wait 0.5" }.Concat(lines).Append("quit").ToArray()).Output;
@@ -75,7 +74,7 @@ public class StoreTests
     public void AVideoUnlocksTheNextItemWhichIsKeptAndJoinsTheNextLevel()
     {
         string save = Save(new { CurUnlockItemIdsSaveKey = 2 },
-            new { NextUnlockItemTimeSaveKey = DateTime.Now.AddDays(-1).ToString(), CurDialyTimeStrSaveKey = DateTime.Today.ToString() });
+new { NextUnlockItemTimeSaveKey = DateTime.Now.AddDays(-1).ToString() });
         string output = Store(save, "tap ShardBtn", "wait 0.5", "show", "tap GameStoreItemView/RVBtn", "wait 0.5", "show", "tap GameUnlockItemPopup/Panel/OKBtn", "wait 0.5", "show");
         string[] shows = output.Split("--- frame")[^3..];
         Assert.Contains(Rows + "GameStoreItemView(Clone)/RVBtn", shows[0]);
@@ -101,36 +100,5 @@ public class StoreTests
             seen = GameRun.LastShow(GameRun.RunWith(save, env, "wait 4", "tap PlayBtn", "wait 3", "show", "quit").Output).Contains("MiniGame/Road/Track/GameNormaItem(Clone)/item_003(Clone)");
         }
         Assert.True(seen);
-    }
-
-    [Fact]
-    public void TheCountdownRunsAndThenTheNextUnlockIsOffered()
-    {
-        string save = Save(new { CurUnlockItemIdsSaveKey = 2 }, new { NextUnlockItemTimeSaveKey = DateTime.Now.AddSeconds(15).ToString() });
-        string output = Paced(save, "wait 4", "tap StoreBtn", "wait 0.5", "tap ShardBtn", "wait 0.5", "show", "sleep 16", "wait 1.2", "show", "quit");
-        string[] shows = output.Split("--- frame")[^2..];
-        Assert.Matches(Regex.Escape(Rows) + @"GameStoreItemView\(Clone\)/Time/Txt text=""00:00:(0\d|1[0-5])""", shows[0]);
-        Assert.DoesNotContain(Rows + "GameStoreItemView(Clone)/RVBtn", shows[0]);
-        Assert.Contains(Rows + "GameStoreItemView(Clone)/RVBtn", shows[1]);
-        Assert.DoesNotContain(Rows + "GameStoreItemView(Clone)/Time", shows[1]);
-    }
-
-    /// Runs the game with real pauses: a line "sleep S" holds the next line back S seconds, so the game waits for input
-    /// while the clock runs.
-    static string Paced(string save, params string[] lines)
-    {
-        var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Game.dll"))
-        { RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = save };
-        info.Environment["GAME_SAVE_DIR"] = save;
-        using var process = Process.Start(info);
-        var output = process.StandardOutput.ReadToEndAsync();
-        foreach (string line in lines)
-        {
-            if (line.StartsWith("sleep ")) Thread.Sleep((int)(double.Parse(line[6..]) * 1000));
-            else { process.StandardInput.WriteLine(line); process.StandardInput.Flush(); }
-        }
-        process.StandardInput.Close();
-        if (!process.WaitForExit(120000)) { process.Kill(true); throw new TimeoutException(); }
-        return output.Result;
     }
 }

@@ -100,9 +100,9 @@ public class TaskTests
     public void MergesFillTheDailyMergeTaskWhichClaimsForGemsAndGoCloses()
     {
         string save = Save(DateTime.Today, got: 1);
-        string[] screens = Screens(save, "wait 4", "drag Slot1 Slot2", "wait 1", "tap m_OKBtn", "wait 1",
+        string[] screens = Screens(save, "wait 4", "drag Slot1 Slot2", "wait 1", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 1",
             "tap TaskBtn", "wait 1", "tap DailyBtn", "wait 1", "show", "tap CloseBtn", "wait 1",
-            "tap BuyBtn", "tap BuyBtn", "drag Slot0 Slot1", "wait 1", "drag Slot1 Slot2", "wait 1", "tap m_OKBtn", "wait 1",
+            "tap BuyBtn", "tap BuyBtn", "drag Slot0 Slot1", "wait 1", "drag Slot1 Slot2", "wait 1", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 1",
             "tap TaskBtn", "wait 1", "tap DailyBtn", "wait 1", "show", "tap ReceiveBtn", "wait 3", "show", "tap GoBtn", "wait 1");
         string screen = screens[^4];
         Assert.Contains("Achievement/Txt text=\"\"", screen);
@@ -147,7 +147,7 @@ public class TaskTests
     public void AnAchievementClaimsForGemsAndOpensTheNextOfItsType()
     {
         string save = Save(DateTime.Today, got: 1, extra: new { GameMixCountSaveKey = 19 });
-        string[] screens = Screens(save, "wait 4", "drag Slot1 Slot2", "wait 1", "tap m_OKBtn", "wait 1",
+        string[] screens = Screens(save, "wait 4", "drag Slot1 Slot2", "wait 1", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 1",
             "tap TaskBtn", "wait 1", "tap AchievementBtn", "wait 1", "show", "tap ReceiveBtn", "wait 3",
             "tap DailyBtn", "tap AchievementBtn", "wait 1");
         string screen = screens[^2];
@@ -183,7 +183,7 @@ public class TaskTests
             DialyMixCountSaveKey = 2, DialyLevelCountSaveKey = 1, DialyBreakCountSaveKey = 5,
             GameMixCountSaveKey = 7, GameLevelCountSaveKey = 3, GameBreakCountSaveKey = 4,
         });
-        string screen = Screen(save, "wait 4", "tap CloseBtn", "wait 1", "drag Slot1 Slot2", "wait 1", "tap m_OKBtn", "wait 1",
+        string screen = Screen(save, "wait 4", "tap CloseBtn", "wait 1", "drag Slot1 Slot2", "wait 1", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 1",
             "tap TaskBtn", "wait 1", "tap DailyBtn", "wait 1");
         Assert.Contains("ConditionTxt text=\"1/3\"", Row(screen, "合成3次锤子"));
         Assert.Contains("ConditionTxt text=\"0/1\"", Row(screen, "通关1次小游戏"));
