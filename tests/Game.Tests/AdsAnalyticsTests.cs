@@ -39,7 +39,7 @@ public class AdsAnalyticsTests
     {
         string save = GameRun.BoardSave();
         var (_, output) = GameRun.Run(save, "wait 4", "tap BuyBtn", "wait 0.5", "drag Slot1 Slot2", "wait 1.5",
-            "tap CoinFreeGetBtn", "wait 0.5", "tap RvBtn", "wait 2", "tap PlayBtn", "wait 1", "quit");
+            "tap GameUnlockToolPopup/Panel/OKBtn", "wait 0.5", "tap CoinFreeGetBtn", "wait 0.5", "tap RvBtn", "wait 2", "tap PlayBtn", "wait 1", "quit");
         foreach (string name in new[] { "进入游戏", "第1次进入游戏", "快捷购买成功", "合成锤子", "激励视频播放成功", "进入小游戏界面", "开始第2关小游戏" })
             Assert.Equal(1, Count(output, "TalkingData: event " + name + " "));
         Assert.Contains("TalkingData: event 激励视频播放成功 {当前位置=看视频免费领金币}", output);

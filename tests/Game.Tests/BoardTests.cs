@@ -116,7 +116,9 @@ public class BoardTests
     public void MergingTwoOfALevelMakesTheNextUnlocksASlotAndAnnouncesIt()
     {
         string save = Save();
-        string screen = Play(save, "drag Slot1 Slot2", "wait 1.5");
+        // The popup's mask takes a tap on the buy button under it.
+        string screen = Play(save, "drag Slot1 Slot2", "wait 1.5", "tap BuyBtn", "wait 0.5");
+        Assert.Equal(0, Level(screen, 0));
         Assert.Equal(0, Level(screen, 1));
         Assert.Equal(2, Level(screen, 2));
         Assert.Contains("Board/Slot5", screen);

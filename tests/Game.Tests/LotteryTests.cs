@@ -55,7 +55,7 @@ public class LotteryTests
     {
         string save = Save(new { GemTicketKey = 1, GameGemRecordKey = 100 });
         var (_, output) = Play(save, 1,
-            "tap FreeBtn", Spin, "show", "tap OKBtn", "wait 0.5", "show",
+            "tap FreeBtn", "tap FreeBtn", Spin, "show", "tap OKBtn", "wait 0.5", "show",
             "tap TicketBtn", "wait 0.5", "show", Spin, "show", "tap OKBtn", "wait 0.5", "show",
             "tap GemBtn", "wait 0.5", "show", Spin, "show", "tap OKBtn", "wait 0.5", "show");
         string[] shows = Shows(output)[^8..];

@@ -46,7 +46,7 @@ public class TaskTests
     public void NewDayOpensOnTheCheckInWhoseClaimPaysTheDayOnce()
     {
         string save = Save(null);
-        string[] screens = Screens(save, "wait 4", "show", "tap ReceiveBtn", "wait 3");
+        string[] screens = Screens(save, "wait 4", "show", "tap ReceiveBtn", "tap ReceiveBtn", "tap RVBtn", "wait 3");
         string screen = screens[^2];
         Assert.Contains(Popup + "Tabs/CheckInBtn/Selected", screen);
         Assert.DoesNotContain("DailyBtn/Selected", screen);
@@ -103,7 +103,7 @@ public class TaskTests
         string[] screens = Screens(save, "wait 4", "drag Slot1 Slot2", "wait 1", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 1",
             "tap TaskBtn", "wait 1", "tap DailyBtn", "wait 1", "show", "tap CloseBtn", "wait 1",
             "tap BuyBtn", "tap BuyBtn", "drag Slot0 Slot1", "wait 1", "drag Slot1 Slot2", "wait 1", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 1",
-            "tap TaskBtn", "wait 1", "tap DailyBtn", "wait 1", "show", "tap ReceiveBtn", "wait 3", "show", "tap GoBtn", "wait 1");
+            "tap TaskBtn", "wait 1", "tap DailyBtn", "wait 1", "show", "tap ReceiveBtn", "wait 3", "show", "tap GameTaskItemView/GoBtn", "wait 1");
         string screen = screens[^4];
         Assert.Contains("Achievement/Txt text=\"\"", screen);
         Assert.Contains("ConditionTxt text=\"1/3\"", Row(screen, "合成3次锤子"));
