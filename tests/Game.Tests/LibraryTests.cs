@@ -50,37 +50,52 @@ public class LibraryTests
     [Fact]
     public void PrizePopupTradesKeysForGiftCoinsThenReturnsToTheBoard()
     {
-        PlayerPrefs.SetInt("GamePolicyAgreed", 1);
-        PlayerPrefs.SetInt("CurLevelKey", 2);
-        PlayerPrefs.SetInt("GameCurGlodCountSaveKey", 2);
-        MethodInfo build = typeof(Program).GetMethod("BuildGame", BindingFlags.NonPublic | BindingFlags.Static);
-        SceneManager.RegisterScene("Game", () => build.Invoke(null, null));
-        SceneManager.LoadScene("Game");
-        Wait(3);
-        GameObject board = Driver.Find("Canvas/Board");
-        board.SetActive(false);
-        var popup = EngineLoop.AllGameObjects.Single(g => g.name == "GamePrizePopup(Clone)").GetComponent<GamePrizePopup>();
-        popup.ShowPopup();
-        Wait(0.1f);
-        Assert.Contains("Keys/Key2", Driver.Show());
-        int coins = GameRecordData.Instance.Coin;
-        foreach (string gift in new[] { "Gift1", "Gift2" })
+        var log = new StringWriter();
+        TextWriter old = Console.Out;
+        Console.SetOut(log);
+        try
         {
-            coins += Field<int>(Driver.Find(gift).GetComponent<GameGiftButton>(), "m_CoinCount");
-            Driver.Execute("tap " + gift);
-            Wait(1.5f);
+            PlayerPrefs.SetInt("GamePolicyAgreed", 1);
+            PlayerPrefs.SetInt("CurLevelKey", 2);
+            PlayerPrefs.SetInt("GameCurGlodCountSaveKey", 2);
+            SceneManager.RegisterScene("Game", Program.BuildGame);
+            SceneManager.LoadScene("Game");
+            Wait(3);
+            GameObject board = Driver.Find("Canvas/Board");
+            board.SetActive(false);
+            // The mini-game's object is active while it is on.
+            var control = (GameControl)UnityEngine.Object.FindObjectOfType(typeof(GameControl), true);
+            control.gameObject.SetActive(true);
+            var popup = UnityEngine.Object.Instantiate(Resources.Load<GamePrizePopup>("GamePrizePopup"), board.transform.parent, false);
+            // The prefab cannot name the scene's GameControl, so the stand-in gave it a blank one: the scene's takes its place.
+            FieldInfo field = typeof(GamePrizePopup).GetField("m_GameControl", BindingFlags.Instance | BindingFlags.NonPublic);
+            UnityEngine.Object.DestroyImmediate(((Component)field.GetValue(popup)).gameObject);
+            field.SetValue(popup, control);
+            popup.ShowPopup();
+            Wait(0.1f);
+            Assert.Contains("Keys/Key2", Driver.Show());
+            int coins = GameRecordData.Instance.Coin;
+            foreach (string gift in new[] { "Gift1", "Gift2" })
+            {
+                coins += Field<int>(Driver.Find(gift).GetComponent<GameGiftButton>(), "m_CoinCount");
+                Driver.Execute("tap " + gift);
+                Wait(1.5f);
+            }
+            string shown = Driver.Show();
+            Assert.Equal(coins.ToString(), Driver.Find("GamePrizePopup/Coin/Txt").GetComponent<Text>().text);
+            Assert.Equal(coins, GameRecordData.Instance.Coin);
+            Assert.Equal(0, PlayerPrefs.GetInt("GameCurGlodCountSaveKey"));
+            Assert.DoesNotContain("Keys/Key1", shown);
+            Assert.DoesNotContain("Normal/Gift3", shown);
+            Assert.Contains("GamePrizePopup(Clone)/WatchAD", shown);
+            Driver.Execute("tap NoThanksBtn");
+            Wait(0.5f);
+            Assert.False(popup.gameObject.activeSelf);
+            Assert.True(board.activeSelf);
+            Assert.False(control.gameObject.activeSelf);
         }
-        string shown = Driver.Show();
-        Assert.Equal(coins.ToString(), Driver.Find("GamePrizePopup/Coin/Txt").GetComponent<Text>().text);
-        Assert.Equal(coins, GameRecordData.Instance.Coin);
-        Assert.Equal(0, PlayerPrefs.GetInt("GameCurGlodCountSaveKey"));
-        Assert.DoesNotContain("Keys/Key1", shown);
-        Assert.DoesNotContain("Normal/Gift3", shown);
-        Assert.Contains("GamePrizePopup(Clone)/WatchAD", shown);
-        Driver.Execute("tap NoThanksBtn");
-        Wait(0.5f);
-        Assert.False(popup.gameObject.activeSelf);
-        Assert.True(board.activeSelf);
+        finally { Console.SetOut(old); }
+        Assert.DoesNotContain("Exception:", log.ToString());
     }
 
     [Fact]
