@@ -142,17 +142,13 @@ public class GameControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Leaves the mini-game for the merge board; the airplane comes back once the tutorial is over.
+    /// Leaves the mini-game for the merge board.
     /// </summary>
     public void ReturnMixtureGame()
     {
         StopPlay();
         StartCoroutine(m_UIControl.m_PlayView.HidPlayView());
         m_MixtureGameControl.ShowMixtureGame();
-        if (GameRecordData.Instance.CurTutorialStep >= 5)
-        {
-            GameManager.Instance.StartAirplane();
-        }
         gameObject.SetActive(false);
     }
 

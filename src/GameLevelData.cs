@@ -55,9 +55,9 @@ public class GameLevelData
 
     /// <summary>
     /// Loads the table of the current level and its break items, and zeroes the level counters.
-    /// Items count as unlocked when their levelUnlock is reached or their id is at most
-    /// CurUnlockItemIds; reaching a levelUnlock also raises CurUnlockItemIds, so the store shows
-    /// them unlocked. A debug test level (GameData.TestDebug) plays the four DebugItemIds instead.
+    /// The items up to CurUnlockItemIds play; starting the level an item's levelUnlock names raises
+    /// CurUnlockItemIds to its id, so the store shows it unlocked. A debug test level
+    /// (GameData.TestDebug) plays the four DebugItemIds instead.
     /// </summary>
     public void SetCurLevelGameGld()
     {
@@ -84,11 +84,11 @@ public class GameLevelData
         else
         {
             int tUnlockId = GameItemRecordData.Instantiate.CurUnlockItemIds;
-            foreach (var tData in tItemDatas.m_BreakItemBaseDatas)
+            foreach (int tId in tItemDatas.GetCurLevelUnlockItemId())
             {
-                if (tData.levelUnlock <= GameRecordData.Instance.CurLevel && tData.ItemId > tUnlockId)
+                if (tId > tUnlockId)
                 {
-                    tUnlockId = tData.ItemId;
+                    tUnlockId = tId;
                 }
             }
             if (tUnlockId != GameItemRecordData.Instantiate.CurUnlockItemIds)

@@ -13,7 +13,6 @@ namespace Zalvivia
 
         private AudioSource m_MusicSource;
         private AudioSource m_SfxSource;
-        private AudioSource m_LoopSfxSource;
         private readonly Dictionary<string, AudioClip> m_Clips = new Dictionary<string, AudioClip>();
 
         /// <summary>
@@ -30,9 +29,7 @@ namespace Zalvivia
                     _GameAudioManager = tObj.AddComponent<GameAudioManager>();
                     _GameAudioManager.m_MusicSource = tObj.AddComponent<AudioSource>();
                     _GameAudioManager.m_SfxSource = tObj.AddComponent<AudioSource>();
-                    _GameAudioManager.m_LoopSfxSource = tObj.AddComponent<AudioSource>();
                     _GameAudioManager.m_MusicSource.loop = true;
-                    _GameAudioManager.m_LoopSfxSource.loop = true;
                     _GameAudioManager.MusicIsOn = GameRecordData.Instance.MusicOn;
                     _GameAudioManager.SoundIsOn = GameRecordData.Instance.SoundOn;
                 }
@@ -57,13 +54,12 @@ namespace Zalvivia
             {
                 GameRecordData.Instance.SoundOn = value;
                 m_SfxSource.mute = !value;
-                m_LoopSfxSource.mute = !value;
             }
         }
 
         /// <summary>
-        /// Plays a sound effect. A looping one replaces the current loop; a one-shot one overlaps
-        /// whatever plays; any other one replaces the last effect.
+        /// Plays a sound effect (the game asks for no looping one). A one-shot one overlaps whatever
+        /// plays; any other one replaces the last effect.
         /// </summary>
         public void PlaySfx(string clip, bool loop = false, bool oneShot = false)
         {
@@ -72,12 +68,7 @@ namespace Zalvivia
             {
                 return;
             }
-            if (loop)
-            {
-                m_LoopSfxSource.clip = tClip;
-                m_LoopSfxSource.Play();
-            }
-            else if (oneShot)
+            if (oneShot)
             {
                 m_SfxSource.PlayOneShot(tClip);
             }
