@@ -63,7 +63,7 @@ public class GameData
     /// <summary>
     /// Ids of price-locked items that count as unlocked (NorsalixLockStateHelper); nothing adds to it.
     /// </summary>
-    public List<string> tempUnlockedList { get; set; } = new List<string>();
+    public List<string> tempUnlockedList { get; } = new List<string>();
     public Dictionary<string, object> GetStoreProductsDic { get; } = new Dictionary<string, object>();
 
     public void SaveSettingData()

@@ -542,7 +542,6 @@ public class MixtureToolView : MonoBehaviour ,IBeginDragHandler, IDragHandler, I
                         // 1 box, or 4 if the rewarded ad was watched, goes to other slots, and any
                         // that find no free slot are banked as saved boxes.
                         m_ItemData.m_Type = MixtureToolBtnType.Type_Gift;
-                        m_ItemData.HammerLevel = -1;
                         GameToolRecordData.Instantiate.SetToolViewLevel((int)m_ItemData.m_Index, -1);
                         SetAsNew();
                         m_GiftImg.gameObject.SetActive(false);
