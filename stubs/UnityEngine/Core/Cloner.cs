@@ -22,7 +22,7 @@ namespace UnityEngine
             return RuntimeHelpers.GetUninitializedObject(t);
         }
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Transform parent, bool worldStays)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -41,8 +41,7 @@ namespace UnityEngine
                 clone.name = srcGo.name + "(Clone)";
                 Transform st = srcGo.transform, ct = clone.transform;
                 if (parent != null) ct.SetParent(parent, false);
-                if (position.HasValue) { ct.position = position.Value; ct.rotation = rotation.Value; }
-                else if (parent == null) { ct.m_LocalPosition = st.position; ct.m_LocalRotation = st.rotation; }
+                if (parent == null) { ct.m_LocalPosition = st.position; ct.m_LocalRotation = st.rotation; }
                 else if (worldStays)
                 {
                     ct.position = st.position; ct.rotation = st.rotation;

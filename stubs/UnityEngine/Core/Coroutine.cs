@@ -162,8 +162,7 @@ namespace UnityEngine
                 if (t.Done) continue;
                 if (!t.Owner) { t.Done = true; continue; }
                 if (Time.s_Time < t.Next - 1e-9) continue;
-                if (t.Rate < 0f) t.Done = true;
-                else t.Next += Math.Max(t.Rate, 1e-4f);
+                t.Next += Math.Max(t.Rate, 1e-4f);
                 if (EngineLoop.FindMethod(t.Owner.GetType(), t.Method, 0) == null)
                 {
                     Debug.LogError($"Trying to Invoke method: {t.Owner.GetType().Name}.{t.Method} couldn't be called.");

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0 }
-
     public struct Scene
     {
         public string name { get; internal set; }
@@ -26,8 +24,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => s_Active;
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        public static void LoadScene(string sceneName)
         {
             if (s_Scenes.FindIndex(s => s.name == sceneName) < 0)
             {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): AudioClip and AudioSource; nothing is heard, plays are recorded.
+// Stand-in for the Unity engine (UnityEngine): AudioClip and AudioSource; nothing is heard.
 namespace UnityEngine
 {
     public class AudioClip : Object { }
@@ -13,10 +13,8 @@ namespace UnityEngine
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public bool isPlaying { get; private set; }
-        public int playCount { get; private set; }
 
-        public void Play() { isPlaying = m_Loop && m_Clip != null; playCount++; }
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { playCount++; }
+        public void Play() { isPlaying = m_Loop && m_Clip != null; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 }

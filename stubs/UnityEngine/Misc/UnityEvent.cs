@@ -62,8 +62,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction> m_Calls;
         private List<UnityAction> Calls { get { return m_Calls ?? (m_Calls = new List<UnityAction>()); } }
         public void AddListener(UnityAction call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { Calls.Remove(call); }
-        public void RemoveAllListeners() { Calls.Clear(); }
         public void Invoke()
         {
             InvokePersistent(Array.Empty<object>());
@@ -77,8 +75,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction<T0>> m_Calls;
         private List<UnityAction<T0>> Calls { get { return m_Calls ?? (m_Calls = new List<UnityAction<T0>>()); } }
         public void AddListener(UnityAction<T0> call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Calls.Remove(call); }
-        public void RemoveAllListeners() { Calls.Clear(); }
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });

@@ -1,13 +1,11 @@
 // Stand-in for the Unity engine (UnityEngine): Rigidbody (its flags are kept; forces are not simulated).
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0 }
-
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
 
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force) { }
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f) { }
     }
 }

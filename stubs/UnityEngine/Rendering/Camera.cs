@@ -10,8 +10,6 @@ namespace UnityEngine
         // The last rendered screen, Screen.width * Screen.height colours, rows from the bottom.
         public static Color[] ScreenBuffer;
 
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 

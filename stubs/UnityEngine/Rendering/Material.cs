@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Material (colour, texture, shader keywords) and Shader (named placeholders).
+// Stand-in for the Unity engine (UnityEngine): Material (colour, shader keywords) and Shader (named placeholders).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,14 +16,12 @@ namespace UnityEngine
         {
             shader = source.shader;
             color = source.color;
-            mainTexture = source.mainTexture;
             name = source.name;
             m_Keywords = new HashSet<string>(source.m_Keywords);
         }
 
         public Shader shader { get; set; }
         public Color color { get; set; } = new Color(1, 1, 1, 1);
-        public Texture mainTexture { get; set; }
 
         public bool IsKeywordEnabled(string keyword) => keyword != null && m_Keywords.Contains(keyword);
         public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);

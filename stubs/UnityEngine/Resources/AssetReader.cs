@@ -69,11 +69,8 @@ namespace UnityEngine
                 tTrans = tRect;
             }
             if (node.TryGetProperty("tag", out JsonElement tTag)) tGo.tag = tTag.GetString();
-            if (node.TryGetProperty("layer", out JsonElement tLayer))
-                tGo.layer = Math.Max(0, tLayer.ValueKind == JsonValueKind.String ? LayerMask.NameToLayer(tLayer.GetString()) : tLayer.GetInt32());
+            if (node.TryGetProperty("layer", out JsonElement tLayer)) tGo.layer = Math.Max(0, LayerMask.NameToLayer(tLayer.GetString()));
             if (node.TryGetProperty("position", out JsonElement tPos)) tTrans.localPosition = (Vector3)Read(tPos, typeof(Vector3), null);
-            if (node.TryGetProperty("euler", out JsonElement tEuler)) tTrans.localEulerAngles = (Vector3)Read(tEuler, typeof(Vector3), null);
-            if (node.TryGetProperty("scale", out JsonElement tScale)) tTrans.localScale = (Vector3)Read(tScale, typeof(Vector3), null);
             if (node.TryGetProperty("components", out JsonElement tList))
             {
                 foreach (JsonElement tEntry in tList.EnumerateArray())

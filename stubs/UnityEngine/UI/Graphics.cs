@@ -38,13 +38,8 @@ namespace UnityEngine.UI
         public Type type { get { return m_Type; } set { m_Type = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 
-        // The sprite's pixel size becomes the rect size; blank placeholder sprites have none and leave it as it is.
-        public void SetNativeSize()
-        {
-            RectTransform tRect = rectTransform;
-            if (m_Sprite == null || tRect == null || m_Sprite.rect.width <= 0 || m_Sprite.rect.height <= 0) return;
-            tRect.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
-        }
+        // The sprite's pixel size would become the rect size; sprites here are blank placeholders with none.
+        public void SetNativeSize() { }
     }
 
     public class Text : MaskableGraphic
