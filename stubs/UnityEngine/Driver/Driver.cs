@@ -251,12 +251,17 @@ namespace UnityEngine
                 if (tGo == null) { Say("tap: no active object " + path); return; }
                 Vector2 tPos = Touch(tGo);
                 GameObject tHit = TopHit(tPos, tGo, "tap");
-                if (tHit == null) return;
-                PointerEventData tData = PressData(tSystem, tPos);
-                Press(tData, tHit);
-                if (tData.pointerPress == null) Say("tap: nothing handles a press on " + UIGeometry.PathOf(tHit.transform));
-                Lift(tData, tHit);
+                if (tHit != null) Click(tSystem, tPos, tHit);
             });
+        }
+
+        // Pointer down and up on the object that took the touch.
+        private static void Click(EventSystem system, Vector2 position, GameObject hit)
+        {
+            PointerEventData tData = PressData(system, position);
+            Press(tData, hit);
+            if (tData.pointerPress == null) Say("tap: nothing handles a press on " + UIGeometry.PathOf(hit.transform));
+            Lift(tData, hit);
         }
 
         // The finger goes down at the object's screen position and lifts in the next frame.
@@ -298,13 +303,7 @@ namespace UnityEngine
                 Vector2 tPos = Touch(tGo);
                 GameObject tHit = TopHit(tPos, tInput.gameObject, "type");
                 if (tHit == null) return;
-                if (!UIGeometry.IsUnder(tHit.transform, tInput.transform))
-                {
-                    PointerEventData tData = PressData(tSystem, tPos);
-                    Press(tData, tHit);
-                    Lift(tData, tHit);
-                    return;
-                }
+                if (!UIGeometry.IsUnder(tHit.transform, tInput.transform)) { Click(tSystem, tPos, tHit); return; }
                 if (!tInput.IsActive() || !tInput.IsInteractable()) { Say("type: " + UIGeometry.PathOf(tInput.transform) + " takes no input"); return; }
                 tInput.text = text;
                 tInput.onEndEdit.Invoke(tInput.text);
