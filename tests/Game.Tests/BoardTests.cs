@@ -249,14 +249,4 @@ public class BoardTests
         Assert.Contains("PlayView/Top/LevelTxt text=\"第 2 关\"", screen);
         Assert.DoesNotContain("Board/Slot0", screen);
     }
-
-    [Fact]
-    public void TheEditorsAutoButtonMergesMatchingPairs()
-    {
-        string save = Save(5, "10000", Slot(0, 1), Slot(3, 1));
-        var env = new Dictionary<string, string> { ["GAME_EDITOR"] = "1" };
-        string screen = PlayWith(save, env, "tap AutoBtn", "wait 1.5");
-        Assert.Contains("AutoBtn/Txt text=\"AUTO : ON\"", screen);
-        Assert.Equal(3, GameRun.Int(save, "CurToolMaxLevelKey"));
-    }
 }

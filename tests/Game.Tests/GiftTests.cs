@@ -140,7 +140,7 @@ public class GiftTests
     [Fact]
     public void TheSpeedBoostCountsDownOnScreenAcrossARestartAndThenEnds()
     {
-        string save = PastTutorial(new { GlodSpeedSaveKey = 200 }, null, new { GlodSpeedTimeSaveKey = 10f });
+        string save = PastTutorial(new { GlodSpeedSaveKey = 200, GlodIncomeSaveKey = 150 }, null, new { GlodSpeedTimeSaveKey = 10f });
         var (_, output) = GameRun.Run(save, "wait 4", "show", "wait 3", "show", "quit");
         string[] screens = Screens(output);
         Assert.Equal("00:10", TextOf(screens[^2], "SpeedBtn/SpeedObj/TimeTxt"));
@@ -152,6 +152,7 @@ public class GiftTests
         Assert.Equal("00:07", TextOf(screens[^2], "SpeedBtn/SpeedObj/TimeTxt"));
         Assert.DoesNotContain("SpeedBtn/SpeedObj", screens[^1]);
         Assert.Equal("10/秒", TextOf(screens[^1], "Board/MinSpeed/Txt"));
+        Assert.Equal("收益x150%", TextOf(screens[^1], "Board/Income/Txt"));
         Assert.Equal(100, GameRun.Int(save, "GlodSpeedSaveKey"));
     }
 

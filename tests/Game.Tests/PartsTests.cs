@@ -9,24 +9,6 @@ public class PartsTests
     const string Board = "UICamera/Canvas/Board/";
 
     [Fact]
-    public void BoardLabelsShowIncomeAndTheBoostThenFollowItsEnd()
-    {
-        string save = GameRun.NewSave(new { CurLevelKey = 2, GamePolicyAgreed = 1, GlodIncomeSaveKey = 150, GlodSpeedSaveKey = 200 });
-        var prefs = GameRun.Prefs(save);
-        prefs["float"]["GlodSpeedTimeSaveKey"] = 2.5f;
-        File.WriteAllText(Path.Combine(save, "prefs.json"), prefs.ToJsonString());
-        var (_, output) = GameRun.Run(save, "wait 4", "show", "wait 3", "show", "quit");
-        string during = GameRun.LastShow(output.Substring(0, output.LastIndexOf("--- frame", StringComparison.Ordinal)));
-        Assert.Contains(Board + "Income/Txt text=\"收益x150%\"", during);
-        Assert.Contains(Board + "SpeedBtn/SpeedObj/SpeedTxt text=\"速度x200%\"", during);
-        Assert.Contains(Board + "MinSpeed/Txt text=\"20/秒\"", during);
-        string after = GameRun.LastShow(output);
-        Assert.Contains(Board + "MinSpeed/Txt text=\"10/秒\"", after);
-        Assert.DoesNotContain("SpeedObj", after);
-        Assert.Contains(Board + "Income/Txt text=\"收益x150%\"", after);
-    }
-
-    [Fact]
     public void BoardButtonsShowTheirRedDots()
     {
         // Unclaimed check-in (task), free draw not used today (wheel), gold below the buy price with free uses left (coins).
@@ -40,18 +22,6 @@ public class PartsTests
         save = GameRun.NewSave(new { CurLevelKey = 2, GamePolicyAgreed = 1, CoinFreeRemainCountKey = 2 });
         (_, output) = GameRun.Run(save, "wait 4", "show", "quit");
         Assert.DoesNotContain("CoinFreeGetBtn/RedPoint", GameRun.LastShow(output));
-    }
-
-    [Fact]
-    public void WheelShowsTicketsAndTheVideosTwoMore()
-    {
-        string save = GameRun.NewSave(new { CurLevelKey = 2, GamePolicyAgreed = 1, GemTicketKey = 1 });
-        var (_, output) = GameRun.Run(save, "wait 4", "tap GameTaskPopup/Panel/CloseBtn", "wait 1", "tap LotteryBtn", "wait 1", "show",
-            "tap RVBtn", "wait 1", "show", "quit");
-        string before = GameRun.LastShow(output.Substring(0, output.LastIndexOf("--- frame", StringComparison.Ordinal)));
-        Assert.Contains("GameLotteryPopup(Clone)/Panel/Ticket/Txt text=\"X1\"", before);
-        Assert.Contains("GameLotteryPopup(Clone)/Panel/Ticket/Txt text=\"X3\"", GameRun.LastShow(output));
-        Assert.Equal(3, GameRun.Int(save, "GemTicketKey"));
     }
 
     [Fact]

@@ -109,6 +109,7 @@ public class SettingsTests
         Assert.Contains("Slot2/Level/LevelTxt text=\"2\"", screens[^2]);
         Assert.Contains("Slot4/Level/LevelTxt text=\"2\"", screens[^1]);
         Assert.Equal(0, Count(screens[^1], "Level/LevelTxt text=\"1\""));
+        Assert.Equal(2, GameRun.Int(save, "CurToolMaxLevelKey"));
     }
 
     [Fact]
