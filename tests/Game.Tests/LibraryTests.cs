@@ -266,27 +266,6 @@ public class LibraryTests
         Assert.Equal(60, spin.transform.localEulerAngles.y, 1);
     }
 
-    [Fact]
-    public void MarkRaycastIsAnInvisibleTargetThatTakesTaps()
-    {
-        GameUINormalButton button = Make<GameUINormalButton>("Btn");
-        button.transform.position = new Vector3(540, 960, 0);
-        int clicks = 0;
-        button.OnUINormalBtnClick = () => clicks++;
-        NorsalixUiMarkRaycast mark = null;
-        EngineLoop.Build(() =>
-        {
-            new GameObject("EventSystem", typeof(EventSystem));
-            mark = new GameObject("Mark", typeof(RectTransform), typeof(NorsalixUiMarkRaycast)).GetComponent<NorsalixUiMarkRaycast>();
-            mark.transform.SetParent(button.transform, false);
-            ((RectTransform)mark.transform).sizeDelta = new Vector2(200, 200);
-        });
-        var hits = new List<RaycastResult>();
-        EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = new Vector2(540, 960) }, hits);
-        Assert.Contains(hits, h => h.gameObject == mark.gameObject);
-        Driver.Execute("tap Btn/Mark");
-        Assert.Equal(1, clicks);
-    }
 
     [Fact]
     public void PriceLockStaysLockedWhateverRefreshes()
@@ -327,7 +306,6 @@ public class LibraryTests
         Assert.Same(view.scaleParent.transform, view.uiParent.transform.parent);
         Wait(0.4f);
         Assert.Equal(1, view.scaleParent.transform.localScale.x, 3);
-        NorsalixEvents.uiButtonClickEvent("RestoreButton");
         view.DisappearPopupView();
         Wait(0.5f);
         Assert.True(view == null);

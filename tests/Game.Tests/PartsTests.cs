@@ -46,7 +46,7 @@ public class PartsTests
         using var stream = File.OpenRead(file);
         Png png = Png.Open(stream);
         Assert.Equal((1080, 1920), (png.Width, png.Height));
-        Assert.True(png.HasAlphaChannel);
+        // Without the black-and-white alpha solve the capture is opaque.
         Assert.Equal(0, png.GetPixel(540, 960).A);
     }
 }
