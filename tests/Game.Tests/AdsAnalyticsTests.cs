@@ -6,7 +6,7 @@ namespace Game.Tests;
 
 /// Ads and analytics, played through the start's scene: the TalkingData session and events, the banner,
 /// interstitials and the rewarded-video counters.
-public class AdsAnalyticsTests
+public class AdsAnalyticsTests : GameTest
 {
     static int Count(string text, string part) => text.Split(part).Length - 1;
 

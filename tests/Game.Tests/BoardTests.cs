@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests;
 
 /// The merge board as a player meets it: a save past the first level (CurLevel 2), today's daily popup already seen.
-public class BoardTests
+public class BoardTests : GameTest
 {
     static string Save(int step = 5, string gold = "10000", params (string Key, int Value)[] ints)
     {

@@ -7,11 +7,15 @@ namespace Game.Tests;
 /// Runs the built game as a player would: a fresh process on a save folder, fed typed lines.
 public static class GameRun
 {
+    /// The folders the running test made, which its GameTest deletes after it.
+    public static readonly AsyncLocal<List<string>> Folders = new();
+
     /// A save folder, with prefs.json holding the given keys (anonymous objects or dictionaries) when any are given.
     public static string NewSave(object ints = null, object strings = null, object floats = null)
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
+        Folders.Value.Add(dir);
         if (ints != null || strings != null || floats != null)
         {
             var prefs = new JsonObject { ["int"] = Merge(ints), ["float"] = Merge(floats), ["string"] = Merge(strings) };

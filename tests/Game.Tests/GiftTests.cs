@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests;
 
 /// Gift boxes, the airplane gift, the speed boost, offline earnings and free coins, played on a save past the tutorial.
-public class GiftTests
+public class GiftTests : GameTest
 {
     /// A save past the tutorial on level 2, with today's task popup already seen; extra keys are added to it.
     private static string PastTutorial(object ints = null, object strings = null, object floats = null)

@@ -14,7 +14,7 @@ public class EngineCollection { }
 
 /// The parts nothing in the game places (and the popup nothing opens), put on objects through the engine stand-in in-process.
 [Collection("engine")]
-public class LibraryTests
+public class LibraryTests : GameTest
 {
     public LibraryTests()
     {

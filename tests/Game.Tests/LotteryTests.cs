@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests;
 
-public class LotteryTests
+public class LotteryTests : GameTest
 {
     const string Spin = "wait 11.2"; // the longest turn (slice 9) is 5364° at 500°/s, plus 0.2 s
 

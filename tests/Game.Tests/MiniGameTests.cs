@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests;
 
 /// The break-items mini-game: a level played to a win, a failure revived, a restart, through the start's scene.
-public class MiniGameTests
+public class MiniGameTests : GameTest
 {
     const string Play = "Canvas/PlayView/";
     const string Failed = "GameFailedPopup(Clone)/Panel/";

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests;
 
 /// The parts the start's scene and the popup prefabs carry, seen in the running game.
-public class PartsTests
+public class PartsTests : GameTest
 {
     const string Board = "UICamera/Canvas/Board/";
 

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests;
 
 /// Settings, the policy pages, the back key and the debug tools, played through the start's scene.
-public class SettingsTests
+public class SettingsTests : GameTest
 {
     static readonly Dictionary<string, string> Editor = new() { ["GAME_EDITOR"] = "1" };
 
@@ -149,9 +149,10 @@ public class SettingsTests
 
     static int Count(string text, string part) => text.Split(part).Length - 1;
 
-    static readonly Lazy<string> DebugBuild = new(() =>
+    /// A copy of the game built with GlobalSettingData's debug mode on, as a developer's build would be.
+    static string DebugBuild()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-debug-build-" + Guid.NewGuid().ToString("N"));
+        string dir = GameRun.NewSave();
         foreach (string file in Directory.GetFiles(AppContext.BaseDirectory, "*", SearchOption.AllDirectories))
         {
             string target = Path.Combine(dir, Path.GetRelativePath(AppContext.BaseDirectory, file));
@@ -161,12 +162,11 @@ public class SettingsTests
         string asset = Path.Combine(dir, "Resources", "GlobalSettingData.asset");
         File.WriteAllText(asset, File.ReadAllText(asset).Replace("\"isDebugMode\": false", "\"isDebugMode\": true"));
         return dir;
-    });
+    }
 
-    /// The game built with GlobalSettingData's debug mode on, as a developer's build would be.
     static (int Code, string Output) RunDebugBuild(string save, params string[] lines)
     {
-        var info = new ProcessStartInfo("dotnet", Path.Combine(DebugBuild.Value, "Game.dll"))
+        var info = new ProcessStartInfo("dotnet", Path.Combine(DebugBuild(), "Game.dll"))
         {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = save,
         };

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests;
 
-public class StoreTests
+public class StoreTests : GameTest
 {
     const string Rows = "GameStorePopup(Clone)/Panel/Scroll/Content/";
 

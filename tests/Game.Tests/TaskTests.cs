@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests;
 
 /// The task window: check-in, daily tasks, achievements and their red dots, played through the start's scene.
-public class TaskTests
+public class TaskTests : GameTest
 {
     const string Popup = "GameTaskPopup(Clone)/Panel/";
     const string CheckIn = Popup + "CheckIn/GameDialyTaskView(Clone)/";
