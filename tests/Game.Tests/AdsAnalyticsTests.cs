@@ -8,8 +8,6 @@ namespace Game.Tests;
 /// interstitials and the rewarded-video counters.
 public class AdsAnalyticsTests : GameTest
 {
-    static int Count(string text, string part) => text.Split(part).Length - 1;
-
     [Fact]
     public void TalkingDataSessionStartsWithTheAppInfoIdAndKeepsItsChannel()
     {
@@ -41,13 +39,13 @@ public class AdsAnalyticsTests : GameTest
         var (_, output) = GameRun.Run(save, "wait 4", "tap BuyBtn", "wait 0.5", "drag Slot1 Slot2", "wait 1.5",
             "tap GameUnlockToolPopup/Panel/OKBtn", "wait 0.5", "tap CoinFreeGetBtn", "wait 0.5", "tap RvBtn", "wait 2", "tap PlayBtn", "wait 1", "quit");
         foreach (string name in new[] { "进入游戏", "第1次进入游戏", "快捷购买成功", "合成锤子", "激励视频播放成功", "进入小游戏界面", "开始第2关小游戏" })
-            Assert.Equal(1, Count(output, "TalkingData: event " + name + " "));
+            Assert.Equal(1, GameRun.Count(output, "TalkingData: event " + name + " "));
         Assert.Contains("TalkingData: event 激励视频播放成功 {当前位置=看视频免费领金币}", output);
 
         (_, output) = GameRun.Run(GameRun.BoardSave(new { CurLevelKey = 3 }), "wait 4", "tap PlayBtn", "wait 4.5", "hold", "wait 5.5", "release", "wait 2", "quit");
-        Assert.Equal(1, Count(output, "TalkingData: event 小游戏第3关失败 "));
+        Assert.Equal(1, GameRun.Count(output, "TalkingData: event 小游戏第3关失败 "));
         (_, output) = GameRun.Run(GameRun.NewSave(new { GamePolicyAgreed = 1 }), "wait 8", "hold", "wait 25", "quit");
-        Assert.Equal(1, Count(output, "TalkingData: event 小游戏第1关胜利 "));
+        Assert.Equal(1, GameRun.Count(output, "TalkingData: event 小游戏第1关胜利 "));
     }
 
     [Fact]
@@ -78,7 +76,7 @@ public class AdsAnalyticsTests : GameTest
         const string Ad = "Ads: full-screen ad 新等级锤子合成 shown";
         var (_, output) = GameRun.Run(save, "wait 4", "drag Slot1 Slot2", "wait 1.5", "show", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 0.5",
             "drag Slot3 Slot4", "wait 1.5", "show", "drag Slot2 Slot4", "wait 1.5", "show", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 0.5", "quit");
-        string[] screens = output.Split("--- frame");
+        string[] screens = GameRun.Shows(output);
         // A new best of level 4 opens the unlock popup but no ad; a second 4 is no new best; level 5 brings the ad.
         Assert.Contains("GameUnlockToolPopup(Clone)", screens[^3]);
         Assert.DoesNotContain(Ad, screens[^3] + screens[^2]);
@@ -86,7 +84,7 @@ public class AdsAnalyticsTests : GameTest
         Assert.Contains("Slot4/Level/LevelTxt text=\"5\"", screens[^1]);
         Assert.Contains("GameUnlockToolPopup(Clone)", screens[^1]);
         Assert.DoesNotContain(Ad, screens[^1].Substring(0, screens[^1].IndexOf("GameUnlockToolPopup", StringComparison.Ordinal)));
-        Assert.Equal(1, Count(output, Ad));
+        Assert.Equal(1, GameRun.Count(output, Ad));
         Assert.Equal(5, GameRun.Int(save, "CurToolMaxLevelKey"));
     }
 
@@ -96,7 +94,7 @@ public class AdsAnalyticsTests : GameTest
         string save = GameRun.BoardSave();
         var (_, output) = GameRun.Run(save, "wait 4", "tap CoinFreeGetBtn", "wait 0.5", "show", "tap RvBtn", "wait 2",
             "tap CoinFreeGetBtn", "wait 0.5", "tap RvBtn", "wait 2", "show", "quit");
-        string[] screens = output.Split("--- frame");
+        string[] screens = GameRun.Shows(output);
         // The video button shows its ready face while the ad service has a video.
         Assert.Contains("RvBtn/EnableUi", screens[^2]);
         Assert.DoesNotContain("RvBtn/DisableUi", screens[^2]);

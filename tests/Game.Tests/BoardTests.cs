@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests;
@@ -6,17 +5,8 @@ namespace Game.Tests;
 /// The merge board as a player meets it: a save past the first level (CurLevel 2), today's daily popup already seen.
 public class BoardTests : GameTest
 {
-    static string Save(int step = 5, string gold = "10000", params (string Key, int Value)[] ints)
-    {
-        var prefs = new Dictionary<string, int> { ["CurLevelKey"] = 2, ["GamePolicyAgreed"] = 1, ["CurTutorialStepKey"] = step };
-        foreach (var (key, value) in ints) prefs[key] = value;
-        var strings = new Dictionary<string, string>
-        {
-            ["CurDialyTimeStrSaveKey"] = DateTime.Today.ToString(),
-            ["GameGlodRecordKey"] = gold,
-        };
-        return GameRun.NewSave(prefs, strings);
-    }
+    static string Save(int step = 5, string gold = "10000", params (string Key, int Value)[] ints) =>
+        GameRun.BoardSave(GameRun.Merge(new { CurTutorialStepKey = step }, ints.ToDictionary(i => i.Key, i => i.Value)), new { GameGlodRecordKey = gold });
 
     static (string Key, int Value) Slot(int index, int level) => ($"CurToolViewLeve{index}lKey", level);
 
@@ -33,11 +23,7 @@ public class BoardTests : GameTest
     }
 
     /// The level a slot shows, 0 when it holds no hammer.
-    static int Level(string screen, int slot)
-    {
-        var match = Regex.Match(screen, $"Board/Slot{slot}/Level/LevelTxt text=\"(\\d+)\"");
-        return match.Success ? int.Parse(match.Groups[1].Value) : 0;
-    }
+    static int Level(string screen, int slot) => int.Parse(GameRun.TextOf(screen, $"Board/Slot{slot}/Level/LevelTxt") ?? "0");
 
     static string Gold(string save) => GameRun.Str(save, "GameGlodRecordKey");
 
@@ -63,8 +49,7 @@ public class BoardTests : GameTest
     public void TheBuyLevelFollowsTheBestHammer()
     {
         string save = Save(5, "10000", Max(5), Slot(1, 5), Slot(2, 5));
-        var env = new Dictionary<string, string> { ["GAME_SEED"] = "1" };
-        string screen = PlayWith(save, env, "drag Slot1 Slot2", "wait 2", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 0.5", "tap BuyBtn", "wait 0.5");
+        string screen = PlayWith(save, GameRun.Seed(1), "drag Slot1 Slot2", "wait 2", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 0.5", "tap BuyBtn", "wait 0.5");
         Assert.Equal(6, Level(screen, 2));
         Assert.Equal(2, Level(screen, 0));
         Assert.Contains("BuyBtn/LevelTxt text=\"2\"", screen);
@@ -76,12 +61,11 @@ public class BoardTests : GameTest
     public void TheBonusOfferGivesTheBoughtLevelOrAfterItsVideoTheHigherOne()
     {
         // This seed rolls the 15 % bonus (+1) on the first purchase.
-        var env = new Dictionary<string, string> { ["GAME_SEED"] = "9" };
         foreach (var (button, level) in new[] { ("GiveUpBtn", 2), ("RVBtn", 3) })
         {
             string save = Save(5, "10000", Max(6), Slot(1, 6), Slot(2, 0));
-            var (_, output) = GameRun.RunWith(save, env, "wait 4", "tap BuyBtn", "wait 0.5", "show", $"tap {button}", "wait 0.5", "show", "quit");
-            string offer = output.Split("--- frame").First(show => show.Contains("GameUpdateToolPopup(Clone)"));
+            var (_, output) = GameRun.RunWith(save, GameRun.Seed(9), "wait 4", "tap BuyBtn", "wait 0.5", "show", $"tap {button}", "wait 0.5", "show", "quit");
+            string offer = GameRun.Shows(output).First(show => show.Contains("GameUpdateToolPopup(Clone)"));
             Assert.Contains("NormalNameTxt text=\"Lv.2", offer);
             Assert.Contains("UpdateNameTxt text=\"Lv.3", offer);
             Assert.Equal(0, Level(offer, 0));
@@ -200,7 +184,7 @@ public class BoardTests : GameTest
         Assert.Equal("10058", Gold(save));
     }
 
-    static string Tip(string screen) => Regex.Match(screen, "GameTutorialTipPopup\\(Clone\\)/Tip/TipTxt text=\"([^\"]*)\"").Groups[1].Value;
+    static string Tip(string screen) => GameRun.TextOf(screen, "GameTutorialTipPopup(Clone)/Tip/TipTxt") ?? "";
 
     [Fact]
     public void TheTutorialWalksStepsZeroToFiveAndResumesAfterEachRestart()
@@ -209,7 +193,7 @@ public class BoardTests : GameTest
         string save = GameRun.NewSave(new { CurLevelKey = 2, GamePolicyAgreed = 1 });
         var (_, output) = GameRun.Run(save, "wait 4", "show", "tap GameTaskPopup(Clone)/Panel/CloseBtn", "wait 1", "show",
             "tap BuyBtn", "wait 0.5", "show", "quit");
-        var shows = output.Split("--- frame");
+        var shows = GameRun.Shows(output);
         Assert.Equal("", Tip(shows[^3]));
         Assert.Contains("GameTaskPopup(Clone)", shows[^3]);
         Assert.Equal("点击购买一把锤子", Tip(shows[^2]));

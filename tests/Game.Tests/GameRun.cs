@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using Xunit;
 
 namespace Game.Tests;
 
@@ -34,9 +35,10 @@ public static class GameRun
         return merged;
     }
 
-    /// A board save past the tutorial whose daily tasks were already shown today.
-    public static string BoardSave(object ints = null) =>
-        NewSave(Merge(new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 10 }, ints), new { CurDialyTimeStrSaveKey = DateTime.Today.ToString() });
+    /// A board save past the tutorial whose daily tasks were already shown today, with the given keys added.
+    public static string BoardSave(object ints = null, object strings = null, object floats = null) =>
+        NewSave(Merge(new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 5 }, ints),
+            Merge(new { CurDialyTimeStrSaveKey = DateTime.Today.ToString() }, strings), floats);
 
     public static JsonNode Prefs(string save) => JsonNode.Parse(File.ReadAllText(Path.Combine(save, "prefs.json")));
 
@@ -46,9 +48,13 @@ public static class GameRun
 
     public static (int Code, string Output) Run(string save, params string[] lines) => RunWith(save, null, lines);
 
-    public static (int Code, string Output) RunWith(string save, IDictionary<string, string> env, params string[] lines)
+    public static (int Code, string Output) RunWith(string save, IDictionary<string, string> env, params string[] lines) =>
+        RunIn(AppContext.BaseDirectory, save, env, lines);
+
+    /// Runs the game of the program folder `program` (RunWith: the one built with the tests).
+    public static (int Code, string Output) RunIn(string program, string save, IDictionary<string, string> env, params string[] lines)
     {
-        var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Game.dll"))
+        var info = new ProcessStartInfo("dotnet", Path.Combine(program, "Game.dll"))
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
@@ -66,6 +72,33 @@ public static class GameRun
         return (process.ExitCode, output.Result + error.Result);
     }
 
+    /// The environment that seeds the game's random numbers.
+    public static Dictionary<string, string> Seed(int seed) => new() { ["GAME_SEED"] = seed.ToString() };
+
+    /// Every `show` block of a run's output, in order.
+    public static string[] Shows(string output) => output.Split("--- frame").Skip(1).Select(show => "--- frame" + show).ToArray();
+
     /// The last `show` block of a run's output.
     public static string LastShow(string output) => output.Substring(output.LastIndexOf("--- frame", StringComparison.Ordinal));
+
+    /// Every `show` of a run that must end cleanly, a last `show` taken at its end; seed 1 rolls bought hammers no bonus level.
+    public static string[] SeededShows(string save, params string[] lines)
+    {
+        var (code, output) = RunWith(save, Seed(1), lines.Append("show").Append("quit").ToArray());
+        Assert.Equal(0, code);
+        Assert.DoesNotContain("Exception", output);
+        return Shows(output);
+    }
+
+    /// The text shown by the first object whose path ends with `path`, or null when none is on screen.
+    public static string TextOf(string screen, string path)
+    {
+        string line = screen.Split('\n').FirstOrDefault(l => l.Contains(path + " text=\"", StringComparison.Ordinal));
+        if (line == null) return null;
+        int start = line.IndexOf(" text=\"", StringComparison.Ordinal) + 7;
+        return line.Substring(start, line.LastIndexOf('"') - start);
+    }
+
+    /// How many times `part` occurs in `text`.
+    public static int Count(string text, string part) => text.Split(part).Length - 1;
 }

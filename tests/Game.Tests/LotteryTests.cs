@@ -11,14 +11,11 @@ public class LotteryTests : GameTest
 
     /// A board save past the tutorial with best hammer 8, whose last free spin was on `lotteryDate` (yesterday unless given).
     static string Save(object extra = null, string lotteryDate = null) =>
-        GameRun.NewSave(GameRun.Merge(new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 5, CurToolMaxLevelKey = 8 }, extra),
-            new { CurFreeLotteryDateKey = lotteryDate ?? Yesterday, CurDialyTimeStrSaveKey = DateTime.Today.ToString() });
+        GameRun.BoardSave(GameRun.Merge(new { CurToolMaxLevelKey = 8 }, extra), new { CurFreeLotteryDateKey = lotteryDate ?? Yesterday });
 
     static (int Code, string Output) Play(string save, int seed, params string[] lines) =>
-        GameRun.RunWith(save, new Dictionary<string, string> { ["GAME_SEED"] = seed.ToString() },
+        GameRun.RunWith(save, GameRun.Seed(seed),
             new[] { "wait 4", "tap LotteryBtn", "wait 0.5" }.Concat(lines).Append("quit").ToArray());
-
-    static string[] Shows(string output) => output.Split("--- frame").Skip(1).ToArray();
 
     static string Popup(string screen) => Regex.Match(screen, @"(?s)GameLotteryPopup\(Clone\)/.*").Value;
 
@@ -27,7 +24,7 @@ public class LotteryTests : GameTest
     {
         var tTool = Regex.Match(screen, @"GameLotteryToolPopup\(Clone\)/Panel/NameTxt text=""Lv\.(\d+)");
         if (tTool.Success) return "hammer " + tTool.Groups[1].Value;
-        return Regex.Match(screen, @"GameLotteryItemPopup\(Clone\)/Panel/Txt002 text=""([^""]*)""").Groups[1].Value.Trim();
+        return GameRun.TextOf(screen, "GameLotteryItemPopup(Clone)/Panel/Txt002")?.Trim() ?? "";
     }
 
     [Fact]
@@ -58,7 +55,7 @@ public class LotteryTests : GameTest
             "tap FreeBtn", "tap FreeBtn", Spin, "show", "tap OKBtn", "wait 0.5", "show",
             "tap TicketBtn", "wait 0.5", "show", Spin, "show", "tap OKBtn", "wait 0.5", "show",
             "tap GemBtn", "wait 0.5", "show", Spin, "show", "tap OKBtn", "wait 0.5", "show");
-        string[] shows = Shows(output)[^8..];
+        string[] shows = GameRun.Shows(output)[^8..];
         string[] prizes = { Prize(shows[0]), Prize(shows[3]), Prize(shows[6]) };
         Assert.DoesNotContain("", prizes);
         // After the free spin a ticket is asked, then (none left) 70 gems.
@@ -97,7 +94,7 @@ public class LotteryTests : GameTest
     {
         string save = Save(new { CurDateFreeTicketCount = 0, CurDateTicketCountKey = 14, GameGemRecordKey = 69 }, DateTime.Today.ToString());
         var (_, output) = Play(save, 1, "tap GemBtn", "wait 0.5", "show", "tap GameLotteryPopup/RVBtn", "wait 0.5", "show");
-        string[] shows = Shows(output);
+        string[] shows = GameRun.Shows(output);
         Assert.Contains("GameTipPopup(Clone) text=\"宝石不足！\"", shows[^2]);
         string screen = Popup(shows[^1]);
         Assert.Contains("RemainTxt text=\"今日剩余次数：0/8\"", screen);
@@ -120,7 +117,7 @@ public class LotteryTests : GameTest
         var lines = new List<string>();
         for (int i = 0; i < spins / 2; i++) lines.AddRange(new[] { "tap TicketBtn", Spin, "show", "tap OKBtn" });
         // Two runs of fifty, on other seeds, keep each run short.
-        var screens = new[] { 7, 8 }.SelectMany(seed => Shows(Play(save, seed, lines.ToArray()).Output)[^(spins / 2)..]);
+        var screens = new[] { 7, 8 }.SelectMany(seed => GameRun.Shows(Play(save, seed, lines.ToArray()).Output)[^(spins / 2)..]);
         string[] slices = { "金币 3.6K", "宝石x10", "hammer 5", "金币产出速度x2，持续120秒", "金币 7.2K", "宝石x20", "hammer 6", "金币 18K", "金币产出速度x2，持续300秒", "宝石x50" };
         int[] weights = { 2000, 1500, 1200, 1000, 1300, 800, 700, 700, 500, 300 };
         var counts = new int[10];
@@ -142,7 +139,7 @@ public class LotteryTests : GameTest
     {
         string save = Save();
         var (_, output) = Play(save, 4, "tap FreeBtn", Spin, "show", "tap OKBtn", "wait 0.5", "show");
-        Assert.Equal("金币产出速度x2，持续120秒", Prize(Shows(output)[^2]));
+        Assert.Equal("金币产出速度x2，持续120秒", Prize(GameRun.Shows(output)[^2]));
         string screen = GameRun.LastShow(output);
         Assert.Contains("Board/SpeedBtn/SpeedObj/SpeedTxt text=\"速度x200%\"", screen);
         Assert.Contains("Board/SpeedBtn/SpeedObj/TimeTxt text=\"02:00\"", screen);

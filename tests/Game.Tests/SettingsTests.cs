@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using Xunit;
 
 namespace Game.Tests;
@@ -14,7 +13,7 @@ public class SettingsTests : GameTest
         string save = GameRun.BoardSave();
         var (_, output) = GameRun.Run(save, "wait 4", "tap SettingBtn", "wait 0.5", "show",
             "tap MusicBtn", "tap HapticBtn", "tap PrivacyPolicyBtn", "tap TermsBtn", "wait 0.5", "show", "tap CloseBtn", "wait 0.5", "show", "quit");
-        string[] screens = output.Split("--- frame");
+        string[] screens = GameRun.Shows(output);
         string opened = screens[^3], toggled = screens[^2];
         Assert.Contains("GameSettingPopup(Clone)/Panel/MusicBtn img=setting_music_on", opened);
         Assert.Contains("GameSettingPopup(Clone)/Panel/HapticBtn img=setting_haptic_on", opened);
@@ -56,7 +55,7 @@ public class SettingsTests : GameTest
         string save = GameRun.BoardSave();
         var (code, output) = GameRun.Run(save, "wait 4", "tap SettingBtn", "wait 0.5", "key Escape", "wait 0.5", "show",
             "key Escape", "wait 0.5", "show", "tap PlayBtn", "wait 1", "key Escape", "wait 1", "show", "quit");
-        string[] screens = output.Split("--- frame");
+        string[] screens = GameRun.Shows(output);
         Assert.DoesNotContain("GameSettingPopup", screens[^2]);
         // On the board with no dialog open the key does nothing; on the mini-game screen it exits.
         Assert.Contains("Board/PlayBtn", screens[^1]);
@@ -69,7 +68,7 @@ public class SettingsTests : GameTest
     [Fact]
     public void PolicyPopupOpensItsPagesAndIgnoresTheBackKey()
     {
-        string save = GameRun.NewSave(new { CurLevelKey = 2, CurTutorialStepKey = 10 }, new { CurDialyTimeStrSaveKey = DateTime.Today.ToString() });
+        string save = GameRun.BoardSave(new { GamePolicyAgreed = 0 });
         var (code, output) = GameRun.Run(save, "wait 4", "tap PolicyBtn", "tap ServiceBtn", "key Escape", "wait 1", "show", "quit");
         Assert.Equal(0, code);
         Assert.Contains("OpenURL: https://docs.example/doc/privacy-policy", output);
@@ -102,13 +101,13 @@ public class SettingsTests : GameTest
     {
         string save = GameRun.BoardSave(new { CurToolViewLeve3lKey = 1, CurToolViewLeve4lKey = 1 });
         var (_, output) = GameRun.RunWith(save, Editor, "wait 4", "tap AutoBtn", "wait 0.3", "show", "wait 0.2", "show", "wait 0.4", "show", "quit");
-        string[] screens = output.Split("--- frame");
+        string[] screens = GameRun.Shows(output);
         Assert.Contains("AutoBtn/Txt text=\"AUTO : ON\"", screens[^3]);
-        Assert.Equal(4, Count(screens[^3], "Level/LevelTxt text=\"1\""));
-        Assert.Equal(2, Count(screens[^2], "Level/LevelTxt text=\"1\""));
+        Assert.Equal(4, GameRun.Count(screens[^3], "Level/LevelTxt text=\"1\""));
+        Assert.Equal(2, GameRun.Count(screens[^2], "Level/LevelTxt text=\"1\""));
         Assert.Contains("Slot2/Level/LevelTxt text=\"2\"", screens[^2]);
         Assert.Contains("Slot4/Level/LevelTxt text=\"2\"", screens[^1]);
-        Assert.Equal(0, Count(screens[^1], "Level/LevelTxt text=\"1\""));
+        Assert.Equal(0, GameRun.Count(screens[^1], "Level/LevelTxt text=\"1\""));
         Assert.Equal(2, GameRun.Int(save, "CurToolMaxLevelKey"));
     }
 
@@ -118,7 +117,7 @@ public class SettingsTests : GameTest
         string save = GameRun.BoardSave();
         File.WriteAllText(Path.Combine(save, "old.png"), "x");
         File.WriteAllText(Path.Combine(save, "keep.txt"), "x");
-        var (_, output) = RunDebugBuild(save, "wait 4", "tap SettingBtn", "wait 0.5", "show", "tap GodBtn", "tap ResetBtn", "tap CloseBtn", "quit");
+        var (_, output) = GameRun.RunIn(DebugBuild(), save, null, "wait 4", "tap SettingBtn", "wait 0.5", "show", "tap GodBtn", "tap ResetBtn", "tap CloseBtn", "quit");
         Assert.Contains("GameSettingPopup(Clone)/Panel/GodBtn", GameRun.LastShow(output));
         Assert.DoesNotContain("error in", output);
         Assert.False(File.Exists(Path.Combine(save, "old.png")));
@@ -141,13 +140,11 @@ public class SettingsTests : GameTest
         var taps = Enumerable.Repeat("tap CrashBtn", 7);
         var (code, output) = GameRun.Run(save, new[] { "wait 4", "tap SettingBtn", "wait 0.5" }
             .Concat(taps).Concat(new[] { "wait 1", "show" }).Concat(taps).Concat(new[] { "tap CrashBtn", "wait 1", "show", "wait 5", "show", "quit" }).ToArray());
-        string[] screens = output.Split("--- frame");
+        string[] screens = GameRun.Shows(output);
         Assert.Contains("Panel/CrashBtn text=\"\"", screens[^2]);
         Assert.Contains("Panel/CrashBtn text=\"即将强制崩溃！", screens[^1]);
         Assert.NotEqual(0, code);
     }
-
-    static int Count(string text, string part) => text.Split(part).Length - 1;
 
     /// A copy of the game built with GlobalSettingData's debug mode on, as a developer's build would be.
     static string DebugBuild()
@@ -164,29 +161,13 @@ public class SettingsTests : GameTest
         return dir;
     }
 
-    static (int Code, string Output) RunDebugBuild(string save, params string[] lines)
-    {
-        var info = new ProcessStartInfo("dotnet", Path.Combine(DebugBuild(), "Game.dll"))
-        {
-            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = save,
-        };
-        info.Environment["GAME_SAVE_DIR"] = save;
-        using var process = Process.Start(info);
-        var output = process.StandardOutput.ReadToEndAsync();
-        var error = process.StandardError.ReadToEndAsync();
-        foreach (string line in lines) process.StandardInput.WriteLine(line);
-        process.StandardInput.Close();
-        if (!process.WaitForExit(120000)) { process.Kill(true); throw new TimeoutException(string.Join(" | ", lines)); }
-        return (process.ExitCode, output.Result + error.Result);
-    }
-
     [Fact]
     public void EditorDebugPopupSetsTheLevelTypedInItsFieldAndRefusesText()
     {
         string save = GameRun.BoardSave();
         var (_, output) = GameRun.RunWith(save, Editor, "wait 4", "tap DebugBtn", "wait 0.5", "type LevelInput abc", "show",
             "type LevelInput 7", "tap CloseBtn", "wait 0.5", "show", "quit");
-        string[] screens = output.Split("--- frame");
+        string[] screens = GameRun.Shows(output);
         Assert.Contains("GameTipPopup(Clone) text=\"请检查输入的值！\"", screens[^2]);
         Assert.Contains("Board/PlayBtn/Txt text=\"第 2 关\"", screens[^2]);
         Assert.Contains("Board/PlayBtn/Txt text=\"第 7 关\"", screens[^1]);

@@ -8,8 +8,7 @@ public class StoreTests : GameTest
     const string Rows = "GameStorePopup(Clone)/Panel/Scroll/Content/";
 
     static string Save(object extra = null, object strings = null) =>
-        GameRun.NewSave(GameRun.Merge(new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 5, CurToolMaxLevelKey = 8 }, extra),
-            GameRun.Merge(new { GameGlodRecordKey = "1000000", CurDialyTimeStrSaveKey = DateTime.Today.ToString() }, strings));
+        GameRun.BoardSave(GameRun.Merge(new { CurToolMaxLevelKey = 8 }, extra), GameRun.Merge(new { GameGlodRecordKey = "1000000" }, strings));
 
     static string Store(string save, params string[] lines) =>
         GameRun.Run(save, new[] { "wait 4", "tap StoreBtn", "wait 0.5" }.Concat(lines).Append("quit").ToArray()).Output;
@@ -40,7 +39,7 @@ public class StoreTests : GameTest
             "tap GameStoreToolView[3]/BtnParent/GameStoreGlodButton", "wait 0.5",
             "tap GameStoreToolView[4]/BtnParent/GameStoreGemButton", "wait 0.5",
             "tap GameStoreToolView[2]/BtnParent/GameStoreRVButton", "wait 0.5", "show");
-        string before = GameRun.LastShow(output[..output.LastIndexOf("--- frame", StringComparison.Ordinal)]), after = GameRun.LastShow(output);
+        string before = GameRun.Shows(output)[^2], after = GameRun.Shows(output)[^1];
         Assert.Contains("ToolView(Clone)[3]/BtnParent/GameStoreGlodButton(Clone)/Txt text=\"5.32K\"", before);
         Assert.Contains("ToolView(Clone)[4]/BtnParent/GameStoreGemButton(Clone)/Txt text=\"26\"", before);
         Assert.Equal(1000000 - 5320, long.Parse(GameRun.Str(save, "GameGlodRecordKey")));
@@ -76,7 +75,7 @@ public class StoreTests : GameTest
         string save = Save(new { CurUnlockItemIdsSaveKey = 2 },
 new { NextUnlockItemTimeSaveKey = DateTime.Now.AddDays(-1).ToString() });
         string output = Store(save, "tap ShardBtn", "wait 0.5", "show", "tap GameStoreItemView/RVBtn", "wait 0.5", "show", "tap GameUnlockItemPopup/Panel/OKBtn", "wait 0.5", "show");
-        string[] shows = output.Split("--- frame")[^3..];
+        string[] shows = GameRun.Shows(output)[^3..];
         Assert.Contains(Rows + "GameStoreItemView(Clone)/RVBtn", shows[0]);
         Assert.Contains("GameStorePopup(Clone)/Panel/Tabs/ShardBtn/RedPoint", shows[0]);
         Assert.Contains(Rows + "GameStoreItemView(Clone)/NameTxt text=\"陶罐\"", shows[0]);
@@ -96,8 +95,7 @@ new { NextUnlockItemTimeSaveKey = DateTime.Now.AddDays(-1).ToString() });
         bool seen = false;
         for (int seed = 6; seed < 16 && !seen; seed++)
         {
-            var env = new Dictionary<string, string> { ["GAME_SEED"] = seed.ToString() };
-            seen = GameRun.LastShow(GameRun.RunWith(save, env, "wait 4", "tap PlayBtn", "wait 3", "show", "quit").Output).Contains("MiniGame/Road/Track/GameNormaItem(Clone)/item_003(Clone)");
+            seen = GameRun.LastShow(GameRun.RunWith(save, GameRun.Seed(seed), "wait 4", "tap PlayBtn", "wait 3", "show", "quit").Output).Contains("MiniGame/Road/Track/GameNormaItem(Clone)/item_003(Clone)");
         }
         Assert.True(seen);
     }

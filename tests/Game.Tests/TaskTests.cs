@@ -10,30 +10,11 @@ public class TaskTests : GameTest
     const string BoardDot = "Board/Bottom/TaskBtn/RedPoint";
 
     /// A player past the tutorial; `day` is the saved check-in date (null: never opened), `got` whether it was claimed.
-    static string Save(DateTime? day, int got = 0, int count = 1, object extra = null)
-    {
-        var ints = GameRun.Merge(new
-        {
-            CurLevelKey = 2, CurTutorialStepKey = 5, GamePolicyAgreed = 1,
-            CurDialyGotStrSaveKey = got, CurDialyCountStrSaveKey = count,
-        }, extra);
-        var strings = new Dictionary<string, string>();
-        if (day != null) strings["CurDialyTimeStrSaveKey"] = day.Value.ToString();
-        return GameRun.NewSave(ints, strings);
-    }
+    static string Save(DateTime? day, int got = 0, int count = 1, object extra = null) =>
+        GameRun.NewSave(GameRun.Merge(new { CurLevelKey = 2, CurTutorialStepKey = 5, GamePolicyAgreed = 1, CurDialyGotStrSaveKey = got, CurDialyCountStrSaveKey = count }, extra),
+            day == null ? null : new { CurDialyTimeStrSaveKey = day.Value.ToString() });
 
-    /// Every `show` block of one run (the last is the screen at the end, as `show` is added there). The seed keeps
-    /// bought hammers from rolling a higher level, whose popup would hold the hammer back.
-    static string[] Screens(string save, params string[] lines)
-    {
-        var env = new Dictionary<string, string> { ["GAME_SEED"] = "1" };
-        var (code, output) = GameRun.RunWith(save, env, lines.Append("show").Append("quit").ToArray());
-        Assert.Equal(0, code);
-        Assert.DoesNotContain("Exception", output);
-        return output.Split("--- frame").Skip(1).ToArray();
-    }
-
-    static string Screen(string save, params string[] lines) => Screens(save, lines)[^1];
+    static string Screen(string save, params string[] lines) => GameRun.SeededShows(save, lines)[^1];
 
     static string Row(string screen, string description)
     {
@@ -46,7 +27,7 @@ public class TaskTests : GameTest
     public void NewDayOpensOnTheCheckInWhoseClaimPaysTheDayOnce()
     {
         string save = Save(null);
-        string[] screens = Screens(save, "wait 4", "show", "tap ReceiveBtn", "tap ReceiveBtn", "tap RVBtn", "wait 3");
+        string[] screens = GameRun.SeededShows(save, "wait 4", "show", "tap ReceiveBtn", "tap ReceiveBtn", "tap RVBtn", "wait 3");
         string screen = screens[^2];
         Assert.Contains(Popup + "Tabs/CheckInBtn/Selected", screen);
         Assert.DoesNotContain("DailyBtn/Selected", screen);
@@ -64,7 +45,7 @@ public class TaskTests : GameTest
         Assert.DoesNotContain(BoardDot, screen);
         Assert.Equal(1, GameRun.Int(save, "CurDialyGotStrSaveKey"));
 
-        screens = Screens(save, "wait 4", "show", "tap TaskBtn", "wait 1", "tap ReceiveBtn", "wait 3");
+        screens = GameRun.SeededShows(save, "wait 4", "show", "tap TaskBtn", "wait 1", "tap ReceiveBtn", "wait 3");
         Assert.DoesNotContain("GameTaskPopup", screens[^2]);
         Assert.Contains(CheckIn + "NoReceive", screens[^1]);
         Assert.Contains("GemTxt text=\"10\"", screens[^1]);
@@ -100,7 +81,7 @@ public class TaskTests : GameTest
     public void MergesFillTheDailyMergeTaskWhichClaimsForGemsAndGoCloses()
     {
         string save = Save(DateTime.Today, got: 1);
-        string[] screens = Screens(save, "wait 4", "drag Slot1 Slot2", "wait 1", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 1",
+        string[] screens = GameRun.SeededShows(save, "wait 4", "drag Slot1 Slot2", "wait 1", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 1",
             "tap TaskBtn", "wait 1", "tap DailyBtn", "wait 1", "show", "tap CloseBtn", "wait 1",
             "tap BuyBtn", "tap BuyBtn", "drag Slot0 Slot1", "wait 1", "drag Slot1 Slot2", "wait 1", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 1",
             "tap TaskBtn", "wait 1", "tap DailyBtn", "wait 1", "show", "tap ReceiveBtn", "wait 3", "show", "tap GameTaskItemView/GoBtn", "wait 1");
@@ -134,7 +115,7 @@ public class TaskTests : GameTest
         prefs["string"]["CurDialyTimeStrSaveKey"] = DateTime.Today.AddDays(-1).ToString();
         foreach (int slot in new[] { 0, 1, 3, 4 }) prefs["int"][$"CurToolViewLeve{slot}lKey"] = 1;
         File.WriteAllText(Path.Combine(save, "prefs.json"), prefs.ToJsonString());
-        screens = Screens(save, "wait 4", "tap DailyBtn", "wait 1", "show", "tap CloseBtn", "wait 1", "drag Slot0 Slot1", "wait 1",
+        screens = GameRun.SeededShows(save, "wait 4", "tap DailyBtn", "wait 1", "show", "tap CloseBtn", "wait 1", "drag Slot0 Slot1", "wait 1",
             "drag Slot3 Slot4", "wait 1", "drag Slot1 Slot4", "wait 1", "tap TaskBtn", "wait 1", "tap DailyBtn", "wait 1", "tap ReceiveBtn", "wait 3");
         row = Row(screens[^2], "合成3次锤子");
         Assert.Contains("ConditionTxt text=\"0/3\"", row);
@@ -147,7 +128,7 @@ public class TaskTests : GameTest
     public void AnAchievementClaimsForGemsAndOpensTheNextOfItsType()
     {
         string save = Save(DateTime.Today, got: 1, extra: new { GameMixCountSaveKey = 19 });
-        string[] screens = Screens(save, "wait 4", "drag Slot1 Slot2", "wait 1", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 1",
+        string[] screens = GameRun.SeededShows(save, "wait 4", "drag Slot1 Slot2", "wait 1", "tap GameUnlockToolPopup/Panel/OKBtn", "wait 1",
             "tap TaskBtn", "wait 1", "tap AchievementBtn", "wait 1", "show", "tap ReceiveBtn", "wait 3",
             "tap DailyBtn", "tap AchievementBtn", "wait 1");
         string screen = screens[^2];
