@@ -173,6 +173,11 @@ public class GameAchievenmentItemView : MonoBehaviour
     /// </summary>
     private void OnReceiveBtnClick()
     {
+        // Only a claimable achievement pays, so a second tap before the row refreshes gives nothing.
+        if (GameTaskRecordData.Instance.GetAchievementStatus(m_AchievementData.ID) != 1)
+        {
+            return;
+        }
         // Claiming gives the gems, marks this achievement claimed, starts the next one of the same
         // type, and sets that type's counter back to zero.
         GameGemRecordData.Instantiate.AddGem(m_AchievementData.Gem);
@@ -206,7 +211,7 @@ public class GameAchievenmentItemView : MonoBehaviour
         GameGemMulitEffect.Create(GamePopupParent.Instance.transform, m_GemImg.transform.position, GamePopupParent.Instance.GemView.IconPos, MoneyType.Gem, "").OnMuiltEffectFinished = () =>
         {
             // The row refreshes only after the gem animation ends, so the claim button stays
-            // visible until then.
+            // visible until then; the status check above keeps it from paying again.
             UpdateStatus();
         };
     }

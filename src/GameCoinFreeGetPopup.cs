@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -86,7 +87,7 @@ public class GameCoinFreeGetPopup : DrasaNex.NorsalixPopupBase
     
     private DateTime LastRefreshTime
     {
-        set { PlayerPrefs.SetString(m_CoinFreeRefreshTimeKey, value.ToString()); }
+        set { PlayerPrefs.SetString(m_CoinFreeRefreshTimeKey, value.ToString(CultureInfo.InvariantCulture)); }
         get
         {
             var tStr = PlayerPrefs.GetString(m_CoinFreeRefreshTimeKey, "");
@@ -95,11 +96,11 @@ public class GameCoinFreeGetPopup : DrasaNex.NorsalixPopupBase
             var tTime = DateTime.Today.AddHours(-5);
             if (string.IsNullOrEmpty(tStr))
             {
-                PlayerPrefs.SetString(m_CoinFreeRefreshTimeKey, tTime.ToString());
+                PlayerPrefs.SetString(m_CoinFreeRefreshTimeKey, tTime.ToString(CultureInfo.InvariantCulture));
             }
             else
             {
-                tTime = DateTime.Parse(PlayerPrefs.GetString(m_CoinFreeRefreshTimeKey));
+                tTime = DateTime.Parse(PlayerPrefs.GetString(m_CoinFreeRefreshTimeKey), CultureInfo.InvariantCulture);
             }
 
             return tTime;

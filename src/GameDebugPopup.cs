@@ -219,7 +219,7 @@ public class GameDebugPopup : GamePopupBase
     }
 
     /// <summary>
-    /// This is the percentage divisor in the hammer payout wait, so 0 makes that division invalid.
+    /// Sets the multiplier on every hammer's gold per second (GameData.GlodSpeed); 0 stops the payouts.
     /// </summary>
     public void SetGlodSpeed(string speed)
     {

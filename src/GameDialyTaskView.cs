@@ -73,6 +73,11 @@ public class GameDialyTaskView : MonoBehaviour
     /// </summary>
     void OnReceiveBtnClick()
     {
+        // Today's reward pays once: a tap while the buttons still show after a claim does nothing.
+        if (GameTaskRecordData.Instance.CurDialyGot != 0)
+        {
+            return;
+        }
         // CurDialyCount is 1-based and selects both the reward row and the view at index
         // CurDialyCount - 1, so it must stay between 1 and the number of views.
         int gemCount = GameGLDData.Instantiate.DialyDatas.GetDialyData(GameTaskRecordData.Instance.CurDialyCount).Gem;
@@ -88,11 +93,16 @@ public class GameDialyTaskView : MonoBehaviour
     /// </summary>
     void OnRVBtnClick()
     {
+        if (GameTaskRecordData.Instance.CurDialyGot != 0)
+        {
+            return;
+        }
         if (DrasaNex.NorsalixAdsManager.Instance.IsRvReady)
         {
             GameAnalysisTool.TrackRVRequestEvent(m_RvKey);
             // Subscribed only after the ad is ready, so a click that shows the not-ready tip
-            // leaves no handler attached.
+            // leaves no handler attached; removed first, so a second tap keeps one subscription.
+            NorsalixEvents.rewardVideoResultEvent -= OnRvResultEvent;
             NorsalixEvents.rewardVideoResultEvent += OnRvResultEvent;
             DrasaNex.NorsalixAdsManager.Instance.ShowRewardVideo(new AdsItemData(m_RvKey, 1));
         }

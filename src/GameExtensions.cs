@@ -13,8 +13,10 @@ public class GameExtensions : MonoBehaviour
 
             Debug.LogError("~~~~~~~~~~~~~SetVibratorAndroid 1111");
 
-            AndroidJavaClass jc = new AndroidJavaClass("zalvivia.com.gameextensions.UnityGameExtensions");
-            jc.CallStatic<AndroidJavaObject>("GetInstance", objName).Call("SetVibrator", ls, index);
+            // Both Java references are released when this block ends.
+            using AndroidJavaClass jc = new AndroidJavaClass("zalvivia.com.gameextensions.UnityGameExtensions");
+            using AndroidJavaObject tInstance = jc.CallStatic<AndroidJavaObject>("GetInstance", objName);
+            tInstance.Call("SetVibrator", ls, index);
         }
 
     }

@@ -122,8 +122,9 @@ public class GameFailedPopup : GamePopupBase
                     {
                         GameAnalysisTool.TrackRVRequestEvent(m_RvKey);
 
-                        // Subscribed per request and removed in the handler, so a second tap
-                        // before the result adds a second subscription.
+                        // Subscribed per request and removed in the handler; removed first too,
+                        // so a second tap before the result keeps one subscription.
+                        NorsalixEvents.rewardVideoResultEvent -= OnRvResultEvent;
                         NorsalixEvents.rewardVideoResultEvent += OnRvResultEvent;
                         DrasaNex.NorsalixAdsManager.Instance.ShowRewardVideo(new AdsItemData(m_RvKey, 1));
                     }
@@ -146,6 +147,11 @@ public class GameFailedPopup : GamePopupBase
         NorsalixEvents.rewardVideoResultEvent -= OnRvResultEvent;
 
         if (pData.rvItemId != m_RvKey)
+        {
+            return;
+        }
+        // The countdown may have restarted the game while the video played.
+        if (m_PopupClose)
         {
             return;
         }

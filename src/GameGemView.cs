@@ -19,8 +19,12 @@ public class GameGemView : MonoBehaviour
     void Start()
     {
         UpdateGem();
-        // Subscribed in Start and never removed in the code shown.
+        // Subscribed in Start and removed in OnDestroy, so a destroyed view is not called.
         GameActionLibrary.OnChangeGem += ChangeGem;
+    }
+    private void OnDestroy()
+    {
+        GameActionLibrary.OnChangeGem -= ChangeGem;
     }
     private void OnEnable()
     {

@@ -24,9 +24,13 @@ public class GameGlodView : MonoBehaviour {
         // Requires a Canvas on this object for ShowOnPopup.
         m_Canvas = this.GetComponent<Canvas>();
         UpdateGlod();
-        // Subscribed with no matching unsubscribe in this class.
+        // Removed again in OnDestroy, so a destroyed view is not called.
         GameActionLibrary.OnChangeGlod += ChangeGlod;
 	}
+    void OnDestroy()
+    {
+        GameActionLibrary.OnChangeGlod -= ChangeGlod;
+    }
     void OnEnable()
     {
         UpdateGlod();

@@ -17,6 +17,7 @@ public class GameHeartRVButton : GameUINormalButton
             GameAnalysisTool.TrackRVRequestEvent(m_RvKey);
             // Subscribed only for this request and removed on the first result. The id check below
             // ignores results for other videos.
+            NorsalixEvents.rewardVideoResultEvent -= OnRvResultEvent;
             NorsalixEvents.rewardVideoResultEvent += OnRvResultEvent;
             DrasaNex.NorsalixAdsManager.Instance.ShowRewardVideo(new AdsItemData(m_RvKey, 1));
         }

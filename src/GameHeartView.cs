@@ -33,9 +33,12 @@ public class GameHeartView : MonoBehaviour {
                 StopCoroutine(m_HeartEffectCoro);
                 m_HeartEffectCoro = null;
             }
-            // Unlike the gold view, there is no activeInHierarchy check, so a rise while the view
-            // is inactive makes StartCoroutine fail.
-            m_HeartEffectCoro = StartCoroutine(ShowHeartEffect());
+            // As in the gold view, StartCoroutine fails on an inactive object; OnEnable redraws
+            // the count instead.
+            if (gameObject.activeInHierarchy)
+            {
+                m_HeartEffectCoro = StartCoroutine(ShowHeartEffect());
+            }
 
         }
         else

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Unlock progress of the breakable items, saved in PlayerPrefs.
@@ -44,20 +45,20 @@ public class GameItemRecordData
     }
 
     /// <summary>
-    /// Local time before which the next item cannot be unlocked by video; saved as a culture string
+    /// Local time before which the next item cannot be unlocked by video; saved as an invariant-culture string
     /// as GameRecordData does.
     /// </summary>
     public DateTime NextUnlockItemTime
     {
         get
         {
-            m_NextUnlockItemTime = DateTime.Parse(PlayerPrefs.GetString(NextUnlockItemTimeKey, m_NextUnlockItemTime.ToString()));
+            m_NextUnlockItemTime = DateTime.Parse(PlayerPrefs.GetString(NextUnlockItemTimeKey, m_NextUnlockItemTime.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             return m_NextUnlockItemTime;
         }
         set
         {
             m_NextUnlockItemTime = value;
-            PlayerPrefs.SetString(NextUnlockItemTimeKey, m_NextUnlockItemTime.ToString());
+            PlayerPrefs.SetString(NextUnlockItemTimeKey, m_NextUnlockItemTime.ToString(CultureInfo.InvariantCulture));
         }
     }
 }

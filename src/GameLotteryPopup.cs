@@ -21,6 +21,7 @@ public class GameLotteryPopup : GamePopupBase
 
     private GameUINormalButton m_CurLeftBtn;
     private GameUINormalButton m_CurRVBtn;
+    private GameObject m_CurNoRVBtnObj;
 
     /// <summary>
     /// Starts at 2, so the first timed refresh comes two seconds after opening. Later refreshes
@@ -116,6 +117,11 @@ public class GameLotteryPopup : GamePopupBase
             Destroy(m_CurRVBtn.gameObject);
             m_CurRVBtn = null;
         }
+        if (m_CurNoRVBtnObj != null)
+        {
+            Destroy(m_CurNoRVBtnObj);
+            m_CurNoRVBtnObj = null;
+        }
 
         // Ad views left = cap minus (tickets earned today / tickets per view), clamped to 0..8.
         // Example: 6 tickets today at 2 per view gives 8 - 3 = 5 of 8.
@@ -124,7 +130,7 @@ public class GameLotteryPopup : GamePopupBase
         // The daily count is in tickets, so the cap is 2 × 8 = 16 tickets.
         if (GameRecordData.Instance.CurDateTicketCount >= m_RvRewrdTicketCount * m_MaxRvCount)
         {
-            GameLoadTool.Instantiate("Lottery/NoRVBtn", transform, GameLoadTool.TransStayOption.Local);
+            m_CurNoRVBtnObj = GameLoadTool.Instantiate("Lottery/NoRVBtn", transform, GameLoadTool.TransStayOption.Local);
         }
         else
         {
@@ -139,6 +145,7 @@ public class GameLotteryPopup : GamePopupBase
             GameAnalysisTool.TrackRVRequestEvent(m_RvKey);
             // The handler is added per show and removed on the first result, so each ad pays at
             // most once.
+            NorsalixEvents.rewardVideoResultEvent -= OnRvResultEvent;
             NorsalixEvents.rewardVideoResultEvent += OnRvResultEvent;
             DrasaNex.NorsalixAdsManager.Instance.ShowRewardVideo(new AdsItemData(m_RvKey, 1));
         }

@@ -181,6 +181,22 @@ public class GameManager : MonoBehaviour, IBackEventLister
     private void OnDestroy()
     {
         GameAnalysisTool.EndTalkingData();
+
+        // Releases the ad events Start subscribed, so a destroyed manager gets no more callbacks;
+        // the back key service drops destroyed listeners itself.
+        NorsalixEvents.rewardVideoResultEvent -= OnRvReultEvent;
+        NorsalixEvents.RvShowedEvent -= OnRvShowedEvent;
+        NorsalixEvents.RvClickEvent -= OnRvClickedEvent;
+        NorsalixEvents.BannerShowEvent -= OnBannerShowedEvent;
+        NorsalixEvents.BannerClickEvent -= OnBannerClickedEvent;
+        NorsalixEvents.BannerClosedEvent -= OnBannerClosedEvent;
+        NorsalixEvents.BannerFailedEvent -= OnBannerFailedEvent;
+        NorsalixEvents.PageAdsShowedEvent -= OnPageAdsShowedEvent;
+        NorsalixEvents.PageAdsClickdEvent -= OnPageAdsClickedEvent;
+        NorsalixEvents.fullScreenAdsResultAc -= OnFuScAdsReultEvent;
+        NorsalixEvents.FullScreenAdsShowedEvent -= OnFuScAdsShowedEvent;
+        NorsalixEvents.FullScreenAdsClickdEvent -= OnFuScAdsClickedEvent;
+        NorsalixEvents.FullScreenAdsSkipEvent -= OnFuScAdsSkipedEvent;
     }
 
     void Update()
@@ -250,8 +266,8 @@ public class GameManager : MonoBehaviour, IBackEventLister
                 }
 
                 // A popup opening mid-flight resets to state 1 with zero time, so the plane
-                // relaunches next frame once the popups close.
-                if (NorsalixDialogManager.Instance.hasPopup || GamePopupParent.PopCount > 0)
+                // relaunches next frame once the popups close; a tapped plane keeps its hide state.
+                if (AirplaneStatus == 2 && (NorsalixDialogManager.Instance.hasPopup || GamePopupParent.PopCount > 0))
                 {
                     AirplaneTime = 0;
                     AirplaneStatus = 1;

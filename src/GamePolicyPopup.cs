@@ -86,6 +86,7 @@ public class GamePolicyPopup : NorsalixPopupBase
         {
             Debug.LogError("LoadHtmls Error: " + tPath + "  " + tWww.error + "  " + Application.platform);
         }
+        tWww.Dispose();
     }
 
     public override bool ProcessBackKeyEvent()

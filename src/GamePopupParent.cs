@@ -48,7 +48,7 @@ public class GamePopupParent : MonoBehaviour
     /// </summary>
     public bool OnToucheEnable
     {
-        get { return m_Mask.activeSelf; }
+        get { return !m_Mask.activeSelf; }
         set { m_Mask.SetActive(!value); }
     }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using LitJson;
 
@@ -405,16 +406,16 @@ public class GameRecordData  {
     {
         get
         {
-            // Dates round-trip through DateTime.ToString and DateTime.Parse with the current
+            // Dates round-trip through DateTime.ToString and DateTime.Parse with the invariant
             // culture. With no saved string, the default is the in-memory field, which starts as
             // DateTime.MinValue.
-            m_OfflineTime = DateTime.Parse(PlayerPrefs.GetString(OfflineTimeSaveKey, m_OfflineTime.ToString()));
+            m_OfflineTime = DateTime.Parse(PlayerPrefs.GetString(OfflineTimeSaveKey, m_OfflineTime.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             return m_OfflineTime;
         }
         set
         {
             m_OfflineTime = value;
-            PlayerPrefs.SetString(OfflineTimeSaveKey, m_OfflineTime.ToString());
+            PlayerPrefs.SetString(OfflineTimeSaveKey, m_OfflineTime.ToString(CultureInfo.InvariantCulture));
         }
     }
     /// <summary>
@@ -424,15 +425,15 @@ public class GameRecordData  {
     {
         get
         {
-            // This uses the same culture-dependent string round-trip as OfflineTime, and it starts
+            // This uses the same invariant-culture string round-trip as OfflineTime, and it starts
             // from DateTime.MinValue when nothing is saved.
-            m_CurFreeLotteryDate = DateTime.Parse(PlayerPrefs.GetString(CurFreeLotteryDateKey, m_CurFreeLotteryDate.ToString()));
+            m_CurFreeLotteryDate = DateTime.Parse(PlayerPrefs.GetString(CurFreeLotteryDateKey, m_CurFreeLotteryDate.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             return m_CurFreeLotteryDate;
         }
         set
         {
             m_CurFreeLotteryDate = value;
-            PlayerPrefs.SetString(CurFreeLotteryDateKey, m_CurFreeLotteryDate.ToString());
+            PlayerPrefs.SetString(CurFreeLotteryDateKey, m_CurFreeLotteryDate.ToString(CultureInfo.InvariantCulture));
         }
     }
 

@@ -135,6 +135,7 @@ public class GameStoreItemView : MonoBehaviour
             GameAnalysisTool.TrackRVRequestEvent(m_RvKey);
             // Subscribes only for this one video; the handler unsubscribes on the first result it
             // gets.
+            NorsalixEvents.rewardVideoResultEvent -= OnRvResultEvent;
             NorsalixEvents.rewardVideoResultEvent += OnRvResultEvent;
             DrasaNex.NorsalixAdsManager.Instance.ShowRewardVideo(new AdsItemData(m_RvKey, 1));
         }

@@ -41,6 +41,7 @@ public class GameStoreRVButton : GameStoreButtonBase
         if (DrasaNex.NorsalixAdsManager.Instance.IsRvReady)
         {
             GameAnalysisTool.TrackRVRequestEvent(m_RvKey);
+            NorsalixEvents.rewardVideoResultEvent -= OnRvResultEvent;
             NorsalixEvents.rewardVideoResultEvent += OnRvResultEvent;
             DrasaNex.NorsalixAdsManager.Instance.ShowRewardVideo(new AdsItemData(m_RvKey, 1));
         }

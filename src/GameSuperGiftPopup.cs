@@ -37,6 +37,7 @@ public class GameSuperGiftPopup : GamePopupBase
         if (DrasaNex.NorsalixAdsManager.Instance.IsRvReady)
         {
             GameAnalysisTool.TrackRVRequestEvent(m_RvKey);
+            NorsalixEvents.rewardVideoResultEvent -= OnRvResultEvent;
             NorsalixEvents.rewardVideoResultEvent += OnRvResultEvent;
             DrasaNex.NorsalixAdsManager.Instance.ShowRewardVideo(new AdsItemData(m_RvKey, 1));
         }

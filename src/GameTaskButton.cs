@@ -62,6 +62,19 @@ public class GameTaskButton : GameUINormalButton
     }
 
     /// <summary>
+    /// Removes what Init subscribed, so a destroyed button is not called.
+    /// </summary>
+    void OnDestroy()
+    {
+        GameActionLibrary.OnChangeCheckInLabelRedPoint -= UpdateRedPointStatus;
+        GameActionLibrary.OnChangeDailyLabelRedPoint -= UpdateRedPointStatus;
+        GameActionLibrary.OnChangeAchievementLabelRedPoint -= UpdateRedPointStatus;
+        GameActionLibrary.OnChangeTicket -= OnChangeTicketEvent;
+        GameActionLibrary.OnChangeDailyRvCount -= UpdateCoinFreeBtn;
+        GameActionLibrary.OnChangeGlod -= UpdateCoinFreeBtn;
+    }
+
+    /// <summary>
     /// 修改礼券事件
     /// </summary>
     /// <param name="pStatus">显示状态</param>

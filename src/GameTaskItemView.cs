@@ -129,6 +129,11 @@ public class GameTaskItemView : MonoBehaviour
     /// </summary>
     void OnReceiveBtnClick()
     {
+        // Only a completed, unclaimed task pays, so a second tap before the buttons switch gives nothing.
+        if (GameTaskRecordData.Instance.GetDialyTaskStatus(m_TaskData.ID) != 1)
+        {
+            return;
+        }
         GameGemRecordData.Instantiate.AddGem(m_TaskData.Gem);
         // Status 2 is stored at once, but the buttons switch only when the gem effect calls
         // UpdateStatus.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using LitJson;
 
 /// <summary>
@@ -90,9 +91,9 @@ public class GameTaskRecordData  {
     {
         get
         {
-            // Persisted as a culture-formatted string, and it defaults to the cached field, which
+            // Persisted as an invariant-culture string, and it defaults to the cached field, which
             // starts as DateTime.MinValue.
-            _CurDialyTime = DateTime.Parse(PlayerPrefs.GetString(CurDialyTimeStrSaveKey, _CurDialyTime.ToString()));
+            _CurDialyTime = DateTime.Parse(PlayerPrefs.GetString(CurDialyTimeStrSaveKey, _CurDialyTime.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             return _CurDialyTime;
         }
         set
@@ -108,7 +109,7 @@ public class GameTaskRecordData  {
             // Starting a new day also clears today's claimed reward, which raises the check-in
             // red-point event.
             CurDialyGot = 0;
-            PlayerPrefs.SetString(CurDialyTimeStrSaveKey, _CurDialyTime.ToString());
+            PlayerPrefs.SetString(CurDialyTimeStrSaveKey, _CurDialyTime.ToString(CultureInfo.InvariantCulture));
         }
     }
 

@@ -42,7 +42,11 @@ public class GameTicketView : MonoBehaviour
                 StopCoroutine(m_TicketEffectCoro);
                 m_TicketEffectCoro = null;
             }
-            m_TicketEffectCoro =StartCoroutine(ShowTicketEffect());
+            // StartCoroutine fails on an inactive object; OnEnable redraws the count instead.
+            if (gameObject.activeInHierarchy)
+            {
+                m_TicketEffectCoro =StartCoroutine(ShowTicketEffect());
+            }
         }
         else
         {

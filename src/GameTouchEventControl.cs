@@ -6,7 +6,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Turns the first touch and the left mouse button into the static start and end events. Presses
-/// over a UI element on any layer except layer 2 are ignored.
+/// over a UI element on any layer except layer 2 are ignored; a started press ends wherever it is
+/// released.
 /// </summary>
 public class GameTouchEventControl : MonoBehaviour
 {
@@ -43,7 +44,7 @@ public class GameTouchEventControl : MonoBehaviour
             // A touch that begins and ends in the same frame raises both events, start first.
             if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
             {
-                if (PointOverGui(Input.touches[0].position))
+                if (!m_IsTouching && PointOverGui(Input.touches[0].position))
                 {
                     return;
                 }
@@ -68,7 +69,7 @@ public class GameTouchEventControl : MonoBehaviour
         }
         if (Input.GetMouseButtonUp(0))
         {
-            if (PointOverGui(Input.mousePosition))
+            if (!m_IsTouching && PointOverGui(Input.mousePosition))
             {
                 return;
             }

@@ -58,6 +58,7 @@ public class GameUpdateToolPopup : GamePopupBase
         {
             GameAnalysisTool.TrackRVRequestEvent(m_RvKey);
             // Subscribed per request. The handler removes itself on the first result it receives.
+            NorsalixEvents.rewardVideoResultEvent -= OnRvResultEvent;
             NorsalixEvents.rewardVideoResultEvent += OnRvResultEvent;
             DrasaNex.NorsalixAdsManager.Instance.ShowRewardVideo(new AdsItemData(m_RvKey));
         }

@@ -28,6 +28,10 @@ public class GameWinPopup : GamePopupBase
     [SerializeField]
     private Transform m_GlodIconTran;
     private bool m_PopupClose;
+    /// <summary>
+    /// Set by the first claim, so the reward is paid once while its effect plays.
+    /// </summary>
+    private bool m_Received;
     private readonly string m_RvKey = "看视频加宝石";
 
     public static GameWinPopup Create(Transform parent)
@@ -97,14 +101,15 @@ public class GameWinPopup : GamePopupBase
     private void OnRVBtnClick()
     {
         // m_PopupClose blocks this button while the multiplier roll plays and once closing has
-        // begun.
-        if(m_PopupClose)
+        // begun; m_Received once the reward is claimed.
+        if(m_PopupClose || m_Received)
         {
             return;
         }
         if (DrasaNex.NorsalixAdsManager.Instance.IsRvReady)
         {
             GameAnalysisTool.TrackRVRequestEvent(m_RvKey);
+            NorsalixEvents.rewardVideoResultEvent -= OnRvResultEvent;
             NorsalixEvents.rewardVideoResultEvent += OnRvResultEvent;
             DrasaNex.NorsalixAdsManager.Instance.ShowRewardVideo(new AdsItemData(m_RvKey));
         }
@@ -190,10 +195,11 @@ public class GameWinPopup : GamePopupBase
     private int m_CurMultip = 1;
     public void OnReceiveBtnClick()
     {
-        if(m_PopupClose)
+        if(m_PopupClose || m_Received)
         {
             return;
         }
+        m_Received = true;
         SetGlodAndGem();
     }
 

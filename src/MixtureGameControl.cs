@@ -881,6 +881,11 @@ public class MixtureGameControl : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        GameActionLibrary.OnMaxLevelChange -= OnMaxLevelChange;
+    }
+
     private void OnEnable()
     {
         if (GameRecordData.Instance.CurTutorialStep >= 5)

@@ -292,7 +292,10 @@ public class MixtureToolView : MonoBehaviour ,IBeginDragHandler, IDragHandler, I
                 float delay = pShowMixEffect ? 0.15f : 0;
                 if (pShowMixEffect)
                 {
-                    GameLoadTool.Instantiate<ParticleSystem>("Effect/mixtureEffect", transform).Play();
+                    // Removed once played, as the merge effect is.
+                    ParticleSystem tParticle = GameLoadTool.Instantiate<ParticleSystem>("Effect/mixtureEffect", transform);
+                    tParticle.Play();
+                    Destroy(tParticle.gameObject, 0.5f);
                 }
                 LeanTween.scale(pTarget, Vector3.one, 0.4f).setDelay(delay).setEaseOutBack();
             }

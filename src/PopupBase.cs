@@ -58,5 +58,7 @@ public class PopupBase : MonoBehaviour {
     protected virtual void OnClose() {
         _mainRoot.gameObject.SetActive(false);
         _mask.gameObject.SetActive(false);
+        // The hidden root gets its open scale back, so the next ShowPopup records that, not zero.
+        _mainRoot.transform.localScale = popupNormalScale;
     }
 }

@@ -65,9 +65,8 @@ public class ToolItemData : ScriptableObject
         {
 			return ToolBasemDatasDic[level];
 		}
-		// Fallback looks up the key Count - 1 by value, not by position; if that key is absent the
-		// indexer throws KeyNotFoundException.
-		return ToolBasemDatasDic[ToolBasemDatasDic.Count - 1];
+		// Fallback is the table's last row, its highest tool.
+		return m_ToolItemBaseDatas[m_ToolItemBaseDatas.Count - 1];
 	}
     
     /// <summary>

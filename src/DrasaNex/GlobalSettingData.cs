@@ -47,6 +47,7 @@ namespace DrasaNex
             // Clears these caches so they are looked up again on next access.
             m_AppInfoData = null;
             m_CurPlatform = null;
+            m_CurPlatformData = null;
 
             if (Application.isEditor)
             {

@@ -94,10 +94,10 @@ namespace DrasaNex
             scrollRect.velocity = Vector2.zero;
 
             checkSpeed = true;
-            // This start value is a squared distance. If every child is more than about 31.6 units
-            // from the pivot, modeIndex stays -1 and the content eases back to the previous
-            // target.
-            float minValue = 1000f;
+            // Squared distances: any child beats the start value, so the nearest one is picked
+            // however far it lies from the pivot; with no children the content eases back to the
+            // previous target.
+            float minValue = float.MaxValue;
             Vector3 mid = transform.TransformPoint(Vector3.zero);
             int modeIndex = -1;
             for (int i = 0; i < (maxIndex + 1); i++)

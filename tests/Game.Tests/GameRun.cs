@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -38,7 +39,7 @@ public static class GameRun
     /// A board save past the tutorial whose daily tasks were already shown today, with the given keys added.
     public static string BoardSave(object ints = null, object strings = null, object floats = null) =>
         NewSave(Merge(new { CurLevelKey = 2, GamePolicyAgreed = 1, CurTutorialStepKey = 5 }, ints),
-            Merge(new { CurDialyTimeStrSaveKey = DateTime.Today.ToString() }, strings), floats);
+            Merge(new { CurDialyTimeStrSaveKey = DateTime.Today.ToString(CultureInfo.InvariantCulture) }, strings), floats);
 
     public static JsonNode Prefs(string save) => JsonNode.Parse(File.ReadAllText(Path.Combine(save, "prefs.json")));
 

@@ -26,6 +26,7 @@ public class GiftTests : GameTest
         Assert.Equal("15/秒", GameRun.TextOf(screens[^2], "Board/MinSpeed/Txt"));
         Assert.DoesNotContain("Slot0/Gift", screens[^1]);
         Assert.Contains("Board/Slot0/Icon img=Tool/hammer_05", screens[^1]);
+        Assert.DoesNotContain("mixtureEffect", screens[^1]);
         Assert.Equal(5, GameRun.Int(save, "CurToolViewLeve0lKey"));
         // The tool table's 80 a second for level 5 and 5 for each of the two level 1 hammers.
         Assert.Equal("90/秒", GameRun.TextOf(screens[^1], "Board/MinSpeed/Txt"));
@@ -81,6 +82,7 @@ public class GiftTests : GameTest
             // Before its flight the plane takes no taps; in flight a tap opens the popup.
             Assert.DoesNotContain("GameAirplanePopup", idle);
             Assert.Contains("GameAirplanePopup(Clone)/Panel/BuyBtn/GemCostTxt text=\"70\"", popup);
+            Assert.DoesNotContain("Board/Airplane", popup);
             Assert.DoesNotContain("GameAirplanePopup", paid);
             Assert.Equal(buy ? 30 : 100, GameRun.Int(save, "GameGemRecordKey"));
             if (popup.Contains("Panel/Icon img=super_box"))
@@ -161,6 +163,11 @@ public class GiftTests : GameTest
         // ×1 on close, ×2 for gems, × the video's multiple; the hammers earn a little meanwhile.
         long gold = long.Parse(GameRun.Str(save, "GameGlodRecordKey"));
         Assert.InRange(gold - 18000L * (1 + 2 + multiple), 0, 2000);
+
+        // A phone set to German reads the same saved time.
+        save = GameRun.BoardSave(null, new { OfflineTimeSaveKey = DateTime.UtcNow.AddHours(-1).ToString(CultureInfo.InvariantCulture) });
+        (_, output) = GameRun.RunWith(save, new Dictionary<string, string> { ["LANG"] = "de_DE.UTF-8" }, "wait 4", "show", "quit");
+        Assert.Equal("离线时间 01时00分", GameRun.TextOf(GameRun.LastShow(output), "GameOfflinePopup(Clone)/Panel/TimeTxt"));
     }
 
     [Fact]

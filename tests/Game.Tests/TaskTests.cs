@@ -1,3 +1,4 @@
+using System.Globalization;
 using Xunit;
 
 namespace Game.Tests;
@@ -12,7 +13,7 @@ public class TaskTests : GameTest
     /// A player past the tutorial; `day` is the saved check-in date (null: never opened), `got` whether it was claimed.
     static string Save(DateTime? day, int got = 0, int count = 1, object extra = null) =>
         GameRun.NewSave(GameRun.Merge(new { CurLevelKey = 2, CurTutorialStepKey = 5, GamePolicyAgreed = 1, CurDialyGotStrSaveKey = got, CurDialyCountStrSaveKey = count }, extra),
-            day == null ? null : new { CurDialyTimeStrSaveKey = day.Value.ToString() });
+            day == null ? null : new { CurDialyTimeStrSaveKey = day.Value.ToString(CultureInfo.InvariantCulture) });
 
     static string Screen(string save, params string[] lines) => GameRun.SeededShows(save, lines)[^1];
 
@@ -61,6 +62,12 @@ public class TaskTests : GameTest
         Assert.Contains("GemTxt text=\"60\"", screen);
         Assert.Equal(2, GameRun.Int(save, "CurDialyCountStrSaveKey"));
         Assert.Equal(60, GameRun.Int(save, "GameGemRecordKey"));
+
+        // A phone set to German reads the same saved day.
+        save = Save(DateTime.Today.AddDays(-1), got: 1, count: 1);
+        var (_, output) = GameRun.RunWith(save, new Dictionary<string, string> { ["LANG"] = "de_DE.UTF-8" }, "wait 4", "quit");
+        Assert.DoesNotContain("Exception", output);
+        Assert.Equal(2, GameRun.Int(save, "CurDialyCountStrSaveKey"));
     }
 
     [Fact]

@@ -28,6 +28,7 @@ namespace UnityEngine
         public override int GetHashCode() => m_InstanceID;
 
         public static void Destroy(Object obj) => EngineLoop.QueueDestroy(obj, 0f);
+        public static void Destroy(Object obj, float t) => EngineLoop.QueueDestroy(obj, t);
         public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
