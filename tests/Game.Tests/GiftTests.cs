@@ -142,7 +142,7 @@ public class GiftTests : GameTest
     public void AnHourAwayPaysHalfAnHourOfEarningsOnCloseDoubleForGemsOrTheVideosMultiple()
     {
         string save = GameRun.BoardSave(new { GameGemRecordKey = 100 },
-            new { OfflineTimeSaveKey = DateTime.UtcNow.AddHours(-1).ToString(), GameGlodRecordKey = "0" });
+            new { OfflineTimeSaveKey = DateTime.UtcNow.AddHours(-1).ToString(CultureInfo.InvariantCulture), GameGlodRecordKey = "0" });
         var (_, output) = GameRun.Run(save, "wait 4", "show", "tap CloseBtn", "wait 3", "resume", "wait 1", "show",
             "tap PlayBtn", "wait 6", "resume", "wait 1", "show", "tap GemBtn", "wait 3",
             "resume", "wait 1", "tap RvBtn", "wait 2.2", "show", "wait 3", "show",
@@ -190,7 +190,7 @@ public class GiftTests : GameTest
         Assert.Equal("今日剩余次数 19/20", GameRun.TextOf(screens[^1], "GameCoinFreeGetPopup(Clone)/Panel/RemainTxt"));
 
         // None left today: the greyed button takes no taps.
-        string today = DateTime.Today.AddHours(1).ToString();
+        string today = DateTime.Today.AddHours(1).ToString(CultureInfo.InvariantCulture);
         save = GameRun.BoardSave(new { CoinFreeRemainCountKey = 0 }, new { CoinFreeRefreshTimeKey = today, GameGlodRecordKey = "0" });
         (_, output) = GameRun.Run(save, "wait 4", "tap CoinFreeGetBtn", "wait 1", "tap RvBtn", "wait 2", "show", "quit");
         Assert.Equal("今日剩余次数 0/20", GameRun.TextOf(GameRun.LastShow(output), "GameCoinFreeGetPopup(Clone)/Panel/RemainTxt"));
@@ -198,7 +198,7 @@ public class GiftTests : GameTest
         Assert.Equal("0", GameRun.Str(save, "GameGlodRecordKey") ?? "0");
 
         // The next day the count is 20 again.
-        save = GameRun.BoardSave(new { CoinFreeRemainCountKey = 0 }, new { CoinFreeRefreshTimeKey = DateTime.Today.AddHours(-23).ToString() });
+        save = GameRun.BoardSave(new { CoinFreeRemainCountKey = 0 }, new { CoinFreeRefreshTimeKey = DateTime.Today.AddHours(-23).ToString(CultureInfo.InvariantCulture) });
         (_, output) = GameRun.Run(save, "wait 4", "tap CoinFreeGetBtn", "wait 1", "show", "quit");
         Assert.Equal("今日剩余次数 20/20", GameRun.TextOf(GameRun.LastShow(output), "GameCoinFreeGetPopup(Clone)/Panel/RemainTxt"));
         Assert.Equal(20, GameRun.Int(save, "CoinFreeRemainCountKey"));

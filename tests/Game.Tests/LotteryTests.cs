@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -7,7 +8,7 @@ public class LotteryTests : GameTest
 {
     const string Spin = "wait 11.2"; // the longest turn (slice 9) is 5364° at 500°/s, plus 0.2 s
 
-    static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString();
+    static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString(CultureInfo.InvariantCulture);
 
     /// A board save past the tutorial with best hammer 8, whose last free spin was on `lotteryDate` (yesterday unless given).
     static string Save(object extra = null, string lotteryDate = null) =>
@@ -92,7 +93,7 @@ public class LotteryTests : GameTest
     [Fact]
     public void TheEighthVideoEndsTheDaysVideosAndShortGemsGiveTheTip()
     {
-        string save = Save(new { CurDateFreeTicketCount = 0, CurDateTicketCountKey = 14, GameGemRecordKey = 69 }, DateTime.Today.ToString());
+        string save = Save(new { CurDateFreeTicketCount = 0, CurDateTicketCountKey = 14, GameGemRecordKey = 69 }, DateTime.Today.ToString(CultureInfo.InvariantCulture));
         var (_, output) = Play(save, 1, "tap GemBtn", "wait 0.5", "show", "tap GameLotteryPopup/RVBtn", "wait 0.5", "show");
         string[] shows = GameRun.Shows(output);
         Assert.Contains("GameTipPopup(Clone) text=\"宝石不足！\"", shows[^2]);
@@ -112,7 +113,7 @@ public class LotteryTests : GameTest
         // shows its own prize.
         var ints = new Dictionary<string, int> { ["GemTicketKey"] = 100 };
         for (int i = 0; i < 12; i++) ints[$"CurToolViewLeve{i}lKey"] = 1;
-        string save = Save(ints, DateTime.Today.ToString());
+        string save = Save(ints, DateTime.Today.ToString(CultureInfo.InvariantCulture));
         const int spins = 100;
         var lines = new List<string>();
         for (int i = 0; i < spins / 2; i++) lines.AddRange(new[] { "tap TicketBtn", Spin, "show", "tap OKBtn" });

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -73,7 +74,7 @@ public class StoreTests : GameTest
     public void AVideoUnlocksTheNextItemWhichIsKeptAndJoinsTheNextLevel()
     {
         string save = Save(new { CurUnlockItemIdsSaveKey = 2 },
-new { NextUnlockItemTimeSaveKey = DateTime.Now.AddDays(-1).ToString() });
+new { NextUnlockItemTimeSaveKey = DateTime.Now.AddDays(-1).ToString(CultureInfo.InvariantCulture) });
         string output = Store(save, "tap ShardBtn", "wait 0.5", "show", "tap GameStoreItemView/RVBtn", "wait 0.5", "show", "tap GameUnlockItemPopup/Panel/OKBtn", "wait 0.5", "show");
         string[] shows = GameRun.Shows(output)[^3..];
         Assert.Contains(Rows + "GameStoreItemView(Clone)/RVBtn", shows[0]);

@@ -119,7 +119,7 @@ public class TaskTests : GameTest
 
         // The next day it is offered again from 0 and pays again; four level 1 hammers give its three merges.
         var prefs = GameRun.Prefs(save);
-        prefs["string"]["CurDialyTimeStrSaveKey"] = DateTime.Today.AddDays(-1).ToString();
+        prefs["string"]["CurDialyTimeStrSaveKey"] = DateTime.Today.AddDays(-1).ToString(CultureInfo.InvariantCulture);
         foreach (int slot in new[] { 0, 1, 3, 4 }) prefs["int"][$"CurToolViewLeve{slot}lKey"] = 1;
         File.WriteAllText(Path.Combine(save, "prefs.json"), prefs.ToJsonString());
         screens = GameRun.SeededShows(save, "wait 4", "tap DailyBtn", "wait 1", "show", "tap CloseBtn", "wait 1", "drag Slot0 Slot1", "wait 1",
