@@ -7,16 +7,16 @@ public class GameAchievementLabelButton : GameLabelButton
     {
         base.Init();
         // Sets the red dot once at start, then listens for changes; OnDestroy removes the handler.
-        OnReadPointChange();
-        GameActionLibrary.OnChangeAchievementLabelRedPoint += OnReadPointChange;
+        OnRedPointChange();
+        GameActionLibrary.OnChangeAchievementLabelRedPoint += OnRedPointChange;
     }
 
     private void OnDestroy()
     {
-        GameActionLibrary.OnChangeAchievementLabelRedPoint -= OnReadPointChange;
+        GameActionLibrary.OnChangeAchievementLabelRedPoint -= OnRedPointChange;
     }
 
-    private void OnReadPointChange()
+    private void OnRedPointChange()
     {
         // The red dot shows while any achievement reward can be claimed.
         SetRedPoint(GameGLDData.Instantiate.AchievementDatas.HaveAchievementReceive);

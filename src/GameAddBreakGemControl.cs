@@ -13,10 +13,10 @@ public class GameAddBreakGemControl : MonoBehaviour
 
     public static GameAddBreakGemControl Create(Transform parent, int gem)
     {
-        GameAddBreakGemControl addGlodEffect = GameLoadTool.Instantiate<GameAddBreakGemControl>("AddBreakGemEffect",
+        GameAddBreakGemControl addGemEffect = GameLoadTool.Instantiate<GameAddBreakGemControl>("AddBreakGemEffect",
             parent, GameLoadTool.TransStayOption.Local);
-        addGlodEffect.Init(gem);
-        return addGlodEffect;
+        addGemEffect.Init(gem);
+        return addGemEffect;
     }
 
     void Init(int gem)

@@ -76,8 +76,8 @@ public class GameDebugPopup : GamePopupBase
         if (int.TryParse(level, out result))
         {
             GameRecordData.Instance.CurLevel = result;
-            var maopiao = FindObjectOfType<GameStartButton>();
-            maopiao.UpdateUI();
+            var startButton = FindObjectOfType<GameStartButton>();
+            startButton.UpdateUI();
         }
         else
         {

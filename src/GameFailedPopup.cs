@@ -75,11 +75,11 @@ public class GameFailedPopup : GamePopupBase
             m_FillImg.fillAmount = value / 5f;
             // Ceiling makes the label read 5 until the value drops below 5, e.g. 4.2 shows 5 and
             // 0.3 shows 1, so 0 appears only at the very end.
-            int i_Second = (int)System.Math.Ceiling(value);
+            int tSecond = (int)System.Math.Ceiling(value);
             // Acts only when the shown second changes, so each threshold below fires once.
-            if (m_CurTimeCut != i_Second)
+            if (m_CurTimeCut != tSecond)
             {
-                m_CurTimeCut = i_Second;
+                m_CurTimeCut = tSecond;
                 m_CutTimeTxt.text = m_CurTimeCut.ToString();
 
                 if (m_CurTimeCut == 3)

@@ -97,8 +97,8 @@ public class GameItemBase : MonoBehaviour
         if (GameRecordData.Instance.HapticOn)
         {
             // Pattern: no delay, then 30 ms of vibration.
-            long[] d = { 0, 30 };
-            GameExtensions.SetVibratorAndroid(gameObject.name, d);
+            long[] tPattern = { 0, 30 };
+            GameExtensions.SetVibratorAndroid(gameObject.name, tPattern);
         }
     }
     #endregion

@@ -20,7 +20,7 @@ public class GameItemsControl : MonoBehaviour
     int m_GLDItemIndex;
 
     float m_CurItemPosZ;
-    float m_FrontItemPosZ;
+    float m_FrontItemLength;
 
     int m_CurLevelTreasureCount;
 
@@ -65,7 +65,7 @@ public class GameItemsControl : MonoBehaviour
         // Items are laid out backwards in Z from the start transform, each one further from it
         // than the last.
         m_CurItemPosZ = m_StartTrans.position.z;
-        m_FrontItemPosZ = 0f;
+        m_FrontItemLength = 0f;
         // Once the finish piece is created CreateItemWithGLD returns early without raising the
         // count, so this loop relies on the complete rate staying below 1 during reset.
         while (m_curReservedCount < ReservedCount)
@@ -124,9 +124,9 @@ public class GameItemsControl : MonoBehaviour
             // Spacing is half of this length plus half of the previous one, e.g. 0.45 then 0.85
             // gives (0.85+0.45)/2 = 0.65. A zero previous length means this is the first item, so
             // the full length is used.
-            float length2 = m_FrontItemPosZ == 0 ? length : (length + m_FrontItemPosZ) / 2;
-            m_FrontItemPosZ = length;
-            m_CurItemPosZ = m_CurItemPosZ - length2;
+            float spacing = m_FrontItemLength == 0 ? length : (length + m_FrontItemLength) / 2;
+            m_FrontItemLength = length;
+            m_CurItemPosZ = m_CurItemPosZ - spacing;
             newItem.transform.localPosition = new Vector3(0, 0.05f, m_CurItemPosZ);
 
         }
@@ -211,9 +211,9 @@ public class GameItemsControl : MonoBehaviour
             }
 
 
-            float length2 = m_FrontItemPosZ == 0 ? length : (length + m_FrontItemPosZ) / 2;
-            m_CurItemPosZ = m_CurItemPosZ - length2;
-            m_FrontItemPosZ = length;
+            float spacing = m_FrontItemLength == 0 ? length : (length + m_FrontItemLength) / 2;
+            m_CurItemPosZ = m_CurItemPosZ - spacing;
+            m_FrontItemLength = length;
             newItem.transform.localPosition = new Vector3(0, 0.05f, m_CurItemPosZ);
         }
 
@@ -351,17 +351,17 @@ public class GameItemsControl : MonoBehaviour
         {
             return;
         }
-        float a;
+        float speed;
         // Speed is 1-based; a Speed of 0 or below would index out of range.
         float baseSpeed = GameConfigData.ItemGlobalGearsSpeed[GameData.Instance.Speed - 1];
-        a = baseSpeed;
+        speed = baseSpeed;
         // At the top gear there is no next gear, so the base speed is used unchanged.
         if (GameData.Instance.Speed < GameConfigData.ItemGlobalGearsSpeed.Length)
         {
             float endSpeed = GameConfigData.ItemGlobalGearsSpeed[GameData.Instance.Speed];
-            a += (endSpeed - baseSpeed) * (GameData.Instance.IntervalSpeed);
+            speed += (endSpeed - baseSpeed) * (GameData.Instance.IntervalSpeed);
         }
-        transform.localPosition += new Vector3(0, 0, a * Time.deltaTime);
+        transform.localPosition += new Vector3(0, 0, speed * Time.deltaTime);
         if (m_curReservedCount < ReservedCount)
         {
             CreateItemWithGLD();

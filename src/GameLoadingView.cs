@@ -31,9 +31,9 @@ public class GameLoadingView : MonoBehaviour
     IEnumerator ShowLoadingEffect()
     {
         // Splash stays for two seconds before the loading bar appears.
-        int oneSecWaitTime = 2;
+        int splashWaitTime = 2;
 
-        yield return new WaitForSeconds(oneSecWaitTime);
+        yield return new WaitForSeconds(splashWaitTime);
 
         m_SplashObj.SetActive(false);
 

@@ -30,7 +30,7 @@ public class GameLotteryPopup : GamePopupBase
     private float m_TimeCount = 2;
 
     private readonly int m_MaxRvCount = 8;
-    private readonly int m_RvRewrdTicketCount = 2;
+    private readonly int m_RvRewardTicketCount = 2;
     private readonly string m_RvKey = "看视频获得抽奖券";
 
     public static GameLotteryPopup Create(Transform parent)
@@ -125,10 +125,10 @@ public class GameLotteryPopup : GamePopupBase
 
         // Ad views left = cap minus (tickets earned today / tickets per view), clamped to 0..8.
         // Example: 6 tickets today at 2 per view gives 8 - 3 = 5 of 8.
-        RemainRvCountText.text = string.Format(GameLocalization.Get("txt_lottery_rv_remain"), Mathf.Clamp(m_MaxRvCount - GameRecordData.Instance.CurDateTicketCount / m_RvRewrdTicketCount, 0, m_MaxRvCount), m_MaxRvCount);
+        RemainRvCountText.text = string.Format(GameLocalization.Get("txt_lottery_rv_remain"), Mathf.Clamp(m_MaxRvCount - GameRecordData.Instance.CurDateTicketCount / m_RvRewardTicketCount, 0, m_MaxRvCount), m_MaxRvCount);
 
         // The daily count is in tickets, so the cap is 2 × 8 = 16 tickets.
-        if (GameRecordData.Instance.CurDateTicketCount >= m_RvRewrdTicketCount * m_MaxRvCount)
+        if (GameRecordData.Instance.CurDateTicketCount >= m_RvRewardTicketCount * m_MaxRvCount)
         {
             m_CurNoRVBtnObj = GameLoadTool.Instantiate("Lottery/NoRVBtn", transform, GameLoadTool.TransStayOption.Local);
         }
@@ -162,9 +162,9 @@ public class GameLotteryPopup : GamePopupBase
         if (pData.rvItemId != m_RvKey) return;
         if (pRes)
         {
-            GameTicketRecordData.Instance.AddTicket(m_RvRewrdTicketCount);
+            GameTicketRecordData.Instance.AddTicket(m_RvRewardTicketCount);
             // Counted in tickets, not views, matching the division and multiplication above.
-            GameRecordData.Instance.CurDateTicketCount += m_RvRewrdTicketCount;
+            GameRecordData.Instance.CurDateTicketCount += m_RvRewardTicketCount;
             UpdateDateDatas();
             Debug.LogError("购买成功！！！");
         }
@@ -227,17 +227,17 @@ public class GameLotteryPopup : GamePopupBase
         // on the original target.
         maxAngle -= startAngleSpinUI;
         yield return new WaitForEndOfFrame();
-        WaitForFixedUpdate pFixedUpdate = new WaitForFixedUpdate();
+        WaitForFixedUpdate tFixedUpdate = new WaitForFixedUpdate();
         // The curve index is read once, so changing CurCurveIndex mid-spin does not switch curves.
-        int m_RotateType = CurCurveIndex;
+        int tCurveIndex = CurCurveIndex;
         while (timer < time)
         {
             float tPosInCurveProcess = timer / time;
-            float ratio = animationCurves[m_RotateType].Evaluate(tPosInCurveProcess);
+            float ratio = animationCurves[tCurveIndex].Evaluate(tPosInCurveProcess);
             float angle = maxAngle * ratio;
             spinUITransform.transform.eulerAngles = new Vector3(0, 0, angle + startAngleSpinUI);
             timer += Time.fixedDeltaTime;
-            yield return pFixedUpdate;
+            yield return tFixedUpdate;
         }
         spinUITransform.eulerAngles = new Vector3(0, 0, maxAngle + startAngleSpinUI);
     }

@@ -111,7 +111,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
         
         NorsalixAdsManager.Instance.EnableRv = true;
         NorsalixAdsManager.Instance.EnableFullScreenAd = true;
-        NorsalixEvents.rewardVideoResultEvent += OnRvReultEvent;
+        NorsalixEvents.rewardVideoResultEvent += OnRvResultEvent;
         NorsalixEvents.RvShowedEvent += OnRvShowedEvent;
         NorsalixEvents.RvClickEvent += OnRvClickedEvent;
         NorsalixEvents.BannerShowEvent += OnBannerShowedEvent;
@@ -121,7 +121,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
         NorsalixEvents.PageAdsShowedEvent += OnPageAdsShowedEvent;
         NorsalixEvents.PageAdsClickdEvent += OnPageAdsClickedEvent;
 
-        NorsalixEvents.fullScreenAdsResultAc += OnFuScAdsReultEvent;
+        NorsalixEvents.fullScreenAdsResultAc += OnFuScAdsResultEvent;
         NorsalixEvents.FullScreenAdsShowedEvent += OnFuScAdsShowedEvent;
         NorsalixEvents.FullScreenAdsClickdEvent += OnFuScAdsClickedEvent;
         NorsalixEvents.FullScreenAdsSkipEvent += OnFuScAdsSkipedEvent;
@@ -184,7 +184,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
 
         // Releases the ad events Start subscribed, so a destroyed manager gets no more callbacks;
         // the back key service drops destroyed listeners itself.
-        NorsalixEvents.rewardVideoResultEvent -= OnRvReultEvent;
+        NorsalixEvents.rewardVideoResultEvent -= OnRvResultEvent;
         NorsalixEvents.RvShowedEvent -= OnRvShowedEvent;
         NorsalixEvents.RvClickEvent -= OnRvClickedEvent;
         NorsalixEvents.BannerShowEvent -= OnBannerShowedEvent;
@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
         NorsalixEvents.BannerFailedEvent -= OnBannerFailedEvent;
         NorsalixEvents.PageAdsShowedEvent -= OnPageAdsShowedEvent;
         NorsalixEvents.PageAdsClickdEvent -= OnPageAdsClickedEvent;
-        NorsalixEvents.fullScreenAdsResultAc -= OnFuScAdsReultEvent;
+        NorsalixEvents.fullScreenAdsResultAc -= OnFuScAdsResultEvent;
         NorsalixEvents.FullScreenAdsShowedEvent -= OnFuScAdsShowedEvent;
         NorsalixEvents.FullScreenAdsClickdEvent -= OnFuScAdsClickedEvent;
         NorsalixEvents.FullScreenAdsSkipEvent -= OnFuScAdsSkipedEvent;
@@ -459,13 +459,13 @@ public class GameManager : MonoBehaviour, IBackEventLister
 
         int tRan = UnityEngine.Random.Range(0, 101);
 
-        int tCount1 = 0;
-        foreach (System.Collections.Generic.KeyValuePair<int, int> pr in tLrProbs)
+        int tWeightSum = 0;
+        foreach (System.Collections.Generic.KeyValuePair<int, int> tPair in tLrProbs)
         {
-            tCount1 += pr.Value;
-            if (tRan < tCount1)
+            tWeightSum += tPair.Value;
+            if (tRan < tWeightSum)
             {
-                tSetKey = pr.Key;
+                tSetKey = tPair.Key;
                 break;
             }
         }
@@ -490,7 +490,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
         }
     }
 
-    void OnRvReultEvent(AdsItemData pData, bool pRes)
+    void OnRvResultEvent(AdsItemData pData, bool pRes)
     {
         if (pRes)
         {
@@ -553,7 +553,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
     {
         GameAnalysisTool.TrackIntersititialClickEvent(NorsalixAnalysisManager.Instance.CurPageAdPlace);
     }
-    void OnFuScAdsReultEvent(AdsItemData pData, bool pRes)
+    void OnFuScAdsResultEvent(AdsItemData pData, bool pRes)
     {
         if (pRes)
         {

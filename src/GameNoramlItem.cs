@@ -14,9 +14,9 @@ public class GameNoramlItem : GameItemBase
     bool m_IsBreak;
     public static GameNoramlItem Create(BreakItemBaseData itemData, Transform transform)
     {
-        GameNoramlItem gni = GameLoadTool.Instantiate<GameNoramlItem>("item/GameNormaItem", transform, GameLoadTool.TransStayOption.Non);
-        gni.Init(itemData);
-        return gni;
+        GameNoramlItem tItem = GameLoadTool.Instantiate<GameNoramlItem>("item/GameNormaItem", transform, GameLoadTool.TransStayOption.Non);
+        tItem.Init(itemData);
+        return tItem;
     }
     void Init(BreakItemBaseData itemData)
     {
@@ -26,13 +26,13 @@ public class GameNoramlItem : GameItemBase
 
         // Copies the model's box collider shape onto the root so the trigger matches the loaded
         // model.
-        BoxCollider bc = this.GetComponent<BoxCollider>();
-        BoxCollider dc = m_NormalItemObj.GetComponent<BoxCollider>();
+        BoxCollider tCollider = this.GetComponent<BoxCollider>();
+        BoxCollider tModelCollider = m_NormalItemObj.GetComponent<BoxCollider>();
 
-        if (bc != null && dc != null)
+        if (tCollider != null && tModelCollider != null)
         {
-            bc.center = dc.center;
-            bc.size = dc.size;
+            tCollider.center = tModelCollider.center;
+            tCollider.size = tModelCollider.size;
         }
     }
 

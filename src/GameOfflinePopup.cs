@@ -175,11 +175,11 @@ public class GameOfflinePopup : GamePopupBase
                 }
             }
 
-            int tRandom = UnityEngine.Random.Range(0, tRandomList.Count);
-            int tRandomTemp = tRandomList[tRandom];
-            tRandomList.RemoveAt(tRandom);
+            int tRandomIndex = UnityEngine.Random.Range(0, tRandomList.Count);
+            int tRandomMultip = tRandomList[tRandomIndex];
+            tRandomList.RemoveAt(tRandomIndex);
 
-            FinalMultipText.text = string.Format("{0}", tRandomTemp);
+            FinalMultipText.text = string.Format("{0}", tRandomMultip);
             yield return new WaitForSeconds(tRate);
         }
 

@@ -7,8 +7,8 @@ using UnityEngine.UI;
 
 public class GamePolicyPopup : NorsalixPopupBase
 {
-    const string m_PolicyFimeName = "PolicyFile.html";
-    const string m_ServiceFimeName = "ServiceFile.html";
+    const string m_PolicyFileName = "PolicyFile.html";
+    const string m_ServiceFileName = "ServiceFile.html";
 
     /// <summary>
     /// Persisted as 1 or 0; any stored value other than 1 reads as not agreed.

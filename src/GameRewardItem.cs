@@ -12,22 +12,22 @@ public class GameRewardItem : GameItemBase
     bool m_CanTrigger=true;
     public static GameRewardItem Create( Transform transform)
     {
-        GameRewardItem gni = GameLoadTool.Instantiate<GameRewardItem>("Obstacle/GameRewardItem", transform, GameLoadTool.TransStayOption.Non);
-        gni.Init();
-        return gni;
+        GameRewardItem tItem = GameLoadTool.Instantiate<GameRewardItem>("Obstacle/GameRewardItem", transform, GameLoadTool.TransStayOption.Non);
+        tItem.Init();
+        return tItem;
     }
     void Init()
     {
 
         m_NormalItemObj = GameLoadTool.Instantiate("Obstacle/treasure_02", transform, GameLoadTool.TransStayOption.Non);
 
-        BoxCollider bc = this.GetComponent<BoxCollider>();
-        BoxCollider dc = m_NormalItemObj.GetComponent<BoxCollider>();
+        BoxCollider tCollider = this.GetComponent<BoxCollider>();
+        BoxCollider tModelCollider = m_NormalItemObj.GetComponent<BoxCollider>();
 
-        if (bc != null && dc != null)
+        if (tCollider != null && tModelCollider != null)
         {
-            bc.center = dc.center;
-            bc.size = dc.size;
+            tCollider.center = tModelCollider.center;
+            tCollider.size = tModelCollider.size;
         }
     }
 

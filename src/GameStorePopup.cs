@@ -28,7 +28,7 @@ public class GameStorePopup : GamePopupBase
     /// <summary>
     /// 商店物体
     /// </summary>
-    private List<GameObject> m_StoreVies = new List<GameObject>();
+    private List<GameObject> m_StoreViews = new List<GameObject>();
 
     [SerializeField]
     private ScrollRect m_ScrollRect;
@@ -99,20 +99,20 @@ public class GameStorePopup : GamePopupBase
         // back on.
         m_ScrollRect.enabled = false;
         //移除物品
-        if (m_StoreVies.Count != 0)
+        if (m_StoreViews.Count != 0)
         {
-            foreach (var view in m_StoreVies)
+            foreach (var view in m_StoreViews)
             {
                 Destroy(view);
             }
-            m_StoreVies.Clear();
+            m_StoreViews.Clear();
         }
 
         var storeToolDatas = GameGLDData.Instantiate.ToolItemDatas.m_ToolItemBaseDatas;
         foreach (var item in storeToolDatas)
         {
             var storeToolView = GameStoreToolView.Create(m_ContentTrans, item);
-            m_StoreVies.Add(storeToolView.gameObject);
+            m_StoreViews.Add(storeToolView.gameObject);
         }
         // Height is rows times cell height plus the gaps between rows; e.g. 10 rows of 200 with
         // spacing 20 gives 2180. An empty list gives a negative height.
@@ -140,13 +140,13 @@ public class GameStorePopup : GamePopupBase
     {
         m_ScrollRect.enabled = false;
         //移除物品
-        if (m_StoreVies.Count != 0)
+        if (m_StoreViews.Count != 0)
         {
-            foreach (var view in m_StoreVies)
+            foreach (var view in m_StoreViews)
             {
                 Destroy(view);
             }
-            m_StoreVies.Clear();
+            m_StoreViews.Clear();
         }
 
         var BreakItemDatas = GameGLDData.Instantiate.BreakItemDatas.m_BreakItemBaseDatas;
@@ -157,7 +157,7 @@ public class GameStorePopup : GamePopupBase
             if (item.ItemId > GameItemRecordData.Instantiate.CurUnlockItemIds)
             {
                 var storeItemView = GameStoreItemView.Create(m_ContentTrans, item, this);
-                m_StoreVies.Add(storeItemView.gameObject);
+                m_StoreViews.Add(storeItemView.gameObject);
             }
         }
 
@@ -166,7 +166,7 @@ public class GameStorePopup : GamePopupBase
             if (item.ItemId <= GameItemRecordData.Instantiate.CurUnlockItemIds)
             {
                 var storeItemView = GameStoreItemView.Create(m_ContentTrans, item, this);
-                m_StoreVies.Add(storeItemView.gameObject);
+                m_StoreViews.Add(storeItemView.gameObject);
             }
         }
 

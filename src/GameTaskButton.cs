@@ -103,10 +103,10 @@ public class GameTaskButton : GameUINormalButton
         int level = GameToolRecordData.Instantiate.CurGenerateLevel;
         ToolItemBaseData data = GameGLDData.Instantiate.ToolItemDatas.GetToolBaseData(level);
         BigInteger needGlod = GameGlodRecordData.Instantiate.GetLevelCurGlod(data.ToolLevel);
-        bool moneyEnough = GameGlodRecordData.Instantiate.Glod < needGlod;
+        bool moneyNotEnough = GameGlodRecordData.Instantiate.Glod < needGlod;
         // Shown only while free uses remain and current gold is below the cost of the current
         // generate level's tool.
-        m_RedPointObj.SetActive(GameRecordData.Instance.CurRemainCount > 0 & moneyEnough);
+        m_RedPointObj.SetActive(GameRecordData.Instance.CurRemainCount > 0 & moneyNotEnough);
     }
 
     /// <summary>

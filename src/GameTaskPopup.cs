@@ -119,7 +119,7 @@ public class GameTaskPopup : GamePopupBase
         switch (m_CurLabelType)
         {
             case LabelType.Task_CheckIn:
-                SiwtchCheckIn();
+                SwitchCheckIn();
                 break;
             case LabelType.Task_Daily:
                 SwitchDaily();
@@ -135,7 +135,7 @@ public class GameTaskPopup : GamePopupBase
     /// <summary>
     /// 切换每日奖励
     /// </summary>
-    void SiwtchCheckIn()
+    void SwitchCheckIn()
     {
         // Check-in and list content share the screen, so both are cleared before one is built.
         DestroyDialyTaskObj();

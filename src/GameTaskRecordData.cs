@@ -174,10 +174,10 @@ public class GameTaskRecordData  {
 
         for (int i = 0; i < targetTypes.Length; i++)
         {
-            foreach (GameTaskData pTaskDatas in GameGLDData.Instantiate.TaskDatas.m_TaskDatas.FindAll(t => t.Type == targetTypes[i]))
+            foreach (GameTaskData tTaskData in GameGLDData.Instantiate.TaskDatas.m_TaskDatas.FindAll(t => t.Type == targetTypes[i]))
             {
                 // Every task of the type has its saved status set back to 0, meaning not complete.
-                SetDialyTaskStatus(pTaskDatas.ID, 0);
+                SetDialyTaskStatus(tTaskData.ID, 0);
             }
         }
     }
@@ -195,12 +195,12 @@ public class GameTaskRecordData  {
         {         
             _DialyLevelCount = value;
 
-            GameTaskData pLevel = GameGLDData.Instantiate.TaskDatas.GetActivityTask(TaskCategoryType.Task_Level);
+            GameTaskData tTask = GameGLDData.Instantiate.TaskDatas.GetActivityTask(TaskCategoryType.Task_Level);
             // Status 1 marks the task complete once the count reaches the task's Condition. The
             // check runs on every write, not only when the threshold is crossed.
-            if (pLevel!=null&&pLevel.Condition <= _DialyLevelCount)
+            if (tTask!=null&&tTask.Condition <= _DialyLevelCount)
             {
-                SetDialyTaskStatus(pLevel.ID, 1);
+                SetDialyTaskStatus(tTask.ID, 1);
             }
 
             // Each write of a count above 0 adds exactly one to the lifetime total, whatever amount
@@ -224,10 +224,10 @@ public class GameTaskRecordData  {
         {
             _DialyMixCount = value;
 
-            GameTaskData pLevel = GameGLDData.Instantiate.TaskDatas.GetActivityTask(TaskCategoryType.Task_Mix);
-            if (pLevel != null && pLevel.Condition <= _DialyMixCount)
+            GameTaskData tTask = GameGLDData.Instantiate.TaskDatas.GetActivityTask(TaskCategoryType.Task_Mix);
+            if (tTask != null && tTask.Condition <= _DialyMixCount)
             {
-                SetDialyTaskStatus(pLevel.ID, 1);
+                SetDialyTaskStatus(tTask.ID, 1);
             }
 
             // Like the level counter, each write above 0 adds one to the lifetime mix total.
@@ -250,10 +250,10 @@ public class GameTaskRecordData  {
         {
             _DialyRVCount = value;
 
-            GameTaskData pLevel = GameGLDData.Instantiate.TaskDatas.GetActivityTask(TaskCategoryType.Task_RV);
-            if (pLevel != null && pLevel.Condition <= _DialyRVCount)
+            GameTaskData tTask = GameGLDData.Instantiate.TaskDatas.GetActivityTask(TaskCategoryType.Task_RV);
+            if (tTask != null && tTask.Condition <= _DialyRVCount)
             {
-                SetDialyTaskStatus(pLevel.ID, 1);
+                SetDialyTaskStatus(tTask.ID, 1);
             }
 
             // The daily RV and Gem setters do not touch their lifetime counters.
@@ -276,10 +276,10 @@ public class GameTaskRecordData  {
         {
             _DialyBreakCount = value;
 
-            GameTaskData pLevel = GameGLDData.Instantiate.TaskDatas.GetActivityTask(TaskCategoryType.Task_Break);
-            if (pLevel != null && pLevel.Condition <= _DialyBreakCount)
+            GameTaskData tTask = GameGLDData.Instantiate.TaskDatas.GetActivityTask(TaskCategoryType.Task_Break);
+            if (tTask != null && tTask.Condition <= _DialyBreakCount)
             {
-                SetDialyTaskStatus(pLevel.ID, 1);
+                SetDialyTaskStatus(tTask.ID, 1);
             }
 
             // Each write above 0 adds one to the lifetime break total.
@@ -302,10 +302,10 @@ public class GameTaskRecordData  {
         {
             _DialyGemCount = value;
 
-            GameTaskData pLevel = GameGLDData.Instantiate.TaskDatas.GetActivityTask(TaskCategoryType.Task_Gem);
-            if (pLevel != null && pLevel.Condition <= _DialyGemCount)
+            GameTaskData tTask = GameGLDData.Instantiate.TaskDatas.GetActivityTask(TaskCategoryType.Task_Gem);
+            if (tTask != null && tTask.Condition <= _DialyGemCount)
             {
-                SetDialyTaskStatus(pLevel.ID, 1);
+                SetDialyTaskStatus(tTask.ID, 1);
             }
 
             PlayerPrefs.SetInt(DialyGemCountSaveKey, _DialyGemCount);
@@ -356,10 +356,10 @@ public class GameTaskRecordData  {
         set
         {
             _GameLevelCount = value;
-            GameAchievementData pLevel = GameGLDData.Instantiate.AchievementDatas.GetActivityAchievement(TaskCategoryType.Task_Level);
-            if (pLevel != null && pLevel.Condition <= _GameLevelCount)
+            GameAchievementData tAchievement = GameGLDData.Instantiate.AchievementDatas.GetActivityAchievement(TaskCategoryType.Task_Level);
+            if (tAchievement != null && tAchievement.Condition <= _GameLevelCount)
             {
-                SetAchievementStatus(pLevel.ID, 1);
+                SetAchievementStatus(tAchievement.ID, 1);
             }
 
             PlayerPrefs.SetInt(GameLevelCountSaveKey, _GameLevelCount);
@@ -379,10 +379,10 @@ public class GameTaskRecordData  {
         set
         {
             _GameMixCount = value;
-            GameAchievementData pLevel = GameGLDData.Instantiate.AchievementDatas.GetActivityAchievement(TaskCategoryType.Task_Mix);
-            if (pLevel != null && pLevel.Condition <= _GameMixCount)
+            GameAchievementData tAchievement = GameGLDData.Instantiate.AchievementDatas.GetActivityAchievement(TaskCategoryType.Task_Mix);
+            if (tAchievement != null && tAchievement.Condition <= _GameMixCount)
             {
-                SetAchievementStatus(pLevel.ID, 1);
+                SetAchievementStatus(tAchievement.ID, 1);
             }
 
             PlayerPrefs.SetInt(GameMixCountSaveKey, _GameMixCount);
@@ -402,10 +402,10 @@ public class GameTaskRecordData  {
         set
         {
             _GameRVCount = value;
-            GameAchievementData pLevel = GameGLDData.Instantiate.AchievementDatas.GetActivityAchievement(TaskCategoryType.Task_RV);
-            if (pLevel != null && pLevel.Condition <= _GameRVCount)
+            GameAchievementData tAchievement = GameGLDData.Instantiate.AchievementDatas.GetActivityAchievement(TaskCategoryType.Task_RV);
+            if (tAchievement != null && tAchievement.Condition <= _GameRVCount)
             {
-                SetAchievementStatus(pLevel.ID, 1);
+                SetAchievementStatus(tAchievement.ID, 1);
             }
             PlayerPrefs.SetInt(GameRVCountSaveKey, _GameRVCount);
 
@@ -425,10 +425,10 @@ public class GameTaskRecordData  {
         set
         {
             _GameBreakCount = value;
-            GameAchievementData pLevel = GameGLDData.Instantiate.AchievementDatas.GetActivityAchievement(TaskCategoryType.Task_Break);
-            if (pLevel != null && pLevel.Condition <= _GameBreakCount)
+            GameAchievementData tAchievement = GameGLDData.Instantiate.AchievementDatas.GetActivityAchievement(TaskCategoryType.Task_Break);
+            if (tAchievement != null && tAchievement.Condition <= _GameBreakCount)
             {
-                SetAchievementStatus(pLevel.ID, 1);
+                SetAchievementStatus(tAchievement.ID, 1);
             }
 
             PlayerPrefs.SetInt(GameBreakCountSaveKey, _GameBreakCount);
@@ -448,10 +448,10 @@ public class GameTaskRecordData  {
         {
             _GameGemCount = value;
 
-            GameAchievementData pLevel = GameGLDData.Instantiate.AchievementDatas.GetActivityAchievement(TaskCategoryType.Task_Gem);
-            if (pLevel != null && pLevel.Condition <= _GameGemCount)
+            GameAchievementData tAchievement = GameGLDData.Instantiate.AchievementDatas.GetActivityAchievement(TaskCategoryType.Task_Gem);
+            if (tAchievement != null && tAchievement.Condition <= _GameGemCount)
             {
-                SetAchievementStatus(pLevel.ID, 1);
+                SetAchievementStatus(tAchievement.ID, 1);
             }
 
 

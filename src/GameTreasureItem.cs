@@ -11,22 +11,22 @@ public class GameTreasureItem : GameItemBase
     bool m_CanTrigger = true;
     public static GameTreasureItem Create( Transform transform)
     {
-        GameTreasureItem gni = GameLoadTool.Instantiate<GameTreasureItem>("Obstacle/GametreasureItem", transform, GameLoadTool.TransStayOption.Non);
-        gni.Init();
-        return gni;
+        GameTreasureItem tItem = GameLoadTool.Instantiate<GameTreasureItem>("Obstacle/GametreasureItem", transform, GameLoadTool.TransStayOption.Non);
+        tItem.Init();
+        return tItem;
     }
     void Init()
     {
 
         m_NormalItemObj = GameLoadTool.Instantiate("Obstacle/treasure_01", transform, GameLoadTool.TransStayOption.Non);
 
-        BoxCollider bc = this.GetComponent<BoxCollider>();
-        BoxCollider dc = m_NormalItemObj.GetComponent<BoxCollider>();
+        BoxCollider tCollider = this.GetComponent<BoxCollider>();
+        BoxCollider tModelCollider = m_NormalItemObj.GetComponent<BoxCollider>();
 
-        if (bc != null && dc != null)
+        if (tCollider != null && tModelCollider != null)
         {
-            bc.center = dc.center;
-            bc.size = dc.size;
+            tCollider.center = tModelCollider.center;
+            tCollider.size = tModelCollider.size;
         }
     }
 

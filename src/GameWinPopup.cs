@@ -176,10 +176,10 @@ public class GameWinPopup : GamePopupBase
         yield return new WaitForSeconds(tRate + 0.2f);
 
         // For example, BreakGlod 5000 with multiplier 3 shows 15000.
-        string tFinalGoldValue = GameData.Instance.GetNumStr(GameGlodRecordData.Instantiate.BreakGlod * m_CurMultip);
-        FinalGoldText.text = string.Format("{0}", tFinalGoldValue);
-        tFinalGoldValue = GameData.Instance.GetNumStr(GameGemRecordData.Instantiate.BreakGem * m_CurMultip);
-        FinalGemText.text = string.Format("{0}", tFinalGoldValue);
+        string tFinalValue = GameData.Instance.GetNumStr(GameGlodRecordData.Instantiate.BreakGlod * m_CurMultip);
+        FinalGoldText.text = string.Format("{0}", tFinalValue);
+        tFinalValue = GameData.Instance.GetNumStr(GameGemRecordData.Instantiate.BreakGem * m_CurMultip);
+        FinalGemText.text = string.Format("{0}", tFinalValue);
 
         FinalMultipText.transform.parent.localPosition = Vector3.up * 35;
         FinalGoldText.transform.parent.gameObject.SetActive(true);

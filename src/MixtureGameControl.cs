@@ -394,11 +394,11 @@ public class MixtureGameControl : MonoBehaviour
 
         GameGemMulitEffect.Create(GamePopupParent.Instance.transform, m_RecoverView.transform.position, GamePopupParent.Instance.GlodView.IconPos, MoneyType.Glod, "+"+GameData.Instance.GetNumStr(glod));
         // Recycling frees a slot, so gift boxes or hammers held back earlier can now be placed.
-        TryToGenerateSavedHuammer();
+        TryToGenerateSavedHummer();
     }
 
     // 替换被占据的新手教程延迟弹锤子
-    private void TryToGenerateSavedHuammer()
+    private void TryToGenerateSavedHummer()
     {
         // Saved gift boxes take priority; a saved hammer is tried only when no box was placed.
         int t_GiftIndex = GameRecordData.Instance.GetCurSavedGiftBox();
@@ -615,7 +615,7 @@ public class MixtureGameControl : MonoBehaviour
                     m_GenerateBtn.UpdateUI();
                     m_RecoverView.gameObject.SetActive(false);
                     m_GenerateBtn.gameObject.SetActive(true);
-                    TryToGenerateSavedHuammer();
+                    TryToGenerateSavedHummer();
                     return;
                 }
 

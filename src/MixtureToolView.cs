@@ -347,18 +347,18 @@ public class MixtureToolView : MonoBehaviour ,IBeginDragHandler, IDragHandler, I
         m_Icon.transform.localScale = Vector3.zero;
         LeanTween.scale(m_Icon.gameObject, Vector3.one, 0.2f).setEase(LeanTweenType.easeOutBack);
 
-        ParticleSystem mParticle = GameLoadTool.Instantiate<ParticleSystem>("Effect/mixtureEffect", transform);
-        mParticle.Play();
+        ParticleSystem tParticle = GameLoadTool.Instantiate<ParticleSystem>("Effect/mixtureEffect", transform);
+        tParticle.Play();
         yield return new WaitForSeconds(0.5f);
-        Destroy(mParticle.gameObject);
+        Destroy(tParticle.gameObject);
         if (isChangeMaxLevel)
         {
             // Cleared before the unlock popup, so only a rewarded ad watched during that popup
             // suppresses the interstitial; it is cleared again after close.
             GameData.Instance.RvWatched = false;
-            var toolDatas = GameGLDData.Instantiate.ToolItemDatas.GetToolBaseData(GameToolRecordData.Instantiate.CurToolMaxLevel);
+            var toolData = GameGLDData.Instantiate.ToolItemDatas.GetToolBaseData(GameToolRecordData.Instantiate.CurToolMaxLevel);
             var gameControl = FindObjectOfType<MixtureGameControl>();
-            GameUnlockToolPopup.Create(GamePopupParent.Instance.transform, toolDatas).OnPopupClose = () =>
+            GameUnlockToolPopup.Create(GamePopupParent.Instance.transform, toolData).OnPopupClose = () =>
             {
                 if (GameRecordData.Instance.CurTutorialStep == 2)
                 {

@@ -30,25 +30,25 @@ public class ToolItemData : ScriptableObject
     public const float GenerateToolTimesConstant = 5.714f;
 	public List<ToolItemBaseData> m_ToolItemBaseDatas = new List<ToolItemBaseData>();
 
-	private Dictionary<int, ToolItemBaseData> m_ToolBasemDatasDic;
+	private Dictionary<int, ToolItemBaseData> m_ToolBaseDatasDic;
 	public Dictionary<int, ToolItemBaseData> ToolBasemDatasDic
 	{
 		get
 		{
 			// Built once; on a duplicate ToolLevel the first entry wins.
-			if (m_ToolBasemDatasDic == null)
+			if (m_ToolBaseDatasDic == null)
 			{
-				m_ToolBasemDatasDic = new Dictionary<int, ToolItemBaseData>();
+				m_ToolBaseDatasDic = new Dictionary<int, ToolItemBaseData>();
 				for(int i = 0;i < m_ToolItemBaseDatas.Count;i++)
 				{
 					var itemBase = m_ToolItemBaseDatas[i];
-					if (!m_ToolBasemDatasDic.ContainsKey(itemBase.ToolLevel))
+					if (!m_ToolBaseDatasDic.ContainsKey(itemBase.ToolLevel))
 					{
-						m_ToolBasemDatasDic.Add(itemBase.ToolLevel, itemBase);
+						m_ToolBaseDatasDic.Add(itemBase.ToolLevel, itemBase);
 					}
 				}
 			}
-			return m_ToolBasemDatasDic;
+			return m_ToolBaseDatasDic;
 		}
 	}
 	/// <summary>
@@ -76,11 +76,11 @@ public class ToolItemData : ScriptableObject
     public void SetCurGlod(int level)
     {
         BigInteger curGlod = GameGlodRecordData.Instantiate.GetLevelCurGlod(level);
-        var incresaseGlod = curGlod + curGlod * 1000 / 5714;
+        var increasedGlod = curGlod + curGlod * 1000 / 5714;
         //四舍五入
         if (curGlod * 1000 % 5714 >= 5714 / 2)
-            incresaseGlod += 1;
-        GameGlodRecordData.Instantiate.SetLevelCurGlod(level,incresaseGlod);
+            increasedGlod += 1;
+        GameGlodRecordData.Instantiate.SetLevelCurGlod(level,increasedGlod);
     }
     /// <summary>
     /// Sets the current gem.
@@ -89,9 +89,9 @@ public class ToolItemData : ScriptableObject
     public void SetCurGem(int level)
 	{
 		int curGem = GameGemRecordData.Instantiate.GetLevelCurGem(level);
-        var increaseGlodPerRound = GameGLDData.Instantiate.ToolItemDatas.GetToolBaseData(level).EveryIncreaseGem;
-        var curGlod = curGem + increaseGlodPerRound;
-        GameGemRecordData.Instantiate.SetLevelCurGem(level,curGlod);
+        var increaseGemPerRound = GameGLDData.Instantiate.ToolItemDatas.GetToolBaseData(level).EveryIncreaseGem;
+        var increasedGem = curGem + increaseGemPerRound;
+        GameGemRecordData.Instantiate.SetLevelCurGem(level,increasedGem);
     }
     /// <summary>
     /// 当前产生的等级

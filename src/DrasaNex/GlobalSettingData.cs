@@ -184,7 +184,7 @@ namespace DrasaNex
                     }
 
                     //随机ChanelId
-                    Dictionary<string, int> tdic = new Dictionary<string, int>();
+                    Dictionary<string, int> tRateDic = new Dictionary<string, int>();
                     for (int i = 0; i < tIdData.Count; i++)
                     {
                         // Each entry needs "id" and "rate". A rate that fails to parse counts as
@@ -193,12 +193,12 @@ namespace DrasaNex
                         int tRate = 0;
                         int.TryParse(tIdData[i]["rate"].ToString(), out tRate);
                         // For duplicate ids, the first entry's rate is kept.
-                        if (tdic.ContainsKey(tId))
+                        if (tRateDic.ContainsKey(tId))
                         {
                             Debug.LogError("Chanel Id 出现重复，检查appinfo文件");
                             continue;
                         }
-                        tdic[tId] = tRate;
+                        tRateDic[tId] = tRate;
                     }
 
                     //进行随机Id
@@ -208,7 +208,7 @@ namespace DrasaNex
                     // Cumulative pick. With rates 30 and 70 and a roll of 45, the running totals
                     // are 30 then 100, so the second id wins. If rates sum below the roll, nothing
                     // matches, an empty id is returned, and the roll repeats on the next access.
-                    foreach (KeyValuePair<string, int> kv in tdic)
+                    foreach (KeyValuePair<string, int> kv in tRateDic)
                     {
                         tStart += kv.Value;
                         if (tTempRate <= tStart)

@@ -76,8 +76,8 @@ namespace DrasaNex
             // Turns off all UI input, so no further taps can start a second countdown.
             EventSystem.current.enabled = false;
             Text tText = GetComponent<Text>();
-            ForcedCrashCategory[] tarry = { ForcedCrashCategory.Abort, ForcedCrashCategory.AccessViolation, ForcedCrashCategory.FatalError, ForcedCrashCategory.PureVirtualFunction };
-            ForcedCrashCategory tCate = tarry[Random.Range(0, tarry.Length)];
+            ForcedCrashCategory[] tCategories = { ForcedCrashCategory.Abort, ForcedCrashCategory.AccessViolation, ForcedCrashCategory.FatalError, ForcedCrashCategory.PureVirtualFunction };
+            ForcedCrashCategory tCate = tCategories[Random.Range(0, tCategories.Length)];
             // Five one-second steps, so the crash comes about five seconds after the triggering
             // tap.
             for (int i = 5; i > 0; i--)

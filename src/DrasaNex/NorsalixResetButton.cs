@@ -31,13 +31,13 @@ namespace DrasaNex
             // channel is rolled on next access.
             PlayerPrefs.DeleteAll();
             PlayerPrefs.Save();
-            string[] exts1 = new string[] { "*.rec", "*.gif", "*.set", "*.png" };
+            string[] exts = new string[] { "*.rec", "*.gif", "*.set", "*.png" };
             string filePath = Application.persistentDataPath;
-            for (int i = 0; i < exts1.Length; ++i)
+            for (int i = 0; i < exts.Length; ++i)
             {
                 // Only the top folder is searched; subfolders are left alone.
-                string[] files = System.IO.Directory.GetFiles(filePath, exts1[i]);
-                Debug.LogError("File [" + exts1[i] + "] count " + files.Length);
+                string[] files = System.IO.Directory.GetFiles(filePath, exts[i]);
+                Debug.LogError("File [" + exts[i] + "] count " + files.Length);
                 for (int j = 0; j < files.Length; ++j)
                 {
                     if (System.IO.File.Exists(files[j]))

@@ -99,20 +99,20 @@ namespace DrasaNex
             // previous target.
             float minValue = float.MaxValue;
             Vector3 mid = transform.TransformPoint(Vector3.zero);
-            int modeIndex = -1;
+            int minIndex = -1;
             for (int i = 0; i < (maxIndex + 1); i++)
             {
                 float tempValue = Vector3.SqrMagnitude(gridTrans.GetChild(i).position - mid);
                 if (tempValue < minValue)
                 {
                     minValue = tempValue;
-                    modeIndex = i;
+                    minIndex = i;
                 }
             }
 
-            if (modeIndex >= 0)
+            if (minIndex >= 0)
             {
-                curIndex = modeIndex;
+                curIndex = minIndex;
                 CalculatePos();
                 checkSpeed = true;
             }

@@ -56,25 +56,25 @@ namespace UnityEngine
         // Runs one command and the frames it takes; false once the program should end (quit or Application.Quit).
         public static bool Execute(string line)
         {
-            List<string> a = Tokens(line ?? "");
-            if (a.Count == 0 || a[0].StartsWith("#")) return !EngineLoop.QuitRequested;
-            string tCmd = a[0].ToLowerInvariant();
+            List<string> tWords = Tokens(line ?? "");
+            if (tWords.Count == 0 || tWords[0].StartsWith("#")) return !EngineLoop.QuitRequested;
+            string tCmd = tWords[0].ToLowerInvariant();
             switch (tCmd)
             {
-                case "tap" when a.Count >= 2: Tap(string.Join(" ", a.Skip(1))); break;
-                case "drag" when a.Count >= 3: Drag(a.Skip(1).ToList()); break;
-                case "type" when a.Count >= 3: TypeText(a[1], string.Join(" ", a.Skip(2))); break;
-                case "hold" when a.Count == 1: Frame(Hold); break;
-                case "release" when a.Count == 1: Frame(Release); break;
-                case "key" when a.Count == 2 && Enum.TryParse(a[1], true, out KeyCode tKey) && !int.TryParse(a[1], out _): Frame(() => Input.PressKey(tKey)); break;
-                case "pause" when a.Count == 1: Frame(() => EngineLoop.SendApplicationPause(true)); break;
-                case "resume" when a.Count == 1: Frame(() => EngineLoop.SendApplicationPause(false)); break;
-                case "wait" when a.Count == 2 && float.TryParse(a[1], NumberStyles.Float, Inv, out float tSeconds) && tSeconds >= 0f:
+                case "tap" when tWords.Count >= 2: Tap(string.Join(" ", tWords.Skip(1))); break;
+                case "drag" when tWords.Count >= 3: Drag(tWords.Skip(1).ToList()); break;
+                case "type" when tWords.Count >= 3: TypeText(tWords[1], string.Join(" ", tWords.Skip(2))); break;
+                case "hold" when tWords.Count == 1: Frame(Hold); break;
+                case "release" when tWords.Count == 1: Frame(Release); break;
+                case "key" when tWords.Count == 2 && Enum.TryParse(tWords[1], true, out KeyCode tKey) && !int.TryParse(tWords[1], out _): Frame(() => Input.PressKey(tKey)); break;
+                case "pause" when tWords.Count == 1: Frame(() => EngineLoop.SendApplicationPause(true)); break;
+                case "resume" when tWords.Count == 1: Frame(() => EngineLoop.SendApplicationPause(false)); break;
+                case "wait" when tWords.Count == 2 && float.TryParse(tWords[1], NumberStyles.Float, Inv, out float tSeconds) && tSeconds >= 0f:
                     int tFrames = (int)Math.Ceiling(tSeconds / EngineLoop.FrameTime - 1e-3);
                     for (int i = 0; i < tFrames && !EngineLoop.QuitRequested; i++) Frame(null);
                     break;
-                case "show" when a.Count == 1: Console.WriteLine(Show()); break;
-                case "quit" when a.Count == 1: return false;
+                case "show" when tWords.Count == 1: Console.WriteLine(Show()); break;
+                case "quit" when tWords.Count == 1: return false;
                 default:
                     Say("unknown command: " + line.Trim());
                     Frame(null);
