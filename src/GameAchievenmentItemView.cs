@@ -208,7 +208,7 @@ public class GameAchievenmentItemView : MonoBehaviour
             default:
                 break;
         }
-        GameGemMulitEffect.Create(GamePopupParent.Instance.transform, m_GemImg.transform.position, GamePopupParent.Instance.GemView.IconPos, MoneyType.Gem, "").OnMuiltEffectFinished = () =>
+        GameGemMulitEffect.Create(GamePopupParent.Instance.transform, m_GemImg.transform.position, GamePopupParent.Instance.GemView.IconPos, MoneyType.Gem, "").OnMulitEffectFinished = () =>
         {
             // The row refreshes only after the gem animation ends, so the claim button stays
             // visible until then; the status check above keeps it from paying again.

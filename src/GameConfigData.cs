@@ -3,7 +3,7 @@ using UnityEngine;
 public class GameConfigData
 {
     public static int SHOW_OFFLINE_LIMIT_MIN_TIME = 1;    //距离上次离线的时间少于多少分钟才会弹出离线徽章奖励界面（如果达到离线最大时间则不限制）
-    public static int SHOW_OFFLINE_LIMIT_MAN_TIME = 120;  //距离上次离线的时间达到多少分钟弹出离线徽章奖励界面
+    public static int SHOW_OFFLINE_LIMIT_MAX_TIME = 120;  //距离上次离线的时间达到多少分钟弹出离线徽章奖励界面
     public static int NEW_SESSION_TIME = 2;         //回到游戏来的时候，离开的时间超过这个时长，则进入新会话
     public static int SHOW_INTERSITITIAL_AFTER_LEVEL = 5;   //当前关卡大于这关的时候，轮回后，(mode为0的话不受这个值影响)
     public static int UNLOCK_ITEM_RV_LIMIT_MIN = 5; //大于这个等级会出现解锁道具，必须大于等于4，必须是奇数（被开出来的概率是第三方通过反射判断，暴露在客户端修改配置，然后完整测试）

@@ -147,7 +147,7 @@ public class GameControl : MonoBehaviour
     public void ReturnMixtureGame()
     {
         StopPlay();
-        StartCoroutine(m_UIControl.m_PlayView.HidPlayView());
+        StartCoroutine(m_UIControl.m_PlayView.HidePlayView());
         m_MixtureGameControl.ShowMixtureGame();
         gameObject.SetActive(false);
     }

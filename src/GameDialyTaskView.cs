@@ -85,7 +85,7 @@ public class GameDialyTaskView : MonoBehaviour
         GameTaskRecordData.Instance.CurDialyGot = 1;
         // The buttons keep their state until the gem effect finishes, because UpdateStatus runs
         // only from this callback.
-        GameGemMulitEffect.Create(GamePopupParent.Instance.transform, m_DialyViews[GameTaskRecordData.Instance.CurDialyCount - 1].transform.position, GamePopupParent.Instance.GemView.IconPos, MoneyType.Gem).OnMuiltEffectFinished = () => { UpdateStatus(); };
+        GameGemMulitEffect.Create(GamePopupParent.Instance.transform, m_DialyViews[GameTaskRecordData.Instance.CurDialyCount - 1].transform.position, GamePopupParent.Instance.GemView.IconPos, MoneyType.Gem).OnMulitEffectFinished = () => { UpdateStatus(); };
     }
 
     /// <summary>
@@ -130,7 +130,7 @@ public class GameDialyTaskView : MonoBehaviour
             // Same reward row as a plain claim, paid three times: a 20 gem day gives 60.
             GameGemRecordData.Instantiate.AddGem(gemCount * 3);
             GameTaskRecordData.Instance.CurDialyGot = 1;
-            GameGemMulitEffect.Create(GamePopupParent.Instance.transform, m_DialyViews[GameTaskRecordData.Instance.CurDialyCount - 1].transform.position, GamePopupParent.Instance.GemView.IconPos, MoneyType.Gem).OnMuiltEffectFinished = () => { UpdateStatus(); };
+            GameGemMulitEffect.Create(GamePopupParent.Instance.transform, m_DialyViews[GameTaskRecordData.Instance.CurDialyCount - 1].transform.position, GamePopupParent.Instance.GemView.IconPos, MoneyType.Gem).OnMulitEffectFinished = () => { UpdateStatus(); };
         }
         else
         {

@@ -22,7 +22,7 @@ public class GameGemMulitEffect : MonoBehaviour
         new Vector3(42,42,0),
     };
 
-    public System.Action OnMuiltEffectFinished;
+    public System.Action OnMulitEffectFinished;
 
     [SerializeField]
     private Image[] m_Icons;
@@ -75,7 +75,7 @@ public class GameGemMulitEffect : MonoBehaviour
     /// </summary>
     private System.Collections.IEnumerator ShowEffect(Vector3 end)
     {
-        GamePopupParent.Instance.OnToucheEnable = false;
+        GamePopupParent.Instance.OnTouchEnable = false;
         GameAudioManager.Instantiate.PlaySfx(GameSoundData.Instantiate.Common_Reward, false, true);
 
         for (int i = 0; i < m_Icons.Length; i++)
@@ -104,12 +104,12 @@ public class GameGemMulitEffect : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f + time);
 
-        if (OnMuiltEffectFinished != null)
+        if (OnMulitEffectFinished != null)
         {
-            OnMuiltEffectFinished();
+            OnMulitEffectFinished();
         }
 
-        GamePopupParent.Instance.OnToucheEnable = true;
+        GamePopupParent.Instance.OnTouchEnable = true;
 
         Destroy(gameObject);
     }

@@ -10,13 +10,13 @@ public class GameGlodIncomeView : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Updatem_Income();
+        UpdateIncome();
     }
     void OnEnable()
     {
-        Updatem_Income();
+        UpdateIncome();
     }
-    public void Updatem_Income()
+    public void UpdateIncome()
     {
         m_Income.text = string.Format("收益x{0}%", GameRecordData.Instance.GlodIncome);
     }

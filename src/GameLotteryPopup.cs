@@ -248,7 +248,7 @@ public class GameLotteryPopup : GamePopupBase
     {
         // Touch stays off for the whole spin plus 0.2 s, so no second spin or close can begin
         // meanwhile.
-        GamePopupParent.Instance.OnToucheEnable = false;
+        GamePopupParent.Instance.OnTouchEnable = false;
 
         int tGiftIndex = Lottery();
         // 14 full backward turns plus 36° per index (-360 / 10 is integer division, giving -36).
@@ -257,10 +257,10 @@ public class GameLotteryPopup : GamePopupBase
         yield return StartCoroutine(SpinTheWheel(500, tMaxAngle));
 
         yield return new WaitForSeconds(0.2f);
-        GamePopupParent.Instance.OnToucheEnable = true;
+        GamePopupParent.Instance.OnTouchEnable = true;
 
         // The Id returned by Lottery() drives both the stop angle and this lookup.
-        m_GiftData = GameGLDData.Instantiate.LotteryItemDatas.GetLotteryGldDataa(tGiftIndex);
+        m_GiftData = GameGLDData.Instantiate.LotteryItemDatas.GetLotteryGldData(tGiftIndex);
 
         // If no data matches the Id, no prize popup opens and nothing is granted.
         if (m_GiftData != null)

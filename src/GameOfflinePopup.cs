@@ -55,9 +55,9 @@ public class GameOfflinePopup : GamePopupBase
             m_OfflineTime.text = string.Format("离线时间 {0:D2}分{1:D2}秒", (int)time.TotalMinutes, time.Seconds);
         }
 
-        // Offline time counts up to SHOW_OFFLINE_LIMIT_MAN_TIME minutes; anything beyond is
+        // Offline time counts up to SHOW_OFFLINE_LIMIT_MAX_TIME minutes; anything beyond is
         // ignored.
-        int tDuration = time.TotalSeconds > (GameConfigData.SHOW_OFFLINE_LIMIT_MAN_TIME * 60) ? (GameConfigData.SHOW_OFFLINE_LIMIT_MAN_TIME * 60) : (int)time.TotalSeconds;
+        int tDuration = time.TotalSeconds > (GameConfigData.SHOW_OFFLINE_LIMIT_MAX_TIME * 60) ? (GameConfigData.SHOW_OFFLINE_LIMIT_MAX_TIME * 60) : (int)time.TotalSeconds;
         // Pays half the MinSpeedGlod rate per second, rounding down. Example: 3600 s at rate 10
         // gives 18000.
         m_Glod = tDuration * GameGlodRecordData.Instantiate.MinSpeedGlod / 2;
@@ -118,7 +118,7 @@ public class GameOfflinePopup : GamePopupBase
         m_EventSystem.enabled = false;
         // Gold is credited at once; the effect only animates the transfer.
         GameGlodRecordData.Instantiate.AddGlod(m_Glod * multiple);
-        GameGemMulitEffect.Create(transform, m_GlodIconTran.position, GamePopupParent.Instance.GlodView.IconPos, MoneyType.Glod, "").OnMuiltEffectFinished = () =>
+        GameGemMulitEffect.Create(transform, m_GlodIconTran.position, GamePopupParent.Instance.GlodView.IconPos, MoneyType.Glod, "").OnMulitEffectFinished = () =>
         {
             if (OnOfflinePopupClose != null)
             {

@@ -55,7 +55,7 @@ public class GamePlayView : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
     }
 
-    public IEnumerator HidPlayView()
+    public IEnumerator HidePlayView()
     {
         LeanTween.moveLocalX(m_LeftMoveRootTrans.gameObject, -400, 0.1f);
         LeanTween.moveLocalY(m_TopMoveRootTrans.gameObject, 200, 0.1f);

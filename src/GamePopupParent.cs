@@ -46,7 +46,7 @@ public class GamePopupParent : MonoBehaviour
     /// <summary>
     /// Inverted: enabling touch hides the blocking mask.
     /// </summary>
-    public bool OnToucheEnable
+    public bool OnTouchEnable
     {
         get { return !m_Mask.activeSelf; }
         set { m_Mask.SetActive(!value); }

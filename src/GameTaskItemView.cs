@@ -138,7 +138,7 @@ public class GameTaskItemView : MonoBehaviour
         // Status 2 is stored at once, but the buttons switch only when the gem effect calls
         // UpdateStatus.
         GameTaskRecordData.Instance.SetDialyTaskStatus(m_TaskData.ID, 2);
-        GameGemMulitEffect.Create(GamePopupParent.Instance.transform, m_GemIconTrans.position, GamePopupParent.Instance.GemView.IconPos, MoneyType.Gem).OnMuiltEffectFinished = () => { UpdateStatus(); };
+        GameGemMulitEffect.Create(GamePopupParent.Instance.transform, m_GemIconTrans.position, GamePopupParent.Instance.GemView.IconPos, MoneyType.Gem).OnMulitEffectFinished = () => { UpdateStatus(); };
     }
 
     /// <summary>

@@ -219,7 +219,7 @@ public class GameWinPopup : GamePopupBase
         {
             GameGemMulitEffect.Create(transform, gemToEffectPos, GamePopupParent.Instance.GemView.IconPos, MoneyType.Gem);
         }        
-        GameGemMulitEffect.Create(transform, tToEffectPos, GamePopupParent.Instance.GlodView.IconPos, MoneyType.Glod).OnMuiltEffectFinished = () =>
+        GameGemMulitEffect.Create(transform, tToEffectPos, GamePopupParent.Instance.GlodView.IconPos, MoneyType.Glod).OnMulitEffectFinished = () =>
         {
             OnCloseButtonClick();
         };

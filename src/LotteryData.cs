@@ -56,7 +56,7 @@ public class LotteryData : ScriptableObject
     /// </summary>
     /// <returns>The item base data.</returns>
     /// <param name="id">Identifier.</param>
-    public LotteryGLDData GetLotteryGldDataa(int id)
+    public LotteryGLDData GetLotteryGldData(int id)
     {
         if (LotteryGLDDatasDic.ContainsKey(id))
         {

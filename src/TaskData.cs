@@ -31,9 +31,9 @@ public class TaskData :ScriptableObject
 	/// <summary>
 	/// 获取id物体的数据
 	/// </summary>
-	/// <returns>The item base data.</returns>
+	/// <returns>The task data.</returns>
 	/// <param name="id">Identifier.</param>
-	public GameTaskData GetItemBaseData(int id)
+	public GameTaskData GetTaskData(int id)
     {
 		if (TaskDatasDic.ContainsKey(id))
         {

@@ -31,7 +31,7 @@ public class ToolItemData : ScriptableObject
 	public List<ToolItemBaseData> m_ToolItemBaseDatas = new List<ToolItemBaseData>();
 
 	private Dictionary<int, ToolItemBaseData> m_ToolBaseDatasDic;
-	public Dictionary<int, ToolItemBaseData> ToolBasemDatasDic
+	public Dictionary<int, ToolItemBaseData> ToolBaseDatasDic
 	{
 		get
 		{
@@ -61,9 +61,9 @@ public class ToolItemData : ScriptableObject
         // The level is clamped to 1 up to the highest tool level reached, so a request above that
         // returns the lower tool's data.
         level = Mathf.Clamp(level, 1, GameToolRecordData.Instantiate.CurToolMaxLevel);
-        if (ToolBasemDatasDic.ContainsKey(level))
+        if (ToolBaseDatasDic.ContainsKey(level))
         {
-			return ToolBasemDatasDic[level];
+			return ToolBaseDatasDic[level];
 		}
 		// Fallback is the table's last row, its highest tool.
 		return m_ToolItemBaseDatas[m_ToolItemBaseDatas.Count - 1];
