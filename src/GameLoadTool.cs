@@ -23,7 +23,7 @@ public static class GameLoadTool
             Debug.LogError("GameLoadTool: no prefab " + typeof(T).Name + " at " + path);
             return null;
         }
-        T tInst = Object.Instantiate(tPrefab, parent, false) as T;
+        T tInst = Object.Instantiate(tPrefab, parent, false);
         SetTrans(tInst.transform, option);
         return tInst;
     }
@@ -36,7 +36,7 @@ public static class GameLoadTool
             Debug.LogError("GameLoadTool: no prefab at " + path);
             return null;
         }
-        GameObject tInst = Object.Instantiate(tPrefab, parent, false) as GameObject;
+        GameObject tInst = Object.Instantiate(tPrefab, parent, false);
         SetTrans(tInst.transform, option);
         return tInst;
     }

@@ -285,14 +285,12 @@ public class GameLotteryPopup : GamePopupBase
     /// </summary>
     private void OnGiftPopupClose()
     {
-        LotteryType tTemp = m_GiftData.Type;
-        switch (tTemp)
+        switch (m_GiftData.Type)
         {
             case LotteryType.Coin:
 
-                // The coin prize is count times MinSpeedGlod, widened to BigInteger before
-                // multiplying.
-                BigInteger tAddGlod = (BigInteger)GameGlodRecordData.Instantiate.MinSpeedGlod * m_GiftData.count;
+                // The coin prize is count times MinSpeedGlod.
+                BigInteger tAddGlod = GameGlodRecordData.Instantiate.MinSpeedGlod * m_GiftData.count;
                 GameGlodRecordData.Instantiate.AddGlod(tAddGlod);
                 break;
             case LotteryType.Gem:
